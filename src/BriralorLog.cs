@@ -173,7 +173,7 @@ namespace Telvotia
             SimpleWriteToLogAppend(str, @"Log\" + System.DateTime.Today.ToString("yyMMdd") + "_" + fileName, nLevel, bTimeStamp);
         }
 
-        public void SimpleWriteToLogAppend(string str, string fileName, int nLevel, bool bTimeStamp)
+        public void SimpleWriteToLogAppend(string str, string fileName, int nLevel = 0, bool bTimeStamp = true)
         {
             try
             {
