@@ -76,8 +76,8 @@ namespace Telvotia.Forms
             cbAutentykacja.SelectedIndex = app.getAutentykacja() == 0 ? 0 : 1;
             txtUzytkownik.Text = app.getUzytkownik();
             txtHaslo.Text = app.getHaslo();
-            txtOperator.Text = app.ReadStringFromRegistry("GTUser", "", "");
-            txtHasloOperatora.Text = Utlis.UnScramblePass(app.ReadStringFromRegistry("GTPass", "", ""));
+            txtOperator.Text = app.ReadStringFromRegistry("GTUser", "");
+            txtHasloOperatora.Text = Utlis.UnScramblePass(app.ReadStringFromRegistry("GTPass", ""));
             bool bOperator = _bUzyjSfery && !m_bNoGT;
             txtOperator.Enabled = bOperator;
             txtHasloOperatora.Enabled = bOperator;
@@ -178,7 +178,7 @@ namespace Telvotia.Forms
 
         private void XMLLogForm_Load(object sender, EventArgs e)
         {
-            txtPlikXML.Text = BriralorApplication.getInstance().ReadStringFromRegistry("XMLStartowy", "", "");
+            txtPlikXML.Text = BriralorApplication.getInstance().ReadStringFromRegistry("XMLStartowy", "");
             chkWindows.Checked = BriralorApplication.getInstance().ReadIntFromRegistry("XMLAutentykcja", 0) == 1;
         }
 

@@ -34,6 +34,19 @@ namespace Telvotia.Tests
             app.WriteStringToRegistry("Uzytkownik", "sa");
             app.WriteStringToRegistry("Haslo", Utlis.ScramblePass("haslo"));
             BriralorLog.getInstance().SetLogFolder(Katalog);
+            ZapiszRejestr();
+        }
+
+        /// <summary>
+        /// Writes the program's registry keys to disk now: Mono keeps each key path in its own
+        /// cache and saves changes seconds later, so a read through "Name\" + "" (an empty
+        /// subkey) sees only what is on disk.
+        /// </summary>
+        public static void ZapiszRejestr()
+        {
+            foreach (Microsoft.Win32.RegistryKey korzen in new[] { Microsoft.Win32.Registry.CurrentUser, Microsoft.Win32.Registry.LocalMachine })
+                using (Microsoft.Win32.RegistryKey klucz = korzen.CreateSubKey(@"Software\Telvotia\" + BriralorApplication.getInstance().GetName()))
+                    klucz.Flush();
         }
 
         public string Serwer_Adres { get { return "127.0.0.1," + Serwer.Port; } }
