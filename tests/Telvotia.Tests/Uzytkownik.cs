@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace Telvotia.Tests
 {
     /// <summary>
-    /// Plays the user for modal windows: while it lives, every new visible window (dialog or
+    /// Plays the user for modal windows: while it lives, every modal window (dialog or
     /// message box) is handed to the action, which fills it and closes it; a window counts as
     /// handled when the action returns true.
     /// </summary>
@@ -24,11 +24,17 @@ namespace Telvotia.Tests
             m_Timer.Tick += delegate
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.Visible && !m_Obsluzone.Contains(f))
+                    if (f.Visible && f.Modal && !m_Obsluzone.Contains(f))
                     {
+                        // Run outside the tick, so that a dialog the action opens is handled too.
+                        m_Obsluzone.Add(f);
                         Okna.Add(f.GetType().Name + ":" + f.Text);
-                        if (m_Akcja(f))
-                            m_Obsluzone.Add(f);
+                        Form okno = f;
+                        okno.BeginInvoke((Action)delegate
+                        {
+                            if (!m_Akcja(okno))
+                                m_Obsluzone.Remove(okno);
+                        });
                     }
             };
             m_Timer.Start();
@@ -37,6 +43,19 @@ namespace Telvotia.Tests
         public static T Kontrolka<T>(Control okno, string strNazwa) where T : Control
         {
             return (T)okno.Controls.Find(strNazwa, true).First();
+        }
+
+        /// <summary>Answers a message box with the given button (by its DialogResult).</summary>
+        public static bool Odpowiedz(Form f, DialogResult wynik)
+        {
+            foreach (Button b in f.Controls.OfType<Button>())
+                if (b.DialogResult == wynik)
+                {
+                    b.PerformClick();
+                    return true;
+                }
+            f.DialogResult = wynik;
+            return true;
         }
 
         public void Dispose()
