@@ -142,7 +142,7 @@ namespace InsERT
 
             int nId = Identyfikator == null ? Zapis.NowyId(m_Conn, "kh__Kontrahent", "kh_Id") : (int)Identyfikator;
             Dictionary<string, object> k = new Dictionary<string, object>();
-            k["kh_Symbol"] = Symbol; k["kh_Zablokowany"] = !Aktywny; k["kh_Osoba"] = Osoba; k["kh_Typ"] = (int)Typ;
+            k["kh_Symbol"] = Symbol; k["kh_Zablokowany"] = !Aktywny; k["kh_AdresDostawy"] = AdresDostawy; k["kh_Osoba"] = Osoba; k["kh_Typ"] = (int)Typ;
             k["kh_IdGrupa"] = GrupaId; k["kh_Uwagi"] = Uwagi; k["kh_WWW"] = WWW; k["kh_Email"] = Email;
             k["kh_Regon"] = REGON; k["kh_GG"] = GaduGadu; k["kh_Powitanie"] = Powitanie;
             k["kh_NrAnalitykaO"] = AnalitykaOdbiorcy; k["kh_NrAnalitykaD"] = AnalitykaDostawcy;

@@ -15,12 +15,14 @@ namespace SqlServerStandIn
     internal static class TSql
     {
         private static HashSet<string> m_KolumnyTekstowe;
+        private static Dictionary<string, string> m_TypyKolumn;
         private static readonly object m_Blokada = new object();
 
         /// <summary>Names (lower case) of every text column in the database, for string + detection.</summary>
         internal static void OdswiezKolumny(SqliteConnection conn)
         {
             HashSet<string> kolumny = new HashSet<string>();
+            Dictionary<string, string> typy = new Dictionary<string, string>();
             List<string> tabele = new List<string>();
             using (SqliteDataReader r = new SqliteCommand("SELECT name FROM sqlite_master WHERE type = 'table'", conn).ExecuteReader())
                 while (r.Read())
@@ -32,9 +34,13 @@ namespace SqlServerStandIn
                         string strTyp = r.GetString(2).ToLowerInvariant();
                         if (strTyp.Contains("char") || strTyp.Contains("text"))
                             kolumny.Add(r.GetString(1).ToLowerInvariant());
+                        typy[r.GetString(1).ToLowerInvariant()] = strTyp;
                     }
             lock (m_Blokada)
+            {
                 m_KolumnyTekstowe = kolumny;
+                m_TypyKolumn = typy;
+            }
         }
 
         internal static bool JestData(string str)
@@ -278,6 +284,11 @@ namespace SqlServerStandIn
             string strPierwsze = PierwszeSlowo(t, 0);
             if (strPierwsze == "SET" || strPierwsze == "DECLARE" || strPierwsze == "USE" || strPierwsze == "PRINT")
                 return null;
+            if (strPierwsze == "ALTER" && Regex.IsMatch(strSql, @"^\s*ALTER\s+VIEW\s", RegexOptions.IgnoreCase))
+            {
+                Match m = Regex.Match(strSql, @"^\s*ALTER\s+VIEW\s+([\w\.\[\]]+)(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                return "DROP VIEW IF EXISTS " + m.Groups[1].Value.Replace("dbo.", "") + "; " + Przepisz("CREATE VIEW " + m.Groups[1].Value + m.Groups[2].Value, typy);
+            }
             if (strPierwsze == "TRUNCATE")
                 return "DELETE FROM " + strSql.Trim().Substring(8).Trim().Substring(5);
 
@@ -406,10 +417,47 @@ namespace SqlServerStandIn
 
             List<string> wynik = Tokeny(Zlacz(w));
             Laczenie(wynik);
+            Wskazowki(wynik, typy);
             string strWynikSql = Zlacz(wynik);
             if (strPierwsze == "UPDATE")
                 strWynikSql = UpdateFrom(strWynikSql);
             return strWynikSql;
+        }
+
+        private static readonly string[] m_FunkcjeTypuArgumentu = { "IFNULL", "COALESCE", "SUM", "MIN", "MAX", "AVG", "ABS", "ROUND" };
+
+        // Kolumna wyniku "wyrażenie AS alias" ma typ kolumny, od której zaczyna się wyrażenie
+        // (także jako pierwszy argument IFNULL, SUM, MAX, ...), jak w SQL Server.
+        private static void Wskazowki(List<string> t, Dictionary<string, string> typy)
+        {
+            Dictionary<string, string> kolumny;
+            lock (m_Blokada)
+                kolumny = m_TypyKolumn;
+            if (kolumny == null)
+                return;
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (!Slowo(t[i], "AS"))
+                    continue;
+                string strAlias = Alias(t, i - 1);
+                if (strAlias == null || typy.ContainsKey(strAlias))
+                    continue;
+                int n = 0, j = i - 1;
+                for (; j >= 0; j--)
+                {
+                    if (t[j] == ")") n++;
+                    if (t[j] == "(" && n-- == 0) break;
+                    if (n == 0 && (t[j] == "," || Slowo(t[j], "SELECT") || Slowo(t[j], "DISTINCT"))) break;
+                }
+                int k = Nastepny(t, j);
+                if (k < t.Count && Array.IndexOf(m_FunkcjeTypuArgumentu, t[k].ToUpperInvariant()) >= 0 && Nastepny(t, k) < t.Count && t[Nastepny(t, k)] == "(")
+                    k = Nastepny(t, Nastepny(t, k));
+                if (k + 2 < t.Count && t[k + 1] == ".")
+                    k += 2;
+                string strTyp;
+                if (k < i && kolumny.TryGetValue(t[k].Trim('[', ']').ToLowerInvariant(), out strTyp))
+                    typy[strAlias] = strTyp;
+            }
         }
 
         private static readonly string[] m_FunkcjeTekstowe = { "LTRIM", "RTRIM", "TRIM", "SUBSTR", "UPPER", "LOWER", "REPLACE", "STRFTIME" };

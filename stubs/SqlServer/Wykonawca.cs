@@ -304,10 +304,27 @@ namespace SqlServerStandIn
         // Typ kolumny TDS: i - int, l - bigint, b - bit, f - float, m - money, d - decimal, t - datetime, s - tekst, x - bajty
         private static char TypKolumny(DataTable tbl, DataColumn kol, Dictionary<string, string> typy)
         {
-            string strDekl = kol.Caption;
             string strWskazany;
             if (typy.TryGetValue(((string)kol.ExtendedProperties["nazwa"] ?? kol.ColumnName).ToLowerInvariant(), out strWskazany))
-                strDekl = strWskazany;
+            {
+                char cWskazany = TypDeklarowany(strWskazany);
+                bool bPasuje = cWskazany != ' ';
+                foreach (DataRow wiersz in tbl.Rows)
+                    if (bPasuje && wiersz[kol] is string && "ilmdfbt".IndexOf(cWskazany) >= 0)
+                    {
+                        string s = (string)wiersz[kol];
+                        double d;
+                        bPasuje = cWskazany == 't' ? TSql.JestData(s) : double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
+                    }
+                if (bPasuje)
+                    return cWskazany;
+            }
+            char cTyp = TypDeklarowany(kol.Caption);
+            return cTyp != ' ' ? cTyp : TypWartosci(tbl, kol);
+        }
+
+        private static char TypDeklarowany(string strDekl)
+        {
             if (strDekl.Contains("bigint")) return 'l';
             if (strDekl.Contains("int")) return 'i';
             if (strDekl.Contains("bit") || strDekl.Contains("bool")) return 'b';
@@ -317,6 +334,11 @@ namespace SqlServerStandIn
             if (strDekl.Contains("date") || strDekl.Contains("time")) return 't';
             if (strDekl.Contains("char") || strDekl.Contains("text")) return 's';
             if (strDekl.Contains("binary") || strDekl.Contains("image") || strDekl.Contains("blob")) return 'x';
+            return ' ';
+        }
+
+        private static char TypWartosci(DataTable tbl, DataColumn kol)
+        {
             char cTyp = ' ';
             foreach (DataRow wiersz in tbl.Rows)
             {

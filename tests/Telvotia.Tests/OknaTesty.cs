@@ -126,8 +126,6 @@ namespace Telvotia.Tests
         public void BezKoduLicencjiWersjaDemoIBlednyKodOdrzucony()
         {
             SqlConnection conn = m_Sr.Polaczenie();
-            if (Sql.GetValueFromQuery("SELECT adr_NIP FROM adr__Ewid WHERE adr_TypAdresu = 8", conn) == null)
-                Sql.ExecuteCommand("INSERT INTO adr__Ewid (adr_Id, adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NIP) VALUES (8000, 1, 8, 'Firma', '725-180-12-34')", conn);
             BriralorApplication app = BriralorApplication.getInstance();
             app.SetProductCode("TSTPROG");
             app.SetProductCheck("KONTROLA01");

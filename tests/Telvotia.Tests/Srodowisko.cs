@@ -35,7 +35,25 @@ namespace Telvotia.Tests
             app.WriteStringToRegistry("Haslo", Utlis.ScramblePass("haslo"));
             BriralorLog.getInstance().SetLogFolder(Katalog);
             ZapiszRejestr();
+            using (SqlConnection conn = Polaczenie())
+                foreach (string strSql in DaneFirmy)
+                    new SqlCommand(strSql, conn).ExecuteNonQuery();
         }
+
+        /// <summary>The company, its bank account and the dictionaries that most jobs read.</summary>
+        private static readonly string[] DaneFirmy =
+        {
+            "INSERT INTO sl_StawkaVAT (vat_Id, vat_Symbol, vat_Nazwa, vat_Stawka, vat_CzyWidoczna) VALUES (1, '23', '23%', 23, 1), (2, '8', '8%', 8, 1), (3, 'zw', 'zwolniona', 0, 1)",
+            "INSERT INTO sl_Magazyn (mag_Id, mag_Symbol, mag_Nazwa) VALUES (1, 'MAG', 'Magazyn główny'), (2, 'MAG2', 'Magazyn drugi')",
+            "INSERT INTO sl_Panstwo (pa_Id, pa_Nazwa, pa_KodPanstwaUE) VALUES (1, 'Polska', 'PL'), (2, 'Niemcy', 'DE')",
+            "INSERT INTO sl_Wojewodztwo (woj_Id, woj_Nazwa) VALUES (1, 'dolnośląskie')",
+            "INSERT INTO sl_Gmina (gm_Id, gm_Nazwa) VALUES (1, 'Wrocław')",
+            "INSERT INTO adr__Ewid (adr_Id, adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NazwaPelna, adr_NIP, adr_Adres, adr_Ulica, adr_NrDomu, adr_NrLokalu, " +
+                "adr_Kod, adr_Miejscowosc, adr_Poczta, adr_Telefon, adr_IdPanstwo, adr_IdWojewodztwo, adr_IdGminy) VALUES (1, 1, 8, 'Firma Testowa', " +
+                "'Firma Testowa Sp. z o.o.', '725-180-12-34', 'Długa 5/2', 'Długa', '5', '2', '50-001', 'Wrocław', 'Wrocław', '71 123 45 67', 1, 1, 1)",
+            "INSERT INTO pd__Podmiot (pd_Id, pd_LicNIP, pd_Regon, pd_Email) VALUES (1, '7251801234', '123456785', 'biuro@firma.test')",
+            "INSERT INTO rb__RachBankowy (rb_Id, rb_IdObiektu, rb_TypObiektu, rb_Numer, rb_Nazwa, rb_Podstawowy) VALUES (1, 1, 0, '12 1020 0000 0000 0000 0000 0001', 'Bank Testowy', 1)",
+        };
 
         /// <summary>
         /// Writes the program's registry keys to disk now: Mono keeps each key path in its own
