@@ -114,6 +114,12 @@ namespace SqlServerStandIn
             return tokeny;
         }
 
+        /// <summary>The @variables that a statement names outside its string literals.</summary>
+        internal static List<string> Zmienne(string strSql)
+        {
+            return Tokeny(strSql).FindAll(t => t.StartsWith("@") && !t.StartsWith("@@"));
+        }
+
         // Skleja tokeny, rozdzielając spacją dwa sąsiednie słowa lub liczby
         private static string Zlacz(List<string> t)
         {

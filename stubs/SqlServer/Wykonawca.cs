@@ -227,9 +227,14 @@ namespace SqlServerStandIn
                         continue;
                     }
                     SqliteCommand cmd = new SqliteCommand(strSqlite, sesja.Baza, sesja.TransakcjaBazy);
-                    foreach (Parametr p in parametry)
-                        if (strSqlite.IndexOf(p.Nazwa, StringComparison.OrdinalIgnoreCase) >= 0)
-                            cmd.Parameters.AddWithValue(p.Nazwa, DoSqlite(p.Wartosc));
+                    foreach (string strZmienna in TSql.Zmienne(strSqlite))
+                    {
+                        Parametr p = parametry.Find(x => string.Equals(x.Nazwa, strZmienna, StringComparison.OrdinalIgnoreCase));
+                        if (p == null)
+                            throw new InvalidOperationException("Must declare the scalar variable \"" + strZmienna + "\".");
+                        if (!cmd.Parameters.Contains(strZmienna))
+                            cmd.Parameters.AddWithValue(strZmienna, DoSqlite(p.Wartosc));
+                    }
                     using (SqliteDataReader r = cmd.ExecuteReader())
                     {
                         if (r.FieldCount > 0)
