@@ -56,9 +56,9 @@ namespace Telvotia.Grid
 
         public virtual object GetCurrentVal()
         {
-                var xm = this.Items[this.Index];
-                // The cast throws if Items holds anything other than a ControlItem, so add entries
-                // only through AddItem.
+                var xm = this.DataGridView.CurrentRow.Cells[this.Index].Value;
+                // The current row's cell holds the chosen item. The cast throws if Items holds
+                // anything other than a ControlItem, so add entries only through AddItem.
                 ControlItem x = (ControlItem)xm;
                 return (x.Value);
         }
@@ -69,10 +69,11 @@ namespace Telvotia.Grid
             {   var xm = this.Items[i];
                 ControlItem x = (ControlItem)xm;
                 // A boxed int never equals a string, so a value added as 5 is not matched by "5".
-                // A null Value throws here. The flag ends the loop at the first match.
+                // A null Value throws here. The first match is put in the current row's cell.
                 if (x.Value.Equals(val))
                 {
                     f = true;
+                    this.DataGridView.CurrentRow.Cells[this.Index].Value = x;
                 }
             }
         }

@@ -1364,7 +1364,7 @@ namespace Telvotia.Grid
 
         public void RemoveFromHiddenColumns(String strColumnName)
         {
-            _totallyHiddenColumns.Remove(strColumnName);
+            _hiddenColumns.Remove(strColumnName);
         }
 
         public virtual void LoadDefaultSettings()
@@ -2400,9 +2400,10 @@ namespace Telvotia.Grid
                 this._selekcja.Clear();
                 foreach (DataGridViewCell w in this.SelectedCells)
                 {
-                    if (this._selekcja.IndexOf(w.RowIndex) < 0)
+                    int nId = (int)this.Rows[w.RowIndex].Cells[this.m_strColId].Value;
+                    if (this._selekcja.IndexOf(nId) < 0)
                     {
-                        this._selekcja.Add(w.RowIndex);
+                        this._selekcja.Add(nId);
                     }
                 }
             }
