@@ -150,9 +150,9 @@ namespace Telvotia.EppImport
         }
 
         /// <summary>
-        /// Returns 1-based field nNrPola. A preceding field that starts with a quote is skipped to
-        /// its closing quote, so a separator inside it does not split. Example: "a;bb;c" field 2
-        /// gives "bb"; "\"x;y\";z" field 2 gives "z".
+        /// Returns 1-based field nNrPola. A field that starts with a quote runs to its closing
+        /// quote and is returned without the quotes, so a separator inside it does not split.
+        /// Example: "a;bb;c" field 2 gives "bb"; "\"x;y\";z" field 1 gives "x;y", field 2 "z".
         /// </summary>
         private string WartoscPolaCSV(string strLinia, int nNrPola)
         {
@@ -171,18 +171,13 @@ namespace Telvotia.EppImport
             int nPosDoTemp = 0;
             if (strLinia.IndexOf("\"", nPosOd + 1) == nPosOd + 1)
             {
-                nPosDoTemp = strLinia.IndexOf(";", nPosOd + 2);
-                nPosDoTemp++;
+                nPosDoTemp = strLinia.IndexOf("\"", nPosOd + 2);
+                nPosOd++;
             }
             else
                 nPosDoTemp = strLinia.IndexOf(";", nPosOd + 1);
             nPosDo = nPosDoTemp;
-            if (nPosOd < 0)
-                nPosOd = 0;
-            if (nNrPola > 1)
-                return strLinia.Substring(nPosOd + 1, nPosDo - nPosOd - 1);
-            else
-                return strLinia.Substring(nPosOd , nPosDo - nPosOd);
+            return strLinia.Substring(nPosOd + 1, nPosDo - nPosOd - 1);
         }
 
         public void SetParent( EppImporter parent )
@@ -488,7 +483,7 @@ namespace Telvotia.EppImport
         public String LinijkaTowaru()
         {
             String strWynik = "";
-            strWynik += ( m_nTyp = "1,");
+            strWynik += m_nTyp + ",";
             strWynik += "\"" + m_strSymbol + "\",";
             strWynik += m_strDostSymbol + ",";
             strWynik += m_strKodKreskowy + ",";

@@ -131,7 +131,7 @@ namespace Telvotia.EppImport
             // Grupy kontrahentow...
             streamwriter.WriteLine(g_strEmptyLine);
             streamwriter.WriteLine(g_strNaglowek);
-            streamwriter.WriteLine(g_strGrupyTowarow);
+            streamwriter.WriteLine(g_strGrupyKontrahentow);
             streamwriter.WriteLine(g_strEmptyLine);
             streamwriter.WriteLine(g_strZawartosc);
             foreach (object o in m_Kontrahenci.Keys)
@@ -149,7 +149,7 @@ namespace Telvotia.EppImport
             // Cechy kontrahentow...
             streamwriter.WriteLine(g_strEmptyLine);
             streamwriter.WriteLine(g_strNaglowek);
-            streamwriter.WriteLine(g_strCechy);
+            streamwriter.WriteLine(g_strCechyKontrahentow);
             streamwriter.WriteLine(g_strEmptyLine);
             streamwriter.WriteLine(g_strZawartosc);
             foreach (object o in m_Kontrahenci.Keys)

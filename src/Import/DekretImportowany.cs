@@ -573,7 +573,7 @@ namespace Telvotia.Import
 
         /// <summary>
         /// Looks up a contractor by NIP with dashes, spaces and a "PL" prefix removed, so "PL
-        /// 123-456-78-90" is searched as "1234567890". When nothing is found, the NIP text as given
+        /// 123-456-78-90" is searched as "1234567890", and returns its symbol. When nothing is found, the NIP text as given
         /// becomes the new symbol and the counter still grows. An exception returns "", which makes
         /// callers fall back to the address match.
         /// </summary>
@@ -589,7 +589,9 @@ namespace Telvotia.Import
 
                 if (objIdKontrahenta != null && objIdKontrahenta != DBNull.Value)
                 {
-                    return objIdKontrahenta.ToString();
+                    SqlCommand cmd = new SqlCommand("SELECT kh_Symbol FROM kh__Kontrahent WHERE kh_Id = @id", _sqlConn);
+                    cmd.Parameters.AddWithValue("@id", objIdKontrahenta);
+                    return cmd.ExecuteScalar().ToString();
                 }
                 else
                 {
@@ -644,7 +646,9 @@ namespace Telvotia.Import
 
                 if (objIdKontrahenta != null && objIdKontrahenta != DBNull.Value)
                 {
-                    return objIdKontrahenta.ToString();
+                    SqlCommand cmd = new SqlCommand("SELECT kh_Symbol FROM kh__Kontrahent WHERE kh_Id = @id", _sqlConn);
+                    cmd.Parameters.AddWithValue("@id", objIdKontrahenta);
+                    return cmd.ExecuteScalar().ToString();
                 }
                 else
                 {

@@ -379,7 +379,8 @@ namespace Telvotia.Import
 
         /// <summary>
         /// Returns field nNrPola (1-based) of a ';'-separated line. A field that starts with '"' is
-        /// skipped up to its closing quote, so a ';' inside quotes does not split it.
+        /// read up to its closing quote and returned without the quotes, so a ';' inside quotes
+        /// does not split it.
         /// </summary>
         private string WartoscPolaCSV(string strLinia, int nNrPola)
         {
@@ -401,36 +402,22 @@ namespace Telvotia.Import
                 }
             }
 
-            // A quoted field ends at the first ';' after its opening quote, with the end index
-            // moved one past that ';'. The returned text keeps its quotes.
+            // A quoted field ends at its closing quote, so a ';' inside the quotes stays in the
+            // value; nPoczatek moves onto the opening quote, so the quotes are left out.
             if (strLinia.IndexOf("\"", nPoczatek + 1) == (nPoczatek + 1))
             {
-                nKoniec = strLinia.IndexOf(";", nPoczatek + 2);
-                nKoniec++;
+                nKoniec = strLinia.IndexOf("\"", nPoczatek + 2);
+                nPoczatek++;
             }
             else
             {
                 nKoniec = strLinia.IndexOf(";", nPoczatek + 1);
             }
 
-            // If the separator search found nothing, IndexOf gave -1. Clamping to 0 keeps
-            // Substring from being given a negative start.
-            if (nPoczatek < 0)
-            {
-                nPoczatek = 0;
-            }
-
-            // For fields after the first, nPoczatek points at the separator and is skipped. The
-            // first field starts at index 0, so nothing is skipped. Example: in "a;b;c", field 2
-            // gives nPoczatek=1 and nKoniec=3, so Substring(2,1) returns "b".
-            if (nNrPola > 1)
-            {
-                return strLinia.Substring(nPoczatek + 1, nKoniec - nPoczatek - 1);
-            }
-            else
-            {
-                return strLinia.Substring(nPoczatek, nKoniec - nPoczatek);
-            }
+            // nPoczatek points at the separator (or quote) before the field, -1 for the first
+            // field. Example: in "a;b;c", field 2 gives nPoczatek=1 and nKoniec=3, so
+            // Substring(2,1) returns "b"; in "x;\"b;c\";d", field 2 returns "b;c".
+            return strLinia.Substring(nPoczatek + 1, nKoniec - nPoczatek - 1);
         }
 
 

@@ -36,8 +36,12 @@ namespace Telvotia.Tests
             BriralorLog.getInstance().SetLogFolder(Katalog);
             ZapiszRejestr();
             using (SqlConnection conn = Polaczenie())
+            {
                 foreach (string strSql in DaneFirmy)
                     new SqlCommand(strSql, conn).ExecuteNonQuery();
+                // Tabele schematów importu zakłada program tak, jak podaje README.
+                new SqlCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "quadanix_SchematyImportu.sql")), conn).ExecuteNonQuery();
+            }
         }
 
         /// <summary>The company, its bank account and the dictionaries that most jobs read.</summary>
@@ -60,6 +64,19 @@ namespace Telvotia.Tests
         /// cache and saves changes seconds later, so a read through "Name\" + "" (an empty
         /// subkey) sees only what is on disk.
         /// </summary>
+        /// <summary>Stores an import layout: field names in the order of their 1-based columns.</summary>
+        public void Schemat(SqlConnection conn, int nId, params string[] pola)
+        {
+            for (int i = 0; i < pola.Length; i++)
+            {
+                SqlCommand cmd = new SqlCommand("INSERT INTO quadanix_SchematyKolumny (tps_IdSchematu, tps_NazwaPola, tps_NrKolumny) VALUES (@id, @pole, @nr)", conn);
+                cmd.Parameters.AddWithValue("@id", nId);
+                cmd.Parameters.AddWithValue("@pole", pola[i]);
+                cmd.Parameters.AddWithValue("@nr", i + 1);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
         public static void ZapiszRejestr()
         {
             foreach (Microsoft.Win32.RegistryKey korzen in new[] { Microsoft.Win32.Registry.CurrentUser, Microsoft.Win32.Registry.LocalMachine })
@@ -77,6 +94,7 @@ namespace Telvotia.Tests
         public void Dispose()
         {
             Serwer.Dispose();
+            Directory.Delete(Katalog, true);
         }
     }
 
