@@ -8,6 +8,13 @@ namespace Telvotia
 {
     public class SferaUtils
     {
+        // Zwalnia obiekt Sfery, gdy jest obiektem COM (zwykły obiekt .NET nie ma czego zwalniać)
+        private static void ZwolnijObiektCOM(object obiekt)
+        {
+            if (System.Runtime.InteropServices.Marshal.IsComObject(obiekt))
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(obiekt);
+        }
+
         public static InsERT.Subiekt UruchomSubiekta(string xmlPath)
         {
             try
@@ -73,7 +80,7 @@ namespace Telvotia
                         pozDst.Jm = pozSrc.Jm;
                         pozDst.IloscJm = pozSrc.IloscJm;
                         pozDst.CenaNettoPrzedRabatem = pozSrc.CenaNettoPrzedRabatem;
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(pozDst);
+                        ZwolnijObiektCOM(pozDst);
                     }
                     else
                     {
@@ -92,7 +99,7 @@ namespace Telvotia
             {
                 if (pozycje != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozycje);
+                    ZwolnijObiektCOM(pozycje);
                     pozycje = null;
                 }
             }
@@ -154,7 +161,7 @@ namespace Telvotia
                         }
                     }
                     pozDst.CenaNettoPrzedRabatem = pozSrc.CenaNettoPrzedRabatem;
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozDst);
+                    ZwolnijObiektCOM(pozDst);
                     pozDst = null;
                 }
                 return true;
@@ -168,7 +175,7 @@ namespace Telvotia
             {
                 if (pozycje != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozycje);
+                    ZwolnijObiektCOM(pozycje);
                     pozycje = null;
                 }
             }
@@ -209,7 +216,7 @@ namespace Telvotia
                     pozDst.VatId = pozSrc.VatId;
                     pozDst.Jm = pozSrc.Jm;
                     pozDst.IloscJm = pozSrc.IloscJm;
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozDst);
+                    ZwolnijObiektCOM(pozDst);
                     pozDst = null;
                 }
                 return true;
@@ -223,7 +230,7 @@ namespace Telvotia
             {
                 if (pozycje != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozycje);
+                    ZwolnijObiektCOM(pozycje);
                     pozycje = null;
                 }
             }
@@ -259,7 +266,7 @@ namespace Telvotia
                     pozDst.IloscJm = pozSrc.IloscJm;
                     pozDst.CenaNettoPrzedRabatem = pozSrc.CenaNettoPrzedRabatem;
                     pozDst.RabatProcent = pozSrc.RabatProcent;
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozDst);
+                    ZwolnijObiektCOM(pozDst);
                     pozDst = null;
                 }
 
@@ -274,7 +281,7 @@ namespace Telvotia
             {
                 if (pozycje != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozycje);
+                    ZwolnijObiektCOM(pozycje);
                     pozycje = null;
                 }
             }
@@ -326,7 +333,7 @@ namespace Telvotia
                         pozDst.IloscJm = pozSrc.IloscJm;
                         last_op = " pozDst.CenaNettoPrzedRabatem = pozSrc.CenaNettoPrzedRabatem; ";
                         pozDst.CenaNettoPrzedRabatem = pozSrc.CenaNettoPrzedRabatem;
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(pozDst);
+                        ZwolnijObiektCOM(pozDst);
                         pozDst = null;
                     }
                     catch (Exception es)
@@ -346,7 +353,7 @@ namespace Telvotia
             {
                 if (pozycje != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pozycje);
+                    ZwolnijObiektCOM(pozycje);
                     pozycje = null;
                 }
             }

@@ -51,6 +51,7 @@ namespace InsERT
             m_Conn = conn;
             m_nRodzaj = nRodzaj;
             Aktywny = true;
+            Identyfikator = DBNull.Value;
             Ceny = new TwCeny();
             for (int i = 0; i < 10; i++)
                 Ceny.Dodany(new TwCena());
@@ -115,11 +116,11 @@ namespace InsERT
                 throw new InvalidOperationException("Symbol towaru jest wymagany.");
             SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM tw__Towar WHERE tw_Symbol = @symbol AND tw_Id <> @id", m_Conn);
             cmd.Parameters.AddWithValue("@symbol", Symbol);
-            cmd.Parameters.AddWithValue("@id", Identyfikator ?? -1);
+            cmd.Parameters.AddWithValue("@id", Identyfikator is DBNull ? -1 : Identyfikator);
             if (Convert.ToInt32(cmd.ExecuteScalar()) > 0)
                 throw new InvalidOperationException("Towar o symbolu " + Symbol + " już istnieje.");
 
-            int nId = Identyfikator == null ? Zapis.NowyId(m_Conn, "tw__Towar", "tw_Id") : (int)Identyfikator;
+            int nId = Identyfikator is DBNull ? Zapis.NowyId(m_Conn, "tw__Towar", "tw_Id") : (int)Identyfikator;
             Dictionary<string, object> k = new Dictionary<string, object>();
             k["tw_Symbol"] = Symbol; k["tw_Nazwa"] = Nazwa ?? ""; k["tw_Opis"] = Opis; k["tw_Rodzaj"] = m_nRodzaj;
             k["tw_Zablokowany"] = !Aktywny; k["tw_Uwagi"] = Uwagi; k["tw_Charakterystyka"] = Charakterystyka;

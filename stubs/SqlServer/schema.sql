@@ -585,4 +585,7 @@ CREATE TABLE sl_KodCN (
   kcn_Kod varchar(255) COLLATE NOCASE,
   kcn_Nazwa varchar(255) COLLATE NOCASE
 );
+-- A fresh ERP database holds one row of goods and contractor parameters (price level names).
+INSERT INTO tw_Parametr (twp_Id, twp_NazwaCeny1, twp_NazwaCeny2, twp_NazwaCeny3) VALUES (1, 'Detaliczna', 'Hurtowa', 'Specjalna');
+INSERT INTO kh_ParametrG (khp_Id) VALUES (1);
 CREATE VIEW sysobjects AS SELECT name, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'X' END AS xtype, rowid AS id FROM sqlite_master;
