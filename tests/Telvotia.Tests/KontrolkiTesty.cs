@@ -1,0 +1,201 @@
+using System;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Telvotia.Controls;
+using Telvotia.Forms;
+using Xunit;
+
+namespace Telvotia.Tests
+{
+    [Collection("Baza")]
+    public class KontrolkiTesty : IDisposable
+    {
+        private Srodowisko m_Sr;
+        private SqlConnection m_Conn;
+        private Form m_Okno = new Form();
+
+        public KontrolkiTesty(Srodowisko sr)
+        {
+            m_Sr = sr;
+            m_Conn = sr.Polaczenie();
+            m_Okno.Show();
+        }
+
+        public void Dispose()
+        {
+            m_Okno.Close();
+        }
+
+        private T Dodaj<T>(T kontrolka) where T : Control
+        {
+            m_Okno.Controls.Add(kontrolka);
+            return kontrolka;
+        }
+
+        // Kliknięcie łącza kontrolki tak, jak robi to użytkownik.
+        public static void KliknijLacze(Control kontrolka)
+        {
+            LinkLabel lacze = kontrolka.Controls.OfType<LinkLabel>().First();
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(lacze, new object[] { new LinkLabelLinkClickedEventArgs(lacze.Links[0]) });
+        }
+
+        private static void Menu(Control kontrolka, string strPole)
+        {
+            ((ToolStripMenuItem)kontrolka.GetType().GetField(strPole, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kontrolka)).PerformClick();
+        }
+
+        [Fact]
+        public void ZakresDatZUstawieniamiIOknami()
+        {
+            WyborDaty daty = Dodaj(new WyborDaty());
+            daty.InitDefault();
+            Assert.Equal("'" + DateTime.Today.AddDays(-7).ToString("yyyyMMdd") + "' AND '" + DateTime.Today.ToString("yyyyMMdd") + "'", daty.GetCurrentVal());
+            Menu(daty, "bieżącyMiesiącToolStripMenuItem");
+            Assert.Equal(1, daty.m_dtDataOd.Day);
+            Assert.Equal(daty.m_dtDataOd.AddMonths(1).AddDays(-1), daty.m_dtDataDo);
+            using (new Uzytkownik(f =>
+            {
+                Uzytkownik.Kontrolka<DateTimePicker>(f, "dtOd").Value = new DateTime(2024, 2, 3);
+                Uzytkownik.Kontrolka<DateTimePicker>(f, "dtDo").Value = new DateTime(2024, 3, 4);
+                Uzytkownik.Kontrolka<Button>(f, "button2").PerformClick();
+                return true;
+            }))
+                Menu(daty, "dowolnyOkresToolStripMenuItem");
+            Assert.Equal("'20240203' AND '20240304'", daty.GetCurrentVal());
+            Assert.Contains("od: 2024-02-03 do 2024-03-04", daty.GetWholeCaption());
+            daty.SaveSettings("Okres");
+            using (new Uzytkownik(f =>
+            {
+                WyborMiesiacaForm miesiac = (WyborMiesiacaForm)f;
+                miesiac.cbMiesiac.SelectedIndex = 10;
+                miesiac.numRok.Value = 2023;
+                miesiac.btnOK.PerformClick();
+                return true;
+            }))
+                Menu(daty, "dowolnyMiesiącToolStripMenuItem");
+            Assert.Equal("'20231101' AND '20231130'", daty.GetCurrentVal());
+            Assert.Contains("listopad 2023", daty.GetWholeCaption());
+            daty.LoadSettings("Okres");
+            Assert.Equal("'20240203' AND '20240304'", daty.GetCurrentVal());
+
+            BriralorDateTimePicker data = Dodaj(new BriralorDateTimePicker());
+            data.SetCurrentVal("20240229");
+            Assert.Equal("20240229", data.GetCurrentVal());
+
+            BriralorApplication.getInstance().WriteIntToRegistry("Zakres2Typ", WyborDaty.DOWOLNY_OKRES);
+            BriralorApplication.getInstance().WriteStringToRegistry("Zakres2DataOd", "20240110");
+            BriralorApplication.getInstance().WriteStringToRegistry("Zakres2DataDo", "20240120");
+            BriralorApplication.getInstance().WriteIntToRegistry("Zakres2Uwzgledniaj", 1);
+            string strZakres = null;
+            using (new Uzytkownik(f =>
+            {
+                strZakres = (string)Uzytkownik.Kontrolka<WyborDaty>(f, "wyborDaty2").GetCurrentVal() + (Uzytkownik.Kontrolka<CheckBox>(f, "chZakres2").Checked ? " tak" : " nie");
+                f.Close();
+                return true;
+            }))
+                new WyborZakresowFrm().ShowDialog();
+            Assert.Equal("'20240110' AND '20240120' tak", strZakres);
+        }
+
+        [Fact]
+        public void WyborSciezkiPrzezOknoPliku()
+        {
+            WyborSciezki sciezka = Dodaj(new WyborSciezki());
+            sciezka.Init(WyborSciezki.TRYB_OPEN, "csv");
+            string strPlik = System.IO.Path.Combine(m_Sr.Katalog, "wybrany.csv");
+            System.IO.File.WriteAllText(strPlik, "x");
+            using (new Uzytkownik(f =>
+            {
+                // Okno pliku: nazwę pliku wpisuje się w edytowalne pole wyboru.
+                f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = strPlik;
+                f.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                return true;
+            }))
+                Uzytkownik.Kontrolka<Button>(sciezka, "button1").PerformClick();
+            Assert.Equal(strPlik, sciezka.Sciezka());
+            Assert.Equal(strPlik, sciezka.GetCurrentVal());
+            sciezka.SetCurrentVal("/inna/sciezka");
+            Assert.Equal("/inna/sciezka", sciezka.Sciezka());
+        }
+
+        [Fact]
+        public void ListySlownikowe()
+        {
+            new SqlCommand("INSERT INTO sl_GrupaTw (grt_Id, grt_Nazwa) VALUES (71, 'Chemia'), (72, 'Artykuły')", m_Conn).ExecuteNonQuery();
+            new SqlCommand("INSERT INTO fl__Flagi (flg_Id, flg_IdGrupy, flg_Numer, flg_Text) VALUES (5, 8, 1, 'Pilne')", m_Conn).ExecuteNonQuery();
+            new SqlCommand("INSERT INTO sl_FormaPlatnosci (fp_Id, fp_Nazwa, fp_Typ, fp_Termin) VALUES (3, 'Przelew 14 dni', 1, 14)", m_Conn).ExecuteNonQuery();
+            new SqlCommand("INSERT INTO pw_Pole (pwp_Id, pwp_TypObiektu, pwp_Pole, pwp_Nazwa, pwp_Typ) VALUES (11, -14, 'pwd_Kwota01', 'Kaucja', 4)", m_Conn).ExecuteNonQuery();
+
+            MagazynComboBox magazyn = Dodaj(new MagazynComboBox());
+            magazyn.SetConnection(m_Conn);
+            magazyn.Fill();
+            Assert.Equal(new[] { "(dowolny)", "Magazyn drugi", "Magazyn główny" }, magazyn.Items.Cast<ControlItem>().Select(i => i.Caption).ToArray());
+            magazyn.SetCurrentVal(2);
+            Assert.Equal(2, magazyn.GetCurrentVal());
+            Assert.Equal("Magazyn drugi", magazyn.Text);
+
+            GrupaTwComboBox grupa = Dodaj(new GrupaTwComboBox());
+            grupa.SetConnection(m_Conn);
+            grupa.Fill();
+            grupa.SetCurrentVal("72");
+            Assert.Equal(72, grupa.GetCurrentVal());
+
+            FlagaComboBox flaga = Dodaj(new FlagaComboBox());
+            flaga.SetConnection(m_Conn);
+            flaga.SetRodzajFlagi(8);
+            flaga.Fill();
+            Assert.Contains("Pilne", flaga.Items.Cast<ControlItem>().Select(i => i.Caption));
+            FormaPlatnosciComboBox forma = Dodaj(new FormaPlatnosciComboBox());
+            forma.SetConnection(m_Conn);
+            forma.FillBezDowolnego();
+            Assert.Contains(forma.Items.Cast<ControlItem>(), i => i.Caption.EndsWith("Przelew 14 dni") && i.Value.Equals(3));
+            PoleKwotoweTwComboBox pole = Dodaj(new PoleKwotoweTwComboBox());
+            pole.SetConnection(m_Conn);
+            pole.Fill();
+            Assert.Contains("Kaucja", pole.Items.Cast<ControlItem>().Select(i => i.Caption));
+
+            BriralorSignCombobox znak = Dodaj(new BriralorSignCombobox());
+            znak.Fill();
+            znak.SelectedIndex = 1;
+            Assert.NotNull(znak.GetCurrentVal());
+        }
+
+        [Fact]
+        public void ListyWielokrotnegoWyboru()
+        {
+            new SqlCommand("INSERT INTO sl_Kategoria (kat_Id, kat_Nazwa, kat_Typ, kat_Opis) VALUES (21, 'Zakupy', 1, ''), (22, 'Serwis', 1, '')", m_Conn).ExecuteNonQuery();
+            KategoriaLBMultibox kategorie = Dodaj(new KategoriaLBMultibox());
+            kategorie.Initialize("Kategoria", "Kategoria");
+            kategorie.SetConnection(m_Conn);
+            Assert.Equal("(-1)", kategorie.GetCurrentVal());
+            int nZmiany = 0;
+            kategorie.DataChanged += delegate { nZmiany++; };
+            using (new Uzytkownik(f =>
+            {
+                CheckedListBox lista = ((BriralorCheckBoxForm)f).clbLista;
+                lista.SetItemChecked(0, false);
+                for (int i = 0; i < lista.Items.Count; i++)
+                    if (((ControlItem)lista.Items[i]).Caption != "(dowolna)" && ((ControlItem)lista.Items[i]).Caption != "(brak)")
+                        lista.SetItemChecked(i, true);
+                ((BriralorCheckBoxForm)f).btnOK.PerformClick();
+                return true;
+            }))
+                KliknijLacze(kategorie);
+            Assert.Equal(1, nZmiany);
+            Assert.Equal("(22,21)", kategorie.GetCurrentVal());
+            Assert.Equal(new[] { 22, 21 }, kategorie.GetSelectedValues());
+            Assert.Equal("('22','21')", kategorie.GetSelectedStrings());
+            Assert.Equal("Serwis, Zakupy", kategorie.GetWholeCaption());
+
+            TypDokPrzLBMultibox typy = Dodaj(new TypDokPrzLBMultibox());
+            typy.Initialize("Typ", "Typ");
+            typy.SetConnection(m_Conn);
+            typy.SetCurrentVal("(655360,589824)");
+            Assert.Equal("(655360,589824)", typy.GetCurrentVal());
+            Assert.Equal("Przyjęcie zewnętrzne, Przesunięcie międzymagazynowe", typy.GetWholeCaption());
+        }
+    }
+}
