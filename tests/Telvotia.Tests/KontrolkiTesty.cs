@@ -197,5 +197,158 @@ namespace Telvotia.Tests
             Assert.Equal("(655360,589824)", typy.GetCurrentVal());
             Assert.Equal("Przyjęcie zewnętrzne, Przesunięcie międzymagazynowe", typy.GetWholeCaption());
         }
+    
+        private static void Klawisz(Control kontrolka, Keys klawisz)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(kontrolka, new object[] { new KeyEventArgs(klawisz) });
+        }
+
+        private void Towary()
+        {
+            if (Telvotia.DBUtils.Sql.IdTowaruFromSymbol("WYB-1", m_Conn) != null)
+                return;
+            new SqlCommand("INSERT INTO sl_GrupaTw (grt_Id, grt_Nazwa) VALUES (73, 'Wybór')", m_Conn).ExecuteNonQuery();
+            for (int i = 1; i <= 3; i++)
+                new SqlCommand("INSERT INTO tw__Towar (tw_Id, tw_Symbol, tw_Nazwa, tw_Rodzaj, tw_Zablokowany, tw_IdGrupa) VALUES (" + (3000 + i) + ", 'WYB-" + i +
+                    "', 'Wiertarka " + i + "', 1, 0, 73)", m_Conn).ExecuteNonQuery();
+            new SqlCommand("INSERT INTO kh__Kontrahent (kh_Id, kh_Symbol, kh_Zablokowany) VALUES (3101, 'ZETA', 0), (3102, 'OMEGA', 0)", m_Conn).ExecuteNonQuery();
+            new SqlCommand("INSERT INTO adr__Ewid (adr_Id, adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NIP) VALUES (31010, 3101, 1, 'Zeta Serwis', '111'), (31020, 3102, 1, 'Omega', '222')", m_Conn).ExecuteNonQuery();
+        }
+
+        [Fact]
+        public void WyborTowarowIKontrahentowPrzezOkna()
+        {
+            Towary();
+            TowarLBMultibox towary = Dodaj(new TowarLBMultibox());
+            towary.Initialize("Towary", "Towary");
+            towary.SetConnection(m_Conn);
+            towary.DataChanged += delegate { };
+            Assert.Equal("(-1)", towary.GetCurrentVal());
+            using (new Uzytkownik(f =>
+            {
+                Uzytkownik.Kontrolka<BriralorLBMultibox>(f, "lbGrupa").SetCurrentVal("(73)");
+                Uzytkownik.Kontrolka<BriralorCombobox>(f, "cbStatus").SetCurrentVal(-1);
+                DataGridView lista = Uzytkownik.Kontrolka<DataGridView>(f, "towaryGrid");
+                Assert.Equal(3, lista.Rows.Count);
+                lista.Rows[0].Cells["Zaznacz"].Value = true;
+                lista.Rows[2].Cells["Zaznacz"].Value = true;
+                Uzytkownik.Kontrolka<Button>(f, "btnAktualizuj").PerformClick();
+                return true;
+            }))
+                KliknijLacze(towary);
+            Assert.Equal("(3001,3003,-11)", towary.GetCurrentVal());
+            Assert.Equal(new[] { 3001, 3003 }, towary.ListaIdowArr());
+
+            TowarLBMultiboxEx towaryEx = Dodaj(new TowarLBMultiboxEx());
+            towaryEx.Initialize("Towary", "Towary");
+            towaryEx.InitAdditional("tw_Nazwa", "tw_Symbol", "tw_Id");
+            towaryEx.SetConnection(m_Conn);
+            towaryEx.DataChanged += delegate { };
+            using (new Uzytkownik(f =>
+            {
+                WyborZestawuForm zestaw = (WyborZestawuForm)f;
+                zestaw.txtFiltr.Text = "wiertarka";
+                Assert.Equal(3, zestaw.dgvLista.Rows.Count);
+                zestaw.dgvLista.Rows[1].Cells["Wybierz"].Value = true;
+                zestaw.btnOK.PerformClick();
+                return true;
+            }))
+                KliknijLacze(towaryEx);
+            Assert.Equal("tw_Id IN (3002)", towaryEx.GetCurrentVal());
+            Assert.Equal("WYB-2", towaryEx.GetWholeCaption());
+
+            KontrahentLBMultiboxEx kontrahenci = Dodaj(new KontrahentLBMultiboxEx());
+            kontrahenci.Initialize("Kontrahenci", "Kontrahenci");
+            kontrahenci.SetPolaAdresowe("adr_Nazwa", "adr_NIP", "kh_Symbol", "kh_Id");
+            kontrahenci.SetConnection(m_Conn);
+            kontrahenci.DataChanged += delegate { };
+            using (new Uzytkownik(f =>
+            {
+                WyborZestawuForm zestaw = (WyborZestawuForm)f;
+                zestaw.txtFiltr.Text = "serwis";
+                Assert.Equal(1, zestaw.dgvLista.Rows.Count);
+                zestaw.btnOK.PerformClick();
+                return true;
+            }))
+                KliknijLacze(kontrahenci);
+            Assert.Equal("(kh_Symbol LIKE '%serwis%' OR adr_Nazwa LIKE '%serwis%')", kontrahenci.GetCurrentVal());
+            Assert.Equal(1, Telvotia.DBUtils.Sql.TableFromQuery("SELECT kh_Id FROM kh__Kontrahent JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1 WHERE " +
+                kontrahenci.GetCurrentVal(), m_Conn).Rows.Count);
+        }
+
+        [Fact]
+        public void WyszukiwanieWTrakciePisania()
+        {
+            Towary();
+            BriralorInstynktTowaruCtrl towar = Dodaj(new BriralorInstynktTowaruCtrl());
+            towar.SetConnection(m_Conn);
+            TextBox pole = Uzytkownik.Kontrolka<TextBox>(towar, "txtWprowadzonyOpis");
+            // Klawisz dochodzi do tekstu nazwą klawisza: "wiertark" + A szuka "wiertarkA".
+            pole.Text = "wiertark";
+            Klawisz(pole, Keys.A);
+            WynikiInstynktuFrm wyniki = Application.OpenForms.OfType<WynikiInstynktuFrm>().Single();
+            DataGridView lista = wyniki.Controls.OfType<DataGridView>().Single();
+            Assert.Equal(3, lista.Rows.Count);
+            Klawisz(pole, Keys.Down);
+            Klawisz(wyniki, Keys.Return);
+            Assert.Equal("Wiertarka 1", towar.GetCurrentVal());
+            Assert.Equal(3001, towar.m_nIdObiektu);
+            Assert.False(wyniki.Visible);
+
+            BriralorInstynktKontrahentaCtrl kontrahent = Dodaj(new BriralorInstynktKontrahentaCtrl());
+            kontrahent.SetConnection(m_Conn);
+            pole = Uzytkownik.Kontrolka<TextBox>(kontrahent, "txtWprowadzonyOpis");
+            pole.Text = "omeg";
+            Klawisz(pole, Keys.A);
+            WynikiInstynktuKontrahentaFrm wynikiKh = Application.OpenForms.OfType<WynikiInstynktuKontrahentaFrm>().Single();
+            Klawisz(pole, Keys.Down);
+            Klawisz(wynikiKh, Keys.Return);
+            Assert.Equal("Omega", kontrahent.GetCurrentVal());
+            Assert.Equal(3102, kontrahent.m_nIdObiektu);
+
+            BriralorInstynktUniwersalnyCtrl dowolny = Dodaj(new BriralorInstynktUniwersalnyCtrl());
+            dowolny.SetConnection(m_Conn);
+            dowolny.m_strSql = "SELECT #TOP# mag_Id, mag_Nazwa FROM sl_Magazyn WHERE mag_Nazwa LIKE '%#WARUNEK#%'";
+            dowolny.m_strPoleId = "mag_Id";
+            dowolny.m_strPoleOpis = "mag_Nazwa";
+            dowolny.m_strPoleNazwa = "mag_Nazwa";
+            pole = Uzytkownik.Kontrolka<TextBox>(dowolny, "txtWprowadzonyOpis");
+            pole.Text = "drug";
+            Klawisz(pole, Keys.I);
+            WynikiInstynktuUniwersalnySQL wynikiSql = Application.OpenForms.OfType<WynikiInstynktuUniwersalnySQL>().Single();
+            Klawisz(pole, Keys.Down);
+            Klawisz(wynikiSql, Keys.Return);
+            Assert.Equal("Magazyn drugi", dowolny.GetCurrentVal());
+            Assert.Equal(2, dowolny.m_nIdObiektu);
+        }
+
+        [Fact]
+        public void EdycjaAdresu()
+        {
+            AdresFrm adres = Dodaj(new AdresFrm());
+            adres.m_strNazwa = "Firma";
+            adres.Initialize("Adres dostawy", "");
+            using (new Uzytkownik(f =>
+            {
+                EdycjaAdresuFrm edycja = (EdycjaAdresuFrm)f;
+                Assert.Equal("Firma", edycja.txtNazwa.Text);
+                edycja.txtAdres.Text = "Lipowa 3";
+                edycja.txtKod.Text = "30-001";
+                edycja.txtMiejscowosc.Text = "Kraków";
+                edycja.btnOK.PerformClick();
+                return true;
+            }))
+                KliknijLacze(adres);
+            Assert.Equal("Lipowa 3", adres.m_strAdres);
+            Assert.Equal("Kraków", adres.m_strMiejscowosc);
+            Assert.Contains("30-001 Kraków", adres.Controls.OfType<LinkLabel>().Single().Text);
+            using (new Uzytkownik(f =>
+            {
+                ((EdycjaAdresuFrm)f).txtAdres.Text = "inny";
+                return Uzytkownik.Odpowiedz(f, DialogResult.Cancel);
+            }))
+                KliknijLacze(adres);
+            Assert.Equal("Lipowa 3", adres.m_strAdres);
+        }
     }
 }
