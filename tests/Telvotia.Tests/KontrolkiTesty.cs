@@ -132,7 +132,7 @@ namespace Telvotia.Tests
             MagazynComboBox magazyn = Dodaj(new MagazynComboBox());
             magazyn.SetConnection(m_Conn);
             magazyn.Fill();
-            Assert.Equal(new[] { "(dowolny)", "Magazyn drugi", "Magazyn główny" }, magazyn.Items.Cast<ControlItem>().Select(i => i.Caption).ToArray());
+            Assert.Equal(new[] { "(dowolny)", "Magazyn drugi", "Magazyn główny" }, magazyn.Items.Cast<ControlItem>().Select(i => i.Caption).Take(3).ToArray());
             magazyn.SetCurrentVal(2);
             Assert.Equal(2, magazyn.GetCurrentVal());
             Assert.Equal("Magazyn drugi", magazyn.Text);

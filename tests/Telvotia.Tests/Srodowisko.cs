@@ -26,6 +26,9 @@ namespace Telvotia.Tests
             Directory.CreateDirectory(Katalog);
             Serwer = new TdsServer(Path.Combine(Katalog, "erp.db"), 0);
             Serwer.Start();
+            // Every run starts from empty program settings.
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Telvotia\TelvotiaTesty", false);
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"Software\Telvotia\TelvotiaTesty", false);
             BriralorApplication app = BriralorApplication.getInstance();
             app.SetName("TelvotiaTesty");
             app.WriteStringToRegistry("Serwer", Serwer_Adres);

@@ -14,6 +14,7 @@ namespace Telvotia.Tests
     {
         private Timer m_Timer = new Timer();
         private Func<Form, bool> m_Akcja;
+        private Exception m_Blad;
         private HashSet<Form> m_Obsluzone = new HashSet<Form>();
         public List<string> Okna = new List<string>();
 
@@ -32,8 +33,17 @@ namespace Telvotia.Tests
                         Form okno = f;
                         okno.BeginInvoke((Action)delegate
                         {
-                            if (!m_Akcja(okno))
-                                m_Obsluzone.Remove(okno);
+                            try
+                            {
+                                if (!m_Akcja(okno))
+                                    m_Obsluzone.Remove(okno);
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failed check closes the window, so the test ends instead of waiting.
+                                m_Blad = m_Blad ?? ex;
+                                okno.Close();
+                            }
                         });
                     }
             };
@@ -62,6 +72,8 @@ namespace Telvotia.Tests
         {
             m_Timer.Stop();
             m_Timer.Dispose();
+            if (m_Blad != null)
+                throw new Exception("Błąd w oknie: " + m_Blad.Message, m_Blad);
         }
     }
 }
