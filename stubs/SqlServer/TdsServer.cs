@@ -86,8 +86,14 @@ namespace SqlServerStandIn
         {
             int nPort = args.Length > 0 ? int.Parse(args[0]) : 1433;
             string strPlik = args.Length > 1 ? args[1] : "erp.db";
+            bool bNowa = !File.Exists(strPlik);
             TdsServer serwer = new TdsServer(strPlik, nPort);
             serwer.Start();
+            // An optional SQL file fills a new database (for example the example program's data).
+            if (bNowa && args.Length > 2)
+                using (SqliteConnection conn = serwer.Otworz())
+                using (SqliteCommand cmd = new SqliteCommand(File.ReadAllText(args[2]), conn))
+                    cmd.ExecuteNonQuery();
             Console.WriteLine("SQL Server stand-in on 127.0.0.1," + serwer.Port + " database " + strPlik);
             Thread.Sleep(Timeout.Infinite);
         }
