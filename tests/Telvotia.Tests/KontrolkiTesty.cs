@@ -35,7 +35,7 @@ namespace Telvotia.Tests
         }
 
         // Kliknięcie łącza kontrolki tak, jak robi to użytkownik.
-        public static void KliknijLacze(Control kontrolka)
+        private static void KliknijLacze(Control kontrolka)
         {
             LinkLabel lacze = kontrolka.Controls.OfType<LinkLabel>().First();
             typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
