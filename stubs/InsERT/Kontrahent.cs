@@ -133,15 +133,7 @@ namespace InsERT
 
         public void Zapisz()
         {
-            if (string.IsNullOrEmpty(Symbol))
-                throw new InvalidOperationException("Symbol kontrahenta jest wymagany.");
-            SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM kh__Kontrahent WHERE kh_Symbol = @symbol AND kh_Id <> @id", m_Conn);
-            cmd.Parameters.AddWithValue("@symbol", Symbol);
-            cmd.Parameters.AddWithValue("@id", Identyfikator is DBNull ? -1 : Identyfikator);
-            if (Convert.ToInt32(cmd.ExecuteScalar()) > 0)
-                throw new InvalidOperationException("Kontrahent o symbolu " + Symbol + " już istnieje.");
-
-            int nId = Identyfikator is DBNull ? Zapis.NowyId(m_Conn, "kh__Kontrahent", "kh_Id") : (int)Identyfikator;
+            int nId = Zapis.SprawdzSymbol(m_Conn, "kh__Kontrahent", "kh", Symbol, Identyfikator, "kontrahent");
             Dictionary<string, object> k = new Dictionary<string, object>();
             k["kh_Symbol"] = Symbol; k["kh_Zablokowany"] = !Aktywny; k["kh_AdresDostawy"] = AdresDostawy; k["kh_Osoba"] = Osoba; k["kh_Typ"] = (int)Typ;
             k["kh_IdGrupa"] = GrupaId; k["kh_Uwagi"] = Uwagi; k["kh_WWW"] = WWW; k["kh_Email"] = Email;

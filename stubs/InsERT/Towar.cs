@@ -112,15 +112,7 @@ namespace InsERT
 
         public void Zapisz()
         {
-            if (string.IsNullOrEmpty(Symbol))
-                throw new InvalidOperationException("Symbol towaru jest wymagany.");
-            SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM tw__Towar WHERE tw_Symbol = @symbol AND tw_Id <> @id", m_Conn);
-            cmd.Parameters.AddWithValue("@symbol", Symbol);
-            cmd.Parameters.AddWithValue("@id", Identyfikator is DBNull ? -1 : Identyfikator);
-            if (Convert.ToInt32(cmd.ExecuteScalar()) > 0)
-                throw new InvalidOperationException("Towar o symbolu " + Symbol + " już istnieje.");
-
-            int nId = Identyfikator is DBNull ? Zapis.NowyId(m_Conn, "tw__Towar", "tw_Id") : (int)Identyfikator;
+            int nId = Zapis.SprawdzSymbol(m_Conn, "tw__Towar", "tw", Symbol, Identyfikator, "towar");
             Dictionary<string, object> k = new Dictionary<string, object>();
             k["tw_Symbol"] = Symbol; k["tw_Nazwa"] = Nazwa ?? ""; k["tw_Opis"] = Opis; k["tw_Rodzaj"] = m_nRodzaj;
             k["tw_Zablokowany"] = !Aktywny; k["tw_Uwagi"] = Uwagi; k["tw_Charakterystyka"] = Charakterystyka;

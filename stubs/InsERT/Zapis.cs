@@ -15,6 +15,19 @@ namespace InsERT
             return Convert.ToInt32(cmd.ExecuteScalar());
         }
 
+        /// <summary>The ERP refuses to save an object whose symbol another row of the table has; returns its id.</summary>
+        internal static int SprawdzSymbol(SqlConnection conn, string strTabela, string strPrefiks, string strSymbol, object oId, string strObiekt)
+        {
+            if (string.IsNullOrEmpty(strSymbol))
+                throw new InvalidOperationException("Brak symbolu: " + strObiekt + ".");
+            SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM " + strTabela + " WHERE " + strPrefiks + "_Symbol = @symbol AND " + strPrefiks + "_Id <> @id", conn);
+            cmd.Parameters.AddWithValue("@symbol", strSymbol);
+            cmd.Parameters.AddWithValue("@id", oId is DBNull ? -1 : oId);
+            if (Convert.ToInt32(cmd.ExecuteScalar()) > 0)
+                throw new InvalidOperationException(char.ToUpper(strObiekt[0]) + strObiekt.Substring(1) + " o symbolu " + strSymbol + " już istnieje.");
+            return oId is DBNull ? NowyId(conn, strTabela, strPrefiks + "_Id") : (int)oId;
+        }
+
         /// <summary>Inserts or updates the row whose strPoleId is nId with the given columns.</summary>
         internal static void ZapiszWiersz(SqlConnection conn, string strTabela, string strPoleId, int nId, IDictionary<string, object> kolumny)
         {
