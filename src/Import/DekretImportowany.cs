@@ -646,9 +646,7 @@ namespace Telvotia.Import
 
                 if (objIdKontrahenta != null && objIdKontrahenta != DBNull.Value)
                 {
-                    SqlCommand cmd = new SqlCommand("SELECT kh_Symbol FROM kh__Kontrahent WHERE kh_Id = @id", _sqlConn);
-                    cmd.Parameters.AddWithValue("@id", objIdKontrahenta);
-                    return cmd.ExecuteScalar().ToString();
+                    return objIdKontrahenta.ToString();
                 }
                 else
                 {
