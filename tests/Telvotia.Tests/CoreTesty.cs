@@ -87,6 +87,10 @@ namespace Telvotia.Tests
                 Thread.Sleep(100);
             Assert.NotNull(app._infoQueryFrm);
             Assert.Null(app.TableFromQueryWait("SELECT * FROM nie_ma_tabeli", conn));
+            // Each wait dialog closes itself once its query has ended.
+            for (int i = 0; i < 50 && Application.OpenForms.OfType<DlugieZapytanieDoBazyFrm>().Any(); i++)
+                Thread.Sleep(100);
+            Assert.Empty(Application.OpenForms.OfType<DlugieZapytanieDoBazyFrm>());
         }
 
         [Fact]
