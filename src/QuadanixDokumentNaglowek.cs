@@ -305,6 +305,7 @@ where dok_Id = " + nIdDokumentu.ToString(), conn);
                 WartoscVATPLN = (decimal)dtNagl.Rows[0]["WartoscVATPLN"];
                 lastOp = "31";
                 CenyTyp = (int)dtNagl.Rows[0]["CenyTyp"];
+                NrCeny = (int)dtNagl.Rows[0]["NrCeny"];
                 lastOp = "32";
                 // The rate has no Isnull, so a null rate throws here, before the currency branch.
                 WalutaKurs = (decimal)dtNagl.Rows[0]["WalutaKurs"];

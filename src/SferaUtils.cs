@@ -40,7 +40,7 @@ namespace Telvotia
                 InsERT.SuPozycja pozRetValue = null;
                 foreach (InsERT.SuPozycja poz in dok.Pozycje)
                 {
-                    if (poz.TowarId != null && (int)(poz.TowarId) == nIdTowaru)
+                    if (poz.TowarId != null && poz.TowarId.ToString() != "" && (int)(poz.TowarId) == nIdTowaru)
                     {
                         pozRetValue = poz;
                     }
@@ -63,7 +63,8 @@ namespace Telvotia
                 foreach (InsERT.SuPozycja pozSrc in dokSrc.Pozycje)
                 {
                     InsERT.SuPozycja pozDst = null;
-                    pozDst = ZnajdzPozycjeTowaruNaDokumencie(dokDst, (int)(pozSrc.TowarId));
+                    if (pozSrc.TowarId.ToString() != "")
+                        pozDst = ZnajdzPozycjeTowaruNaDokumencie(dokDst, (int)(pozSrc.TowarId));
                     pozycje = dokDst.Pozycje;
                     if (pozDst == null)
                     {
@@ -153,7 +154,7 @@ namespace Telvotia
                         {
                             try
                             {
-                                pozSrc.Dysponuj(wynik, pozSrc.IloscJm);
+                                pozDst.Dysponuj(wynik, pozSrc.IloscJm);
                             }
                             catch(Exception es)
                             {

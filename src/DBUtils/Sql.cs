@@ -2888,6 +2888,11 @@ ORDER BY dok_DataWyst DESC, dok_Id DESC            ";
                                 strCol = strColTemp.Replace("#NAZWA#", dt.ToString("yyyy-MM-dd"));
                                 strCol = strCol.Replace("#ALIGN#", " align='left'");
                             }
+                            else
+                            {
+                                strCol = strColTemp.Replace("#NAZWA#", "");
+                                strCol = strCol.Replace("#ALIGN#", " align='left'");
+                            }
 
                         }
                         else if (tbl.Columns[iCol].DataType == System.Type.GetType("System.Int32"))

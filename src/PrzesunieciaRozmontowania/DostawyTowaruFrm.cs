@@ -23,6 +23,11 @@ namespace PrzesunieciaRozmontowania
          public int m_nIdGlowny;
          public string m_strNazwaTowaru;
         public decimal m_cyIloscPotrzebna;
+         /// <summary>
+         /// After OK: mr_Id, mag_Id and the typed quantity of each listed delivery with a quantity
+         /// to move above 0; empty otherwise.
+         /// </summary>
+         public DataTable m_tblDostawyDoPrzesuniecia = new DataTable();
         public DostawyTowaruFrm()
         {
             _strFormName = "DostawyTowarFrm";
@@ -38,8 +43,13 @@ namespace PrzesunieciaRozmontowania
         }
         private void Zapisz()
         {
-
-
+            briralorGrid1.EndEdit();
+            m_tblDostawyDoPrzesuniecia.Columns.Add("mr_Id", typeof(int));
+            m_tblDostawyDoPrzesuniecia.Columns.Add("mag_Id", typeof(int));
+            m_tblDostawyDoPrzesuniecia.Columns.Add("Ilość do przesunięcia", typeof(decimal));
+            foreach (DataGridViewRow wiersz in briralorGrid1.Rows)
+                if (Convert.ToDecimal(wiersz.Cells["Ilość do przesunięcia"].Value) > 0)
+                    m_tblDostawyDoPrzesuniecia.Rows.Add(wiersz.Cells["mr_Id"].Value, wiersz.Cells["mag_Id"].Value, wiersz.Cells["Ilość do przesunięcia"].Value);
         }
 
          private void RefreshGrid()

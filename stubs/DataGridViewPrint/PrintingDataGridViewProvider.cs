@@ -40,8 +40,10 @@ namespace Printing.DataGridViewPrint.DotNet2.Tools
 
         public override void Rysuj(Graphics g, RectangleF obszar)
         {
+            // NoClip: Mono's print surface drops a string clipped to its layout rectangle.
             using (Brush pedzel = new SolidBrush(ForeColor))
-                g.DrawString(Title, Font, pedzel, obszar, Format);
+            using (StringFormat format = new StringFormat(Format) { FormatFlags = Format.FormatFlags | StringFormatFlags.NoClip })
+                g.DrawString(Title, Font, pedzel, obszar, format);
         }
     }
 
@@ -121,7 +123,7 @@ namespace Printing.DataGridViewPrint.DotNet2.Tools
                 RectangleF komorka = new RectangleF(x, y, kol.Width * fSkala, fWysokosc);
                 string strTekst = wiersz == null ? kol.HeaderText : Convert.ToString(wiersz.Cells[kol.Index].FormattedValue);
                 g.DrawRectangle(Pens.Black, komorka.X, komorka.Y, komorka.Width, komorka.Height);
-                g.DrawString(strTekst, czcionka, Brushes.Black, komorka, new StringFormat { Trimming = StringTrimming.EllipsisCharacter });
+                g.DrawString(strTekst, czcionka, Brushes.Black, komorka, new StringFormat(StringFormatFlags.NoClip) { Trimming = StringTrimming.EllipsisCharacter });
                 x += komorka.Width;
             }
             return y + fWysokosc;

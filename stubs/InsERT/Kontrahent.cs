@@ -2,7 +2,7 @@
 // and its collections). Zapisz stores the contractor in kh__Kontrahent with its main address
 // (adr__Ewid type 1), delivery address (type 11), correspondence address (type 2), phones
 // (tel__Ewid), bank accounts (rb__RachBankowy), features (kh_CechaKh) and own fields (pw_Dane);
-// Wczytaj loads the main row back. Wyswietl stands for the program's edit window.
+// Wczytaj loads all of that back. Wyswietl stands for the program's edit window.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -195,6 +195,20 @@ namespace InsERT
             return nIdAdresu;
         }
 
+        // Adres danego typu do właściwości z przedrostkiem (AdrDostNazwa, ..., CrmWojewodztwo); false, gdy go nie ma.
+        private bool WczytajAdres(int nId, int nTyp, string strPrzedrostek)
+        {
+            foreach (DataRow a in Zapis.Tabela(m_Conn, "SELECT adr_TypAdresu, adr_Nazwa AS Nazwa, adr_Ulica AS Ulica, adr_NrDomu AS NrDomu, adr_NrLokalu AS NrLokalu, " +
+                "adr_Kod AS KodPocztowy, adr_Miejscowosc AS Miejscowosc, adr_IdPanstwo AS Panstwo, adr_IdWojewodztwo AS Wojewodztwo FROM adr__Ewid WHERE adr_IdObiektu = @id", nId).Rows)
+                if (Convert.ToInt32(a[0]) == nTyp)
+                {
+                    for (int i = 1; i < a.Table.Columns.Count; i++)
+                        GetType().GetProperty(strPrzedrostek + a.Table.Columns[i].ColumnName).SetValue(this, Zapis.Wartosc(a, a.Table.Columns[i].ColumnName), null);
+                    return true;
+                }
+            return false;
+        }
+
         internal void Wczytaj(int nId)
         {
             DataRow r = Zapis.Wczytaj(m_Conn, "SELECT * FROM kh__Kontrahent LEFT JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1 WHERE kh_Id = @id", nId);
@@ -207,6 +221,24 @@ namespace InsERT
             GrupaId = Zapis.Wartosc(r, "kh_IdGrupa");
             Uwagi = (string)Zapis.Wartosc(r, "kh_Uwagi");
             Email = (string)Zapis.Wartosc(r, "kh_Email");
+            AdresDostawy = Convert.ToBoolean(r["kh_AdresDostawy"]);
+            Typ = (KontrahentTypEnum)Convert.ToInt32(Zapis.Wartosc(r, "kh_Typ") ?? (int)Typ);
+            WWW = (string)Zapis.Wartosc(r, "kh_WWW");
+            REGON = (string)Zapis.Wartosc(r, "kh_Regon");
+            GaduGadu = (string)Zapis.Wartosc(r, "kh_GG");
+            Powitanie = (string)Zapis.Wartosc(r, "kh_Powitanie");
+            AnalitykaOdbiorcy = (string)Zapis.Wartosc(r, "kh_NrAnalitykaO");
+            AnalitykaDostawcy = (string)Zapis.Wartosc(r, "kh_NrAnalitykaD");
+            PodatnikVatUE = Convert.ToBoolean(r["kh_PodVATZarejestrowanyWUE"]);
+            CzynnyPodatnikVAT = Convert.ToBoolean(r["kh_CzynnyPodatnikVAT"]);
+            OdbiorcaDetaliczny = Convert.ToBoolean(r["kh_OdbiorcaDetaliczny"]);
+            KredytKupiecki = Convert.ToBoolean(r["kh_KredytKupiecki"]);
+            KredytMaksWartosc = Convert.ToDecimal(Zapis.Wartosc(r, "kh_MaxWartKred") ?? 0m);
+            KredytMaksWartoscDokumentu = Convert.ToDecimal(Zapis.Wartosc(r, "kh_MaxWartDokKred") ?? 0m);
+            KredytMaksLiczbaDokumentow = Convert.ToInt32(Zapis.Wartosc(r, "kh_MaxDokKred") ?? 0);
+            KredytMaksLiczbaDniSpoznienia = Convert.ToInt32(Zapis.Wartosc(r, "kh_MaxDniSp") ?? 0);
+            for (int i = 1; i <= 8; i++)
+                GetType().GetProperty("Pole" + i).SetValue(this, Zapis.Wartosc(r, "kh_Pole" + i), null);
             Nazwa = (string)Zapis.Wartosc(r, "adr_Nazwa");
             NazwaPelna = (string)Zapis.Wartosc(r, "adr_NazwaPelna");
             NIP = (string)Zapis.Wartosc(r, "adr_NIP");
@@ -216,6 +248,9 @@ namespace InsERT
             KodPocztowy = (string)Zapis.Wartosc(r, "adr_Kod");
             Miejscowosc = (string)Zapis.Wartosc(r, "adr_Miejscowosc");
             Panstwo = Zapis.Wartosc(r, "adr_IdPanstwo");
+            Wojewodztwo = Zapis.Wartosc(r, "adr_IdWojewodztwo");
+            WczytajAdres(nId, 11, "AdrDost");
+            CrmAdresKorespondencyjny = WczytajAdres(nId, 2, "Crm");
             foreach (DataRow t in Zapis.Tabela(m_Conn, "SELECT tel_Numer, tel_Rodzaj FROM tel__Ewid INNER JOIN adr__Ewid ON adr_Id = tel_IdAdresu WHERE adr_IdObiektu = @id AND adr_TypAdresu = 1", nId).Rows)
                 Telefony.Dodany(new KhTelefon { Numer = (string)t[0], Rodzaj = Convert.ToInt32(t[1]) == 2 });
             foreach (DataRow t in Zapis.Tabela(m_Conn, "SELECT rb_Numer, rb_Nazwa FROM rb__RachBankowy WHERE rb_IdObiektu = @id AND rb_TypObiektu = 1", nId).Rows)

@@ -183,6 +183,11 @@ namespace InsERT
             NazwaDlaUF = Zapis.Wartosc(r, "tw_UrzNazwa");
             PLU = Zapis.Wartosc(r, "tw_PLU");
             WWW = Zapis.Wartosc(r, "tw_WWW");
+            StanMin = Convert.ToDecimal(Zapis.Wartosc(r, "tw_StanMin") ?? 0m);
+            Masa = Convert.ToDecimal(Zapis.Wartosc(r, "tw_Masa") ?? 0m);
+            Objetosc = Convert.ToDecimal(Zapis.Wartosc(r, "tw_Objetosc") ?? 0m);
+            DoSklepuInternetowego = Convert.ToBoolean(r["tw_SklepInternetowy"]);
+            DoSerwisuAukcyjnego = Convert.ToBoolean(r["tw_SerwisAukcyjny"]);
             IntrastatKodWgCN = (string)Zapis.Wartosc(r, "tw_KodCN");
             if (Zapis.Wartosc(r, "tw_JednMiary") != null)
                 ((TwJm)Miary.get_Element(1)).Kod = (string)r["tw_JednMiary"];

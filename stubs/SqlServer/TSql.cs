@@ -433,7 +433,9 @@ namespace SqlServerStandIn
         private static readonly string[] m_FunkcjeTypuArgumentu = { "IFNULL", "COALESCE", "SUM", "MIN", "MAX", "AVG", "ABS", "ROUND" };
 
         // Kolumna wyniku "wyrażenie AS alias" ma typ kolumny, od której zaczyna się wyrażenie
-        // (także jako pierwszy argument IFNULL, SUM, MAX, ...), jak w SQL Server.
+        // (także jako pierwszy argument IFNULL, SUM, MAX, ...), jak w SQL Server; rachunek na
+        // kolumnie money lub decimal daje decimal. Kolumna bez nazwy, którą SQLite nazywa
+        // tekstem wyrażenia, dostaje typ tak samo.
         private static void Wskazowki(List<string> t, Dictionary<string, string> typy)
         {
             Dictionary<string, string> kolumny;
@@ -455,15 +457,45 @@ namespace SqlServerStandIn
                     if (t[j] == "(" && n-- == 0) break;
                     if (n == 0 && (t[j] == "," || Slowo(t[j], "SELECT") || Slowo(t[j], "DISTINCT"))) break;
                 }
-                int k = Nastepny(t, j);
-                if (k < t.Count && Array.IndexOf(m_FunkcjeTypuArgumentu, t[k].ToUpperInvariant()) >= 0 && Nastepny(t, k) < t.Count && t[Nastepny(t, k)] == "(")
-                    k = Nastepny(t, Nastepny(t, k));
-                if (k + 2 < t.Count && t[k + 1] == ".")
-                    k += 2;
-                string strTyp;
-                if (k < i && kolumny.TryGetValue(t[k].Trim('[', ']').ToLowerInvariant(), out strTyp))
+                string strTyp = TypWyrazenia(t, j, i, kolumny);
+                if (strTyp != null)
                     typy[strAlias] = strTyp;
             }
+            int nPoziom = 0, nOd = t.FindIndex(x => Slowo(x, "SELECT"));
+            bool bAlias = false;
+            for (int i = nOd + 1; nOd >= 0 && i <= t.Count && nPoziom >= 0; i++)
+            {
+                if (i < t.Count && t[i] == "(") nPoziom++;
+                if (i < t.Count && t[i] == ")") nPoziom--;
+                if (i < t.Count && nPoziom == 0 && Slowo(t[i], "AS")) bAlias = true;
+                if (i < t.Count && (nPoziom != 0 || (t[i] != "," && !Slowo(t[i], "FROM") && !Slowo(t[i], "LIMIT"))))
+                    continue;
+                if (Slowo(PierwszeSlowo(t, nOd + 1), "DISTINCT"))
+                    nOd = Nastepny(t, nOd);
+                string strTyp = bAlias ? null : TypWyrazenia(t, nOd, i, kolumny);
+                if (strTyp != null)
+                    typy[Zlacz(t.GetRange(nOd + 1, i - nOd - 1)).Trim().ToLowerInvariant()] = strTyp;
+                if (i == t.Count || t[i] != ",")
+                    break;
+                nOd = i;
+                bAlias = false;
+            }
+        }
+
+        // Typ wyrażenia między tokenami j i i (bez nich) według kolumny, od której się zaczyna.
+        private static string TypWyrazenia(List<string> t, int j, int i, Dictionary<string, string> kolumny)
+        {
+            int k = Nastepny(t, j);
+            while (k < i && (t[k] == "(" || (Array.IndexOf(m_FunkcjeTypuArgumentu, t[k].ToUpperInvariant()) >= 0 && Nastepny(t, k) < t.Count && t[Nastepny(t, k)] == "(")))
+                k = Nastepny(t, t[k] == "(" ? k : Nastepny(t, k));
+            if (k + 2 < t.Count && t[k + 1] == ".")
+                k += 2;
+            string strTyp;
+            if (k >= i || !kolumny.TryGetValue(t[k].Trim('[', ']').ToLowerInvariant(), out strTyp))
+                return null;
+            if (!t.GetRange(k, i - k).Exists(x => x == "+" || x == "-" || x == "*" || x == "/"))
+                return strTyp;
+            return strTyp.Contains("money") || strTyp.Contains("dec") || strTyp.Contains("numeric") ? "decimal" : null;
         }
 
         private static readonly string[] m_FunkcjeTekstowe = { "LTRIM", "RTRIM", "TRIM", "SUBSTR", "UPPER", "LOWER", "REPLACE", "STRFTIME" };

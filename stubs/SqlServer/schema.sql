@@ -64,6 +64,7 @@ CREATE TABLE tw_Cena (
   tc_CenaNetto8 money real,
   tc_CenaNetto9 money real,
   tc_CenaNetto10 money real,
+  tc_CenaBrutto0 money real,
   tc_CenaBrutto1 money real,
   tc_CenaBrutto2 money real,
   tc_CenaBrutto3 money real,
@@ -74,6 +75,7 @@ CREATE TABLE tw_Cena (
   tc_CenaBrutto8 money real,
   tc_CenaBrutto9 money real,
   tc_CenaBrutto10 money real,
+  tc_Narzut0 money real,
   tc_Narzut1 money real,
   tc_Narzut2 money real,
   tc_Narzut3 money real,
@@ -84,6 +86,7 @@ CREATE TABLE tw_Cena (
   tc_Narzut8 money real,
   tc_Narzut9 money real,
   tc_Narzut10 money real,
+  tc_Marza0 money real,
   tc_Marza1 money real,
   tc_Marza2 money real,
   tc_Marza3 money real,
@@ -94,6 +97,7 @@ CREATE TABLE tw_Cena (
   tc_Marza8 money real,
   tc_Marza9 money real,
   tc_Marza10 money real,
+  tc_Zysk0 money real,
   tc_Zysk1 money real,
   tc_Zysk2 money real,
   tc_Zysk3 money real,
@@ -389,7 +393,7 @@ CREATE TABLE pd_Uzytkownik (
 );
 CREATE TABLE pd_Blokada (
   bl_Id int,
-  bl_BlokadaSubiekt bit NOT NULL DEFAULT 0
+  bl_BlokadaSubiekt datetime
 );
 CREATE TABLE pw_Pole (
   pwp_Id int,

@@ -165,6 +165,11 @@ namespace Telvotia.Tests
             Assert.Equal(100m, Cena(616, "tc_CenaNetto1"));
             Assert.Equal(123m, Cena(616, "tc_CenaBrutto1"));
             Assert.Throws<FormatException>(() => TowarUtils.ZmienCeneZbiorczo("1,,2", 5m, 1, true, m_Conn));
+            Towar(617, "C617");
+            Sql_("UPDATE tw_Cena SET tc_CenaNetto0 = 90 WHERE tc_IdTowar = 617");
+            TowarUtils.ZmienCene(617, 135.30m, 0, false, m_Conn);
+            Assert.Equal(110m, Cena(617, "tc_CenaNetto0"));
+            Assert.Equal(135.30m, Cena(617, "tc_CenaBrutto0"));
         }
 
         [Fact]
@@ -188,6 +193,10 @@ namespace Telvotia.Tests
             Assert.Equal(1803m, Sql.PobierzCene(601, 3, m_Conn));
             Assert.Equal(1202m, Sql.PobierzCene(601, -2, m_Conn));
             Assert.Equal(0m, Sql.OstatniaCenaZakupu(601, m_Conn));
+            Towar(603, "ZERO");
+            Sql_("INSERT INTO dok__Dokument (dok_Id, dok_Typ, dok_DataWyst) VALUES (72, 1, '2024-01-05 00:00:00')");
+            Sql_("INSERT INTO dok_Pozycja (ob_Id, ob_DokHanId, ob_TowId, ob_CenaNetto, ob_Ilosc, ob_IloscMag) VALUES (702, 72, 603, 10, 1, 0)");
+            Assert.Equal(0m, Sql.OstatniaCenaZakupu(603, m_Conn));
             Sql_("INSERT INTO dok__Dokument (dok_Id, dok_Typ, dok_DataWyst) VALUES (70, 1, '2024-01-10 00:00:00'), (71, 1, '2024-02-10 00:00:00')");
             Sql_("INSERT INTO dok_Pozycja (ob_Id, ob_DokHanId, ob_TowId, ob_CenaNetto, ob_Ilosc, ob_IloscMag) VALUES (700, 70, 601, 10, 1, 1), (701, 71, 601, 12.5, 2, 2)");
             Assert.Equal(12.5m, Sql.OstatniaCenaZakupu(601, m_Conn));
@@ -205,7 +214,7 @@ namespace Telvotia.Tests
             Sql_("INSERT INTO sl_Kategoria (kat_Id, kat_Nazwa, kat_Typ, kat_Opis) VALUES (3, 'Sprzedaż', 2, '')");
             Sql_("INSERT INTO dok__Dokument (dok_Id, dok_Typ, dok_Podtyp, dok_MagId, dok_NrPelny, dok_NrPelnyOryg, dok_PlatnikId, dok_OdbiorcaId, dok_DataWyst, dok_DataMag, " +
                 "dok_KatId, dok_Tytul, dok_Waluta, dok_WalutaKurs, dok_WartNetto, dok_WartVAT, dok_WartBrutto, dok_KwGotowka, dok_CenyPoziom, dok_MechanizmPodzielonejPlatnosci) VALUES " +
-                "(80, 2, 1, 1, 'FS 1/2024', 'ORG/1', 511, 511, '2024-03-05 00:00:00', '2024-03-04 00:00:00', 3, 'Faktura', 'PLN', 1, 100, 23, 123, 123, 1, 0)");
+                "(80, 2, 1, 1, 'FS 1/2024', 'ORG/1', 511, 511, '2024-03-05 00:00:00', '2024-03-04 00:00:00', 3, 'Faktura', 'PLN', 1, 100, 23, 123, 123, 2, 0)");
             Sql_("INSERT INTO dok_Pozycja (ob_Id, ob_DokHanId, ob_TowId, ob_JM, ob_Ilosc, ob_CenaNetto, ob_CenaBrutto, ob_VatId, ob_WartNetto, ob_WartVAT, ob_WartBrutto) " +
                 "VALUES (800, 80, 621, 'szt.', 4, 25, 30.75, 1, 90, 20.7, 110.7)");
             QuadanixDokumentNaglowek dok = new QuadanixDokumentNaglowek(80, m_Conn);
@@ -218,6 +227,7 @@ namespace Telvotia.Tests
             Assert.Equal(2 * 65536 + 1, dok.TypDlugi);
             Assert.Equal("Magazyn główny", dok.MagazynNazwa);
             Assert.False(dok.PodzielonaPlatnosc);
+            Assert.Equal(2, dok.NrCeny);
             QuadanixDokumentPozycja poz = new QuadanixDokumentPozycja(800, m_Conn);
             Assert.Equal("DOK1", poz.SymbolTowaru);
             Assert.Equal("Towar", poz.RodzajTowaru);
@@ -332,6 +342,13 @@ namespace Telvotia.Tests
             Assert.Contains("<TH BGCOLOR='#c0c0c0'>Kwota</TH>", strHtml);
             Assert.Contains(">Młotek</TD>", strHtml);
             Assert.Contains("12", Sql.DataTableToHtmlEx(dt));
+            dt.Columns.Add("Data", typeof(DateTime));
+            dt.Rows[0]["Data"] = new DateTime(2024, 5, 6);
+            dt.Rows.Add("Obcęgi", 3m);
+            string strHtmlEx = Sql.DataTableToHtmlEx(dt);
+            Assert.Contains("<TD align='left'>2024-05-06</TD>", strHtmlEx);
+            Assert.Contains("<TD align='left'></TD>", strHtmlEx);
+            Assert.DoesNotContain("#ALIGN#", strHtmlEx);
             using (System.Windows.Forms.DataGridView grid = new System.Windows.Forms.DataGridView())
             using (System.Windows.Forms.Form okno = new System.Windows.Forms.Form())
             {

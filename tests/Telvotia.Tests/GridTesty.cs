@@ -236,6 +236,29 @@ namespace Telvotia.Tests
             }))
                 Klawisz(Keys.Control | Keys.P);
             Assert.True(nStrony >= 1);
+
+            // Wydruk na drukarkę PDF (CUPS, ustawioną przez .ci/run): tytuł, nagłówki i wartości w tekście pliku.
+            string strKatalog = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            DateTime dtOd = DateTime.Now.AddSeconds(-1);
+            m_Grid.ReInitializePrint();
+            using (new Uzytkownik(f => Uzytkownik.Odpowiedz(f, DialogResult.OK)))
+                Assert.Equal(DialogResult.OK, m_Grid.DrukujListeImmidiate());
+            string strTekst = "";
+            for (int i = 0; i < 60 && !strTekst.Contains("G010"); i++)
+            {
+                System.Threading.Thread.Sleep(500);
+                foreach (string strPdf in Directory.Exists(strKatalog) ? Directory.GetFiles(strKatalog, "*.pdf") : new string[0])
+                    if (File.GetLastWriteTime(strPdf) >= dtOd)
+                    {
+                        System.Diagnostics.Process pdf = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + strPdf + "\" -")
+                            { UseShellExecute = false, RedirectStandardOutput = true });
+                        strTekst = pdf.StandardOutput.ReadToEnd();
+                        pdf.WaitForExit();
+                    }
+            }
+            Assert.Contains("Towary testowe", strTekst);
+            Assert.Contains("tw_Symbol", strTekst);
+            Assert.Contains("Towar 10", strTekst);
         }
     
         [Fact]

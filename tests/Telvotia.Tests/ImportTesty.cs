@@ -49,6 +49,8 @@ namespace Telvotia.Tests
             Towar stary = m_Subiekt.TowaryManager.DodajTowar();
             stary.Symbol = "IMP-OLD";
             stary.Nazwa = "Stara nazwa";
+            stary.Masa = 2.5m;
+            stary.StanMin = 3;
             stary.Zapisz();
             Towar zablokowany = m_Subiekt.TowaryManager.DodajTowar();
             zablokowany.Symbol = "IMP-BLK";
@@ -70,6 +72,8 @@ namespace Telvotia.Tests
             Assert.Equal(1, Wartosc("SELECT tw_IdVatSp FROM tw__Towar WHERE tw_Id = " + nNowy));
             Assert.Equal("Stara zmieniona", Wartosc("SELECT tw_Nazwa FROM tw__Towar WHERE tw_Symbol = 'IMP-OLD'"));
             Assert.Equal(2, Wartosc("SELECT tw_IdVatSp FROM tw__Towar WHERE tw_Symbol = 'IMP-OLD'"));
+            Assert.Equal(2.5m, Wartosc("SELECT tw_Masa FROM tw__Towar WHERE tw_Symbol = 'IMP-OLD'"));
+            Assert.Equal(3m, Wartosc("SELECT tw_StanMin FROM tw__Towar WHERE tw_Symbol = 'IMP-OLD'"));
             Assert.Equal("Zablokowany", Wartosc("SELECT tw_Nazwa FROM tw__Towar WHERE tw_Symbol = 'IMP-BLK'") == null ? "" : "Zablokowany");
             Assert.Null(Wartosc("SELECT tw_Id FROM tw__Towar WHERE tw_Nazwa = 'Bez symbolu'"));
             Assert.Equal("Po błędzie", Wartosc("SELECT tw_Nazwa FROM tw__Towar WHERE tw_Symbol = 'IMP;2'"));
@@ -106,9 +110,12 @@ namespace Telvotia.Tests
             Assert.Equal(new[] { "22 111 11 11", "22 222 22 22" }, Enumerable.Range(1, zapisany.Telefony.Liczba).Select(i => ((KhTelefon)zapisany.Telefony.get_Element(i)).Numer).ToArray());
             Assert.Equal("Bank A", ((KhRachunek)zapisany.Rachunki.get_Element(1)).Bank);
             Assert.Equal(1, ((KhCecha)zapisany.Cechy.get_Element(1)).Id);
+            Sql.ExecuteCommand("UPDATE kh__Kontrahent SET kh_Regon = '123456785', kh_Typ = 2 WHERE kh_Id = " + nId, m_Conn);
 
             Assert.Equal(1, import.WstawWartosciWgSchematu("KH-A;Alfa S.A.;Alfa;521-111-22-33;Polna;9;00-950;Warszawa;22 111 11 11;;;Hurt;VIP;", 2));
             Assert.Equal("Alfa S.A.", Sql.NazwaKontrahenta(m_Conn, nId));
+            Assert.Equal("123456785", Wartosc("SELECT kh_Regon FROM kh__Kontrahent WHERE kh_Id = " + nId));
+            Assert.Equal(2, Wartosc("SELECT kh_Typ FROM kh__Kontrahent WHERE kh_Id = " + nId));
             Assert.Equal(1, Wartosc("SELECT COUNT(*) FROM kh__Kontrahent WHERE kh_Symbol = 'KH-A'"));
         }
 
@@ -192,16 +199,33 @@ namespace Telvotia.Tests
             SuDokument towary = Dokument();
             ((SuPozycja)towary.Pozycje.Dodaj(idy[0])).IloscJm = 1;
             ((SuPozycja)towary.Pozycje.Dodaj(idy[1])).IloscJm = 4;
+            SuPozycja montaz = (SuPozycja)towary.Pozycje.DodajUslugeJednorazowa();
+            montaz.UslJednNazwa = "Montaż";
+            montaz.IloscJm = 1;
             SuDokument istniejacy = Dokument();
             ((SuPozycja)istniejacy.Pozycje.Dodaj(idy[0])).IloscJm = 10;
             Assert.True(SferaUtils.KopiujPozycjeDokumentuDoIstniejacych(towary, istniejacy));
-            Assert.Equal(2, istniejacy.Pozycje.Liczba);
+            Assert.Equal(3, istniejacy.Pozycje.Liczba);
+            Assert.Equal("Montaż", istniejacy.Pozycje.Cast<SuPozycja>().Last().UslJednNazwa);
             Assert.Equal(11m, SferaUtils.ZnajdzPozycjeTowaruNaDokumencie(istniejacy, idy[0]).IloscJm);
             Assert.Null(SferaUtils.ZnajdzPozycjeTowaruNaDokumencie(istniejacy, idy[2]));
 
             SuDokument poSymbolu = Dokument();
             Assert.True(SferaUtils.KopiujPozycjeDokumentuPoSymbolu(zrodlo, poSymbolu, m_Conn));
             Assert.Equal(new object[] { "KOP-0", "KOP-1", DBNull.Value }, poSymbolu.Pozycje.Cast<SuPozycja>().Select(p => p.TowarSymbol).ToArray());
+
+            // Z dyspozycją: dostawa 910 z numerem seryjnym SN-7 w magazynie dokumentu docelowego.
+            Sql.ExecuteCommand("INSERT INTO dok_Pozycja (ob_Id, ob_TowId, ob_NumerSeryjny) VALUES (9100, " + idy[2] + ", 'SN-7')", m_Conn);
+            Sql.ExecuteCommand("INSERT INTO dok_MagRuch (mr_Id, mr_SeriaId, mr_PozId, mr_TowId, mr_MagId, mr_Data, mr_Ilosc) VALUES (910, 910, 9100, " + idy[2] + ", 1, '2024-01-10 00:00:00', 5)", m_Conn);
+            Sql.ExecuteCommand("INSERT INTO dok_MagWart (mw_Id, mw_SeriaId, mw_PozId, mw_Data, mw_Cena) VALUES (910, 910, 9100, '2024-01-10 00:00:00', 10)", m_Conn);
+            SuDokument seryjny = Dokument();
+            SuPozycja pozSN = (SuPozycja)seryjny.Pozycje.Dodaj(idy[2]);
+            pozSN.Opis = "SN-7";
+            pozSN.IloscJm = 1;
+            SuDokument dysp = Dokument();
+            Assert.True(SferaUtils.KopiujPozycjeDokumentuDysp(seryjny, dysp, m_Conn));
+            Assert.Equal(910, dysp.Pozycje.Cast<SuPozycja>().Single().DostawaId);
+            Assert.Null(pozSN.DostawaId);
         }
     }
 }

@@ -81,6 +81,14 @@ namespace Telvotia.Tests
             daty.LoadSettings("Okres");
             Assert.Equal("'20240203' AND '20240304'", daty.GetCurrentVal());
 
+            // Niezablokowany: od dnia po dacie blokady z pd_Blokada.
+            new SqlCommand("INSERT INTO pd_Blokada (bl_Id, bl_BlokadaSubiekt) VALUES (1, '2024-03-31 00:00:00')", m_Conn).ExecuteNonQuery();
+            daty._sqlConn = m_Conn;
+            Menu(daty, "nieToolStripMenuItem");
+            Assert.Equal("'20240401' AND '21991231'", daty.GetCurrentVal());
+            daty.SetCurrentVal(new WyborDaty.DaneOkresu { m_nTyp = WyborDaty.NIEZABLOKOWANY });
+            Assert.Equal("'20240401' AND '21991231'", daty.GetCurrentVal());
+
             BriralorDateTimePicker data = Dodaj(new BriralorDateTimePicker());
             data.SetCurrentVal("20240229");
             Assert.Equal("20240229", data.GetCurrentVal());
@@ -265,15 +273,15 @@ namespace Telvotia.Tests
             using (new Uzytkownik(f =>
             {
                 WyborZestawuForm zestaw = (WyborZestawuForm)f;
-                zestaw.txtFiltr.Text = "serwis";
+                zestaw.txtFiltr.Text = "222";
                 Assert.Equal(1, zestaw.dgvLista.Rows.Count);
                 zestaw.btnOK.PerformClick();
                 return true;
             }))
                 KliknijLacze(kontrahenci);
-            Assert.Equal("(kh_Symbol LIKE '%serwis%' OR adr_Nazwa LIKE '%serwis%')", kontrahenci.GetCurrentVal());
-            Assert.Equal(1, Telvotia.DBUtils.Sql.TableFromQuery("SELECT kh_Id FROM kh__Kontrahent JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1 WHERE " +
-                kontrahenci.GetCurrentVal(), m_Conn).Rows.Count);
+            // Kontrahent znaleziony po NIP na liście znajduje się też warunkiem.
+            Assert.Equal(3102, Telvotia.DBUtils.Sql.GetValueFromQuery("SELECT kh_Id FROM kh__Kontrahent JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1 WHERE " +
+                kontrahenci.GetCurrentVal(), m_Conn));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
@@ -157,11 +158,14 @@ namespace Telvotia.Tests
             {
                 DataGridView lista = f.Controls.OfType<DataGridView>().Single();
                 wiersze = lista.Rows.Cast<DataGridViewRow>().Select(w => w.Cells["Magazyn"].Value + " " + w.Cells["Opis dostawy"].Value + " " + ((decimal)w.Cells["Stan"].Value).ToString("0")).ToArray();
+                lista.Rows[0].Cells["Ilość do przesunięcia"].Value = 5m;
+                lista.Rows[1].Cells["Ilość do przesunięcia"].Value = 4m;
                 Uzytkownik.Kontrolka<Button>(f, "button2").PerformClick();
                 return true;
             }))
                 Assert.Equal(DialogResult.OK, dostawy.ShowDialog());
             Assert.Equal(new[] { "MAG2 Dostawa A 7", "MAG2 Dostawa B 4" }, wiersze);
+            Assert.Equal(new[] { "4321 2 5", "4322 2 4" }, dostawy.m_tblDostawyDoPrzesuniecia.Rows.Cast<DataRow>().Select(w => w[0] + " " + w[1] + " " + ((decimal)w[2]).ToString("0")).ToArray());
         }
     }
 }
