@@ -195,20 +195,6 @@ namespace InsERT
             return nIdAdresu;
         }
 
-        // Adres danego typu do właściwości z przedrostkiem (AdrDostNazwa, ..., CrmWojewodztwo); false, gdy go nie ma.
-        private bool WczytajAdres(int nId, int nTyp, string strPrzedrostek)
-        {
-            foreach (DataRow a in Zapis.Tabela(m_Conn, "SELECT adr_TypAdresu, adr_Nazwa AS Nazwa, adr_Ulica AS Ulica, adr_NrDomu AS NrDomu, adr_NrLokalu AS NrLokalu, " +
-                "adr_Kod AS KodPocztowy, adr_Miejscowosc AS Miejscowosc, adr_IdPanstwo AS Panstwo, adr_IdWojewodztwo AS Wojewodztwo FROM adr__Ewid WHERE adr_IdObiektu = @id", nId).Rows)
-                if (Convert.ToInt32(a[0]) == nTyp)
-                {
-                    for (int i = 1; i < a.Table.Columns.Count; i++)
-                        GetType().GetProperty(strPrzedrostek + a.Table.Columns[i].ColumnName).SetValue(this, Zapis.Wartosc(a, a.Table.Columns[i].ColumnName), null);
-                    return true;
-                }
-            return false;
-        }
-
         internal void Wczytaj(int nId)
         {
             DataRow r = Zapis.Wczytaj(m_Conn, "SELECT * FROM kh__Kontrahent LEFT JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1 WHERE kh_Id = @id", nId);
@@ -239,18 +225,18 @@ namespace InsERT
             KredytMaksLiczbaDniSpoznienia = Convert.ToInt32(Zapis.Wartosc(r, "kh_MaxDniSp") ?? 0);
             for (int i = 1; i <= 8; i++)
                 GetType().GetProperty("Pole" + i).SetValue(this, Zapis.Wartosc(r, "kh_Pole" + i), null);
-            Nazwa = (string)Zapis.Wartosc(r, "adr_Nazwa");
             NazwaPelna = (string)Zapis.Wartosc(r, "adr_NazwaPelna");
             NIP = (string)Zapis.Wartosc(r, "adr_NIP");
-            Ulica = (string)Zapis.Wartosc(r, "adr_Ulica");
-            NrDomu = (string)Zapis.Wartosc(r, "adr_NrDomu");
-            NrLokalu = (string)Zapis.Wartosc(r, "adr_NrLokalu");
-            KodPocztowy = (string)Zapis.Wartosc(r, "adr_Kod");
-            Miejscowosc = (string)Zapis.Wartosc(r, "adr_Miejscowosc");
-            Panstwo = Zapis.Wartosc(r, "adr_IdPanstwo");
-            Wojewodztwo = Zapis.Wartosc(r, "adr_IdWojewodztwo");
-            WczytajAdres(nId, 11, "AdrDost");
-            CrmAdresKorespondencyjny = WczytajAdres(nId, 2, "Crm");
+            // Adresy: główny (Nazwa, ..., Wojewodztwo), dostawy (AdrDostNazwa, ...) i korespondencyjny (CrmNazwa, ...).
+            foreach (DataRow a in Zapis.Tabela(m_Conn, "SELECT adr_TypAdresu, adr_Nazwa AS Nazwa, adr_Ulica AS Ulica, adr_NrDomu AS NrDomu, adr_NrLokalu AS NrLokalu, " +
+                "adr_Kod AS KodPocztowy, adr_Miejscowosc AS Miejscowosc, adr_IdPanstwo AS Panstwo, adr_IdWojewodztwo AS Wojewodztwo FROM adr__Ewid " +
+                "WHERE adr_IdObiektu = @id AND adr_TypAdresu IN (1, 2, 11)", nId).Rows)
+            {
+                string strPrzedrostek = Convert.ToInt32(a[0]) == 11 ? "AdrDost" : Convert.ToInt32(a[0]) == 2 ? "Crm" : "";
+                CrmAdresKorespondencyjny |= strPrzedrostek == "Crm";
+                for (int i = 1; i < a.Table.Columns.Count; i++)
+                    GetType().GetProperty(strPrzedrostek + a.Table.Columns[i].ColumnName).SetValue(this, Zapis.Wartosc(a, a.Table.Columns[i].ColumnName), null);
+            }
             foreach (DataRow t in Zapis.Tabela(m_Conn, "SELECT tel_Numer, tel_Rodzaj FROM tel__Ewid INNER JOIN adr__Ewid ON adr_Id = tel_IdAdresu WHERE adr_IdObiektu = @id AND adr_TypAdresu = 1", nId).Rows)
                 Telefony.Dodany(new KhTelefon { Numer = (string)t[0], Rodzaj = Convert.ToInt32(t[1]) == 2 });
             foreach (DataRow t in Zapis.Tabela(m_Conn, "SELECT rb_Numer, rb_Nazwa FROM rb__RachBankowy WHERE rb_IdObiektu = @id AND rb_TypObiektu = 1", nId).Rows)

@@ -462,20 +462,23 @@ namespace SqlServerStandIn
                     typy[strAlias] = strTyp;
             }
             int nPoziom = 0, nOd = t.FindIndex(x => Slowo(x, "SELECT"));
+            if (nOd >= 0 && Slowo(PierwszeSlowo(t, nOd + 1), "DISTINCT"))
+                nOd = Nastepny(t, nOd);
             bool bAlias = false;
             for (int i = nOd + 1; nOd >= 0 && i <= t.Count && nPoziom >= 0; i++)
             {
-                if (i < t.Count && t[i] == "(") nPoziom++;
-                if (i < t.Count && t[i] == ")") nPoziom--;
-                if (i < t.Count && nPoziom == 0 && Slowo(t[i], "AS")) bAlias = true;
-                if (i < t.Count && (nPoziom != 0 || (t[i] != "," && !Slowo(t[i], "FROM") && !Slowo(t[i], "LIMIT"))))
+                string s = i < t.Count ? t[i] : "FROM";
+                if (s == "(") nPoziom++;
+                if (s == ")") nPoziom--;
+                if (nPoziom != 0)
                     continue;
-                if (Slowo(PierwszeSlowo(t, nOd + 1), "DISTINCT"))
-                    nOd = Nastepny(t, nOd);
+                if (Slowo(s, "AS")) bAlias = true;
+                if (s != "," && !Slowo(s, "FROM") && !Slowo(s, "LIMIT"))
+                    continue;
                 string strTyp = bAlias ? null : TypWyrazenia(t, nOd, i, kolumny);
                 if (strTyp != null)
                     typy[Zlacz(t.GetRange(nOd + 1, i - nOd - 1)).Trim().ToLowerInvariant()] = strTyp;
-                if (i == t.Count || t[i] != ",")
+                if (s != ",")
                     break;
                 nOd = i;
                 bAlias = false;

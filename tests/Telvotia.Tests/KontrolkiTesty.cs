@@ -279,6 +279,7 @@ namespace Telvotia.Tests
                 return true;
             }))
                 KliknijLacze(kontrahenci);
+            Assert.Equal("(kh_Symbol LIKE '%222%' OR adr_Nazwa LIKE '%222%' OR adr_NIP LIKE '%222%')", kontrahenci.GetCurrentVal());
             // Kontrahent znaleziony po NIP na liście znajduje się też warunkiem.
             Assert.Equal(3102, Telvotia.DBUtils.Sql.GetValueFromQuery("SELECT kh_Id FROM kh__Kontrahent JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1 WHERE " +
                 kontrahenci.GetCurrentVal(), m_Conn));
