@@ -124,10 +124,8 @@ namespace Telvotia
         {
             try
             {
-                // A key stored with a null value looks absent, so Add would throw on it. That
-                // exception is swallowed, so such a key can never be reassigned through this
-                // method.
-                if (m_Properties[strPropertyName] != null)
+                // A key stored with a null value is present too, so it is reassigned, not added.
+                if (m_Properties.ContainsKey(strPropertyName))
                 {
                     m_Properties[strPropertyName] = oVal;
                 }

@@ -198,10 +198,10 @@ namespace Telvotia
                     {
                         parentPath = m_strLogFolder;
                     }
-                    // When m_strLogFolder is set, the Log and Err prefixes in fileName become
-                    // subfolders of it, but CreateDir only creates m_strLogFolder itself.
+                    // The Log and Err prefixes in fileName become subfolders of parentPath, so
+                    // the folder of the file itself is created.
                     path = parentPath + @"\" + fileName;
-                    CreateDir(parentPath);
+                    CreateDir(path.Substring(0, path.LastIndexOf("\\")));
                     // Opens in append mode and creates the file if missing; a new writer per call
                     // keeps the file closed between messages.
                     StreamWriter sw = new StreamWriter(path, true);

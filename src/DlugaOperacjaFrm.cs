@@ -121,8 +121,7 @@ namespace Telvotia
             //dolaczone
             object maxVal2 = BriralorApplication.getInstance().GetProperty("MaxValue2");
 
-            // The second bar and label are shown only while MaxValue2 is above 0. Nothing here
-            // makes them visible again once hidden.
+            // The second bar and label are shown only while MaxValue2 is above 0.
             if (maxVal2 != null)
                 m_nTotalVal2 = (int) maxVal2;
             
@@ -131,6 +130,8 @@ namespace Telvotia
 
             if (m_nTotalVal2 > 0)
             {
+                lblOpis2.Visible = true;
+                progressBar2.Visible = true;
                 progressBar2.Maximum = m_nTotalVal2;
 
                 object currentVal2 = BriralorApplication.getInstance().GetProperty("CurrentValue2");

@@ -123,7 +123,7 @@ where
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message.ToString());
+                Utlis.ShowWarning(ex.Message.ToString());
             }
         }
 
@@ -317,7 +317,7 @@ where
             }
             else
             {
-                chDowolny.Visible = true;
+                chDowolny.Visible = !m_bMultipleChoice;
             }
 
             dokumentyGrid.MultiSelect = m_bMultipleChoice;
@@ -326,7 +326,8 @@ where
             {
                 lnkDeselectAll.Visible = false;
                 lnkSelectAll.Visible = false;
-                dokumentyGrid.Columns["Zaznacz"].Visible = false;
+                if (dokumentyGrid.Columns.Contains("Zaznacz"))
+                    dokumentyGrid.Columns["Zaznacz"].Visible = false;
             }
             LateLoadData();
         }
@@ -338,7 +339,8 @@ where
             {
                 lnkDeselectAll.Visible = false;
                 lnkSelectAll.Visible = false;
-                dokumentyGrid.Columns["Zaznacz"].Visible = false;
+                if (dokumentyGrid.Columns.Contains("Zaznacz"))
+                    dokumentyGrid.Columns["Zaznacz"].Visible = false;
             }
             else
             {

@@ -26,7 +26,7 @@ namespace Telvotia
             grupyGrid.m_bEnableSearch = true;
             grupyGrid.m_bEnableMenu = true;
 
-            grupyGrid.m_strColId = "grk_Id";
+            grupyGrid.m_strColId = "grt_Id";
 
             grupyGrid.setKeyName("grupyTwGrid");
 

@@ -165,8 +165,8 @@ where 0 = 1
                     towaryGrid.Columns["Zaznacz"].Visible = false;
                 }
 
-                OdswiezLabel();
                 _bDataInitialized = true;
+                OdswiezLabel();
             }
             catch (Exception)
             {

@@ -101,6 +101,7 @@ namespace Telvotia
             {
                 m_Parent.SetCurrentVal(briralorGrid1.GetSelectedValue(m_Parent.m_strPoleNazwa).ToString());
                 m_Parent.m_nIdObiektu = (int)briralorGrid1.GetSelectedValue(m_Parent.m_strPoleId);
+                m_Parent.TriggerDataChanged();
                 Hide();
             }
             catch (Exception) { }

@@ -17,6 +17,10 @@ namespace Telvotia.Controls
             {
                 components.Dispose();
             }
+            if (disposing && m_WynikiInstynktuFrm != null)
+            {
+                m_WynikiInstynktuFrm.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -38,7 +42,7 @@ namespace Telvotia.Controls
             this.txtWprowadzonyOpis.Size = new System.Drawing.Size(348, 20);
             this.txtWprowadzonyOpis.TabIndex = 0;
             this.txtWprowadzonyOpis.TextChanged += new System.EventHandler(this.txtWprowadzonyOpis_TextChanged);
-            this.txtWprowadzonyOpis.KeyDown += new System.Windows.Forms.KeyEventHandler(this.briralorTextBox1_KeyDown);
+            this.txtWprowadzonyOpis.KeyUp += new System.Windows.Forms.KeyEventHandler(this.briralorTextBox1_KeyDown);
             this.txtWprowadzonyOpis.Leave += new System.EventHandler(this.txtWprowadzonyOpis_Leave);
             // 
             // BriralorInstynktKontrahentaCtrl

@@ -131,9 +131,8 @@ namespace Telvotia.Controls
                     // example above.
                     m_WynikiInstynktuFrm.Location = new System.Drawing.Point(x, y + 85);
                     m_WynikiInstynktuFrm._sqlConnn = this._sqlConn;
-                    // KeyDown fires before the key reaches the text, so the key name is appended:
-                    // "ab" plus C gives "abC". A digit key adds its enum name, such as "D1".
-                    m_WynikiInstynktuFrm.m_strTekst = txtWprowadzonyOpis.Text + e.KeyCode.ToString();
+                    // KeyUp comes after the key reached the text, so the text is searched as typed.
+                    m_WynikiInstynktuFrm.m_strTekst = txtWprowadzonyOpis.Text;
                     m_WynikiInstynktuFrm.m_nLiczbaPozycji = 20;
                     m_WynikiInstynktuFrm.m_Parent = this;
                     m_WynikiInstynktuFrm.TopMost = true;

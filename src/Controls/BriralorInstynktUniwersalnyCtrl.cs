@@ -40,8 +40,9 @@ namespace Telvotia.Controls
 
         public void TriggerDataChanged()
         {
-            // Raises DataChanged with a null sender and null arguments.
-            this.DataChanged(null, null);
+            // Raises DataChanged with a null sender and null arguments, when anyone listens.
+            if (this.DataChanged != null)
+                this.DataChanged(null, null);
             
         }
 
@@ -175,16 +176,15 @@ namespace Telvotia.Controls
 
 
                     m_WynikiInstynktuFrm._sqlConnn = this._sqlConn;
-                    // KeyDown fires before the key reaches the text, so the key name is appended:
-                    // "ab" plus C gives "abC". A digit key adds its enum name, such as "D1".
-                    m_WynikiInstynktuFrm.m_strTekst = txtWprowadzonyOpis.Text + e.KeyCode.ToString();
+                    // KeyUp comes after the key reached the text, so the text is searched as typed.
+                    m_WynikiInstynktuFrm.m_strTekst = txtWprowadzonyOpis.Text;
                     m_WynikiInstynktuFrm.m_nLiczbaPozycji = 20;
                     m_WynikiInstynktuFrm.m_Parent = this;
                     m_WynikiInstynktuFrm.TopMost = true;
                     m_WynikiInstynktuFrm.Show();
                     m_WynikiInstynktuFrm.Przelicz();
-                    // Records the length before this key is applied. TextChanged updates it again
-                    // once the text changes.
+                    // Records the length after this key. TextChanged updates it again once the text
+                    // changes.
                     m_nDlugoscTekstu = txtWprowadzonyOpis.Text.Length;
                 }
                 if (e.KeyCode == Keys.Down)

@@ -67,7 +67,7 @@ namespace Telvotia.Controls
 
         public virtual object GetCurrentVal2()
         {
-            if (this.Items.Count > 0)
+            if (this.Items.Count > 0 && this.SelectedItem != null)
             {
                 ControlItem controlItem = (ControlItem)this.SelectedItem;
                 return controlItem.Value2;

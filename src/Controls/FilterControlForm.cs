@@ -153,16 +153,18 @@ namespace Telvotia.Controls
                     {
                         case FILTR_ROWNY:
                             // The # delimiters make a date literal, and the time part of the
-                            // picker is dropped.
-                            m_strFilterPhrase = m_strFilterPhrase + "= " + this.dtData.Value.ToString("#yyyy/MM/dd#"); break;
+                            // picker is dropped. The invariant culture keeps the '/' separators.
+                            m_strFilterPhrase = m_strFilterPhrase + "= " + this.dtData.Value.ToString("#yyyy/MM/dd#", System.Globalization.CultureInfo.InvariantCulture); break;
                         case FILTR_WIEKSZY:
-                            m_strFilterPhrase = m_strFilterPhrase + "> " + this.dtData.Value.ToString("#yyyy/MM/dd#"); break;
+                            m_strFilterPhrase = m_strFilterPhrase + "> " + this.dtData.Value.ToString("#yyyy/MM/dd#", System.Globalization.CultureInfo.InvariantCulture); break;
                         case FILTR_MNIEJSZY:
-                            m_strFilterPhrase = m_strFilterPhrase + "< " + this.dtData.Value.ToString("#yyyy/MM/dd#"); break;
+                            m_strFilterPhrase = m_strFilterPhrase + "< " + this.dtData.Value.ToString("#yyyy/MM/dd#", System.Globalization.CultureInfo.InvariantCulture); break;
                         case FILTR_WIEKSZY_ROWNY:
-                            m_strFilterPhrase = m_strFilterPhrase + ">= " + this.dtData.Value.ToString("#yyyy/MM/dd#"); break;
+                            m_strFilterPhrase = m_strFilterPhrase + ">= " + this.dtData.Value.ToString("#yyyy/MM/dd#", System.Globalization.CultureInfo.InvariantCulture); break;
                         case FILTR_MNIEJSZY_ROWNY:
-                            m_strFilterPhrase = m_strFilterPhrase + "<= " + this.dtData.Value.ToString("#yyyy/MM/dd#"); break;
+                            m_strFilterPhrase = m_strFilterPhrase + "<= " + this.dtData.Value.ToString("#yyyy/MM/dd#", System.Globalization.CultureInfo.InvariantCulture); break;
+                        case FILTR_ROZNY:
+                            m_strFilterPhrase = m_strFilterPhrase + "<> " + this.dtData.Value.ToString("#yyyy/MM/dd#", System.Globalization.CultureInfo.InvariantCulture); break;
                     }                        
 
                 }

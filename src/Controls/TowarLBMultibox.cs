@@ -77,7 +77,8 @@ namespace Telvotia.Controls
             if (m_ChbForm.ShowDialog() == DialogResult.OK)
             {
                 this.RefreshTitle();
-                this.DataChanged(this, null);
+                if (this.DataChanged != null)
+                    this.DataChanged(this, null);
             }
         }
 

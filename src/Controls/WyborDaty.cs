@@ -337,6 +337,7 @@ namespace Telvotia.Controls
                 RefreshTitle();
                 
             }
+            wyborMiesiacaForm.Dispose();
         }
 
         public void SetCurrentVal(object oVal)
@@ -420,7 +421,7 @@ namespace Telvotia.Controls
                 case POWYZEJ_N_DNI:
                     m_dtDataDo = DateTime.Today;
                     m_dtDataOd = DateTime.Today;
-                    m_nWartoscN = daneOkresu.m_nWartoscN;
+                    m_nLiczbaOdjetychDni = daneOkresu.m_nWartoscN;
                     break;
             }
             RefreshTitle();
@@ -459,6 +460,7 @@ namespace Telvotia.Controls
                 m_nWybranyRodzajOkresu = DOWOLNY_OKRES;
                 RefreshTitle();
             }
+            wyborOkresuForm.Dispose();
         }
 
         private void dowolnyDzieńToolStripMenuItem_Click(object sender, EventArgs e)
@@ -476,6 +478,7 @@ namespace Telvotia.Controls
                 m_nWybranyRodzajOkresu = DOWOLNY_DZIEN;
                 RefreshTitle();
             }
+            wyborOkresuForm.Dispose();
         }
 
         private void nieToolStripMenuItem_Click(object sender, EventArgs e)

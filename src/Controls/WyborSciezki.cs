@@ -97,6 +97,7 @@ namespace Telvotia.Controls
                     // Set only on OK, so a cancelled dialog keeps the earlier path and index.
                     m_nTag = fd.FilterIndex + 0;
                 }
+                fd.Dispose();
             }
             else
             {
@@ -112,6 +113,7 @@ namespace Telvotia.Controls
                     briralorTextBox1.Text = fd.FileName;
                     m_nTag = fd.FilterIndex + 0;
                 }
+                fd.Dispose();
             }
         }
         #endregion

@@ -200,15 +200,13 @@ namespace Telvotia.Forms
                         Height = nHeight;
                 }
 
-
-                // Load is raised only after the stored placement has been applied.
-                base.OnLoad(e);
-
             }
             catch (Exception er)
             {
                 Console.WriteLine(er.Message.ToString());
             }
+            // Load is raised after the stored placement has been applied, or failed to.
+            base.OnLoad(e);
         }
 
         protected virtual void LateLoadData()

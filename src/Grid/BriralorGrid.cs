@@ -455,6 +455,20 @@ namespace Telvotia.Grid
         }
         
 
+        // Wartość kontrolki stojąca w zapytaniu w apostrofach idzie jako parametr @pN, poza nimi - jako tekst
+        private String WstawWartosc(SqlCommand cmd, String strQuery, String strKlucz, Object oWartosc)
+        {
+            String strNazwa = "@p" + cmd.Parameters.Count.ToString();
+            cmd.Parameters.AddWithValue(strNazwa, oWartosc.ToString());
+            for (int nPos = strQuery.IndexOf(strKlucz); nPos >= 0; nPos = strQuery.IndexOf(strKlucz, nPos))
+            {
+                String strWstaw = strQuery.Substring(0, nPos).Split('\'').Length % 2 == 0 ? "' + " + strNazwa + " + '" : oWartosc.ToString();
+                strQuery = strQuery.Remove(nPos, strKlucz.Length).Insert(nPos, strWstaw);
+                nPos += strWstaw.Length;
+            }
+            return strQuery;
+        }
+
         public void RefreshGrid( SqlConnection sqlConn)
         {
             String strParam = "";
@@ -465,13 +479,14 @@ namespace Telvotia.Grid
             }
             try
             {
+                SqlCommand cmd = new SqlCommand("", sqlConn);
                 foreach (Object key in _briralorControls.Keys)
                 {
                     strParam = key.ToString();
                     try
                     {
                         BriralorControl kom = (BriralorControl)_briralorControls[key];
-                        strQuery = strQuery.Replace(key.ToString(), kom.GetCurrentVal().ToString());
+                        strQuery = WstawWartosc(cmd, strQuery, key.ToString(), kom.GetCurrentVal());
                     }
                     catch (Exception f)
                     {
@@ -480,7 +495,8 @@ namespace Telvotia.Grid
                 }
 
                 DataTable tabela = new DataTable();
-                SqlDataAdapter adapter = new SqlDataAdapter(strQuery,sqlConn);
+                cmd.CommandText = strQuery;
+                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
                 adapter.Fill(tabela);
                 DataGridViewColumn sortCol = null;
                 System.Windows.Forms.SortOrder sortOrder = System.Windows.Forms.SortOrder.None;
@@ -517,14 +533,16 @@ namespace Telvotia.Grid
             String strQuery = this._strQuery;
             try
             {
+                SqlCommand cmd = new SqlCommand("", sqlConn);
                 foreach (Object key in _briralorControls.Keys)
                 {
                     BriralorControl kom = (BriralorControl)_briralorControls[key];
-                    strQuery = strQuery.Replace(key.ToString(), kom.GetCurrentVal().ToString());
+                    strQuery = WstawWartosc(cmd, strQuery, key.ToString(), kom.GetCurrentVal());
                 }
 
                 DataTable tabela = new DataTable();
-                SqlDataAdapter adapter = new SqlDataAdapter(strQuery, sqlConn);
+                cmd.CommandText = strQuery;
+                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
                 adapter.SelectCommand.CommandTimeout = 999999;
                 adapter.Fill(tabela);
                 DataGridViewColumn sortCol = null;
@@ -2188,6 +2206,8 @@ namespace Telvotia.Grid
                                     else
                                         if (w.Cells[nColDisplayIndex].Value != null)
                                             f.Append(w.Cells[nColDisplayIndex].Value.ToString().Replace("\r\n", " ") + "\t");
+                                        else
+                                            f.Append("\t");
                                 }
                                 else if (w.Cells[nColDisplayIndex].ValueType == typeof(System.Drawing.Image))
                                 {
@@ -2202,6 +2222,7 @@ namespace Telvotia.Grid
                                     }
                                     catch (Exception e)
                                     {
+                                        f.Append("\t");
                                         Console.WriteLine(w.ToString());
                                     }
                                 }
@@ -2261,6 +2282,10 @@ namespace Telvotia.Grid
                                 {
                                     f.Append(kom.ToString().Replace("\r\n", " ") + ";");
                                 }
+                                else
+                                {
+                                    f.Append(";");
+                                }
                             }
                             else if (w.Cells[nColDisplayIndex].ValueType == typeof(System.Drawing.Image))
                             {
@@ -2274,6 +2299,7 @@ namespace Telvotia.Grid
                                 }
                                 catch (Exception e)
                                 {
+                                    f.Append(";");
                                     Console.WriteLine(w.ToString());
                                 }
                             }

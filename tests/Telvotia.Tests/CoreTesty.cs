@@ -24,6 +24,9 @@ namespace Telvotia.Tests
             app.SetProperty("Klucz", 7);
             app.SetProperty("Klucz", 8);
             Assert.Equal(8, app.GetProperty("Klucz"));
+            app.SetProperty("Klucz", null);
+            app.SetProperty("Klucz", 9);
+            Assert.Equal(9, app.GetProperty("Klucz"));
             Assert.Equal("brak", app.GetPropertyString("NieMa", "brak"));
             Assert.Equal("2.15", app.GetVersion());
 
@@ -139,6 +142,11 @@ namespace Telvotia.Tests
                 Assert.EndsWith(" błąd", linie[0]);
                 Assert.Equal("bez czasu", linie[1]);
                 Assert.Equal(new[] { "e1", "w1" }, File.ReadAllLines(Path.Combine(strKatalog, "TelvotiaLog.txt")));
+                // Dzienny plik błędów trafia do podfolderów Err i Log.
+                log.WriteToLogAppend("dzienny", "Test.txt", BriralorLog.LOG_ERROR, false);
+                string strPlik = DateTime.Today.ToString("yyMMdd") + "_Test.txt";
+                Assert.Equal("dzienny", File.ReadAllText(Path.Combine(strKatalog, "Err", strPlik)).Trim());
+                Assert.Equal("dzienny", File.ReadAllText(Path.Combine(strKatalog, "Log", strPlik)).Trim());
             }
             finally
             {

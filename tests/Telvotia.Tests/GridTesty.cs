@@ -99,6 +99,11 @@ namespace Telvotia.Tests
             m_Grid.ClearSelection();
             m_Grid.PrzywrocSelekcjeKom();
             Assert.Equal(2001, m_Grid.SelectedRows[0].Cells["tw_Id"].Value);
+
+            // Apostrof wpisany w pole idzie do zapytania jako wartość parametru.
+            m_Symbol.Text = "G0'";
+            Klawisz(Keys.F5);
+            Assert.Empty(m_Grid.Rows.Cast<DataGridViewRow>());
         }
 
         [Fact]

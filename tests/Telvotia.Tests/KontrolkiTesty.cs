@@ -206,9 +206,9 @@ namespace Telvotia.Tests
             Assert.Equal("Przyjęcie zewnętrzne, Przesunięcie międzymagazynowe", typy.GetWholeCaption());
         }
     
-        private static void Klawisz(Control kontrolka, Keys klawisz)
+        private static void Klawisz(Control kontrolka, Keys klawisz, string strZdarzenie = "OnKeyDown")
         {
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(kontrolka, new object[] { new KeyEventArgs(klawisz) });
+            typeof(Control).GetMethod(strZdarzenie, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(kontrolka, new object[] { new KeyEventArgs(klawisz) });
         }
 
         private void Towary()
@@ -292,25 +292,28 @@ namespace Telvotia.Tests
             BriralorInstynktTowaruCtrl towar = Dodaj(new BriralorInstynktTowaruCtrl());
             towar.SetConnection(m_Conn);
             TextBox pole = Uzytkownik.Kontrolka<TextBox>(towar, "txtWprowadzonyOpis");
-            // Klawisz dochodzi do tekstu nazwą klawisza: "wiertark" + A szuka "wiertarkA".
-            pole.Text = "wiertark";
-            Klawisz(pole, Keys.A);
+            // Szukany jest tekst pola po puszczeniu klawisza, także cyfry.
+            pole.Text = "wiertarka";
+            Klawisz(pole, Keys.A, "OnKeyUp");
             WynikiInstynktuFrm wyniki = Application.OpenForms.OfType<WynikiInstynktuFrm>().Single();
             DataGridView lista = wyniki.Controls.OfType<DataGridView>().Single();
             Assert.Equal(3, lista.Rows.Count);
-            Klawisz(pole, Keys.Down);
+            pole.Text = "wiertarka 2";
+            Klawisz(pole, Keys.D2, "OnKeyUp");
+            Assert.Equal(1, lista.Rows.Count);
+            Klawisz(pole, Keys.Down, "OnKeyUp");
             Klawisz(wyniki, Keys.Return);
-            Assert.Equal("Wiertarka 1", towar.GetCurrentVal());
-            Assert.Equal(3001, towar.m_nIdObiektu);
+            Assert.Equal("Wiertarka 2", towar.GetCurrentVal());
+            Assert.Equal(3002, towar.m_nIdObiektu);
             Assert.False(wyniki.Visible);
 
             BriralorInstynktKontrahentaCtrl kontrahent = Dodaj(new BriralorInstynktKontrahentaCtrl());
             kontrahent.SetConnection(m_Conn);
             pole = Uzytkownik.Kontrolka<TextBox>(kontrahent, "txtWprowadzonyOpis");
-            pole.Text = "omeg";
-            Klawisz(pole, Keys.A);
+            pole.Text = "omega";
+            Klawisz(pole, Keys.A, "OnKeyUp");
             WynikiInstynktuKontrahentaFrm wynikiKh = Application.OpenForms.OfType<WynikiInstynktuKontrahentaFrm>().Single();
-            Klawisz(pole, Keys.Down);
+            Klawisz(pole, Keys.Down, "OnKeyUp");
             Klawisz(wynikiKh, Keys.Return);
             Assert.Equal("Omega", kontrahent.GetCurrentVal());
             Assert.Equal(3102, kontrahent.m_nIdObiektu);
@@ -322,10 +325,10 @@ namespace Telvotia.Tests
             dowolny.m_strPoleOpis = "mag_Nazwa";
             dowolny.m_strPoleNazwa = "mag_Nazwa";
             pole = Uzytkownik.Kontrolka<TextBox>(dowolny, "txtWprowadzonyOpis");
-            pole.Text = "drug";
-            Klawisz(pole, Keys.I);
+            pole.Text = "drugi";
+            Klawisz(pole, Keys.I, "OnKeyUp");
             WynikiInstynktuUniwersalnySQL wynikiSql = Application.OpenForms.OfType<WynikiInstynktuUniwersalnySQL>().Single();
-            Klawisz(pole, Keys.Down);
+            Klawisz(pole, Keys.Down, "OnKeyUp");
             Klawisz(wynikiSql, Keys.Return);
             Assert.Equal("Magazyn drugi", dowolny.GetCurrentVal());
             Assert.Equal(2, dowolny.m_nIdObiektu);

@@ -71,6 +71,17 @@ namespace Telvotia.Tests
                 Assert.Equal(BriralorLog.LOG_ERROR, BriralorLog.getInstance().m_LogLevel);
                 okno.Close();
             }
+            // Zapisana szerokość, która nie jest liczbą, nie zatrzymuje zdarzenia Load.
+            using (Microsoft.Win32.RegistryKey klucz = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Telvotia\TelvotiaTesty\OknoGlowne"))
+                klucz.SetValue("Width", "szeroko");
+            using (OknoGlowne okno = new OknoGlowne(false))
+            {
+                bool bLoad = false;
+                okno.Load += delegate { bLoad = true; };
+                okno.Show();
+                Assert.True(bLoad);
+                okno.Close();
+            }
         }
 
         [Fact]
