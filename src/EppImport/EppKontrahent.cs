@@ -25,8 +25,8 @@ namespace Telvotia.EppImport
         public string LinijkaKontrahenta()
         {
             string strWartosc = g_strKontrahentZawartosc;
-            strWartosc = strWartosc.Replace("#SYMBOL#", m_strSymbol);
-            strWartosc = strWartosc.Replace("#MIESCOWOSC#", m_strMiejscowosc);
+            strWartosc = strWartosc.Replace("#SYMBOL#", Cudzyslow(m_strSymbol));
+            strWartosc = strWartosc.Replace("#MIESCOWOSC#", Cudzyslow(m_strMiejscowosc));
             // m_strNazwa must not be null or the Length check below throws. An empty short name is
             // replaced by the full name, and the change stays on the object.
             if (m_strNazwa == "")
@@ -36,18 +36,24 @@ namespace Telvotia.EppImport
             // Only the short name is cut to 50 characters; the full name goes in whole.
             if (m_strNazwa.Length > 50)
             {
-                strWartosc = strWartosc.Replace("#NAZWA#", m_strNazwa.Substring(0, 50));
+                strWartosc = strWartosc.Replace("#NAZWA#", Cudzyslow(m_strNazwa.Substring(0, 50)));
             }
             else
             {
-                strWartosc = strWartosc.Replace("#NAZWA#", m_strNazwa);
+                strWartosc = strWartosc.Replace("#NAZWA#", Cudzyslow(m_strNazwa));
             }
-            strWartosc = strWartosc.Replace("#NAZWA_PELNA#", m_strNazwaPelna);
-            strWartosc = strWartosc.Replace("#KOD#", m_strKod);
-            strWartosc = strWartosc.Replace("#ULICA#", m_strUlica);
-            strWartosc = strWartosc.Replace("#NIP#", m_strNIP);
+            strWartosc = strWartosc.Replace("#NAZWA_PELNA#", Cudzyslow(m_strNazwaPelna));
+            strWartosc = strWartosc.Replace("#KOD#", Cudzyslow(m_strKod));
+            strWartosc = strWartosc.Replace("#ULICA#", Cudzyslow(m_strUlica));
+            strWartosc = strWartosc.Replace("#NIP#", Cudzyslow(m_strNIP));
 
             return strWartosc;
+        }
+
+        // Every field of the line stands in quotes, so a quote inside a value is doubled.
+        private static string Cudzyslow(string strWartosc)
+        {
+            return strWartosc == null ? null : strWartosc.Replace("\"", "\"\"");
         }
 
 

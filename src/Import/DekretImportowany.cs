@@ -669,7 +669,7 @@ namespace Telvotia.Import
 
         /// <summary>
         /// Splits a multi-line contractor cell into its parts. Line 1 is the NIP. Lines 2 up to the
-        /// third-last are the full name, joined with CRLF. The second-last line is the address. The
+        /// third-last are the full name, joined with a space, since the name is written on one line. The second-last line is the address. The
         /// last line is the postal code and city. The cell needs at least four lines and at most
         /// ten. Any exception is swallowed, leaving the ref values as far as they were assigned.
         /// </summary>
@@ -715,7 +715,7 @@ namespace Telvotia.Import
                 strNazwaPelnaKh = arrWartSpl[1];
                 for (int nLoop = 2; nLoop < nLicznikSpl - 2; nLoop++)
                 {
-                    strNazwaPelnaKh = strNazwaPelnaKh + "\r\n" + arrWartSpl[nLoop];
+                    strNazwaPelnaKh = strNazwaPelnaKh + " " + arrWartSpl[nLoop];
                 }
                 
                 strNazwaKh = strNazwaPelnaKh;
@@ -1042,6 +1042,8 @@ namespace Telvotia.Import
                     strWartosc = strWartosc.Replace("#NR_DOK#", "1");
                     strWartosc = strWartosc.Replace("#NR_DOK_ORYG#", ValueFromHashtable("Nr dokumentu oryginalny", "STR", ""));
                     strWartosc = strWartosc.Replace("#PELNY_NR_DOK#", strMaskaAuto);
+                    // The closing sections name the document by the number written.
+                    strNrDok = strMaskaAuto;
 
                     
                 }
@@ -1054,7 +1056,7 @@ namespace Telvotia.Import
 
                 string strDataZakonczeniaDostawy;
 
-                // The delivery-date key uses the number from the column, not the autonumber,
+                // The delivery-date key uses the number written (the autonumber when it is on),
                 // prefixed with the type and a space. Only the first occurrence of a key is
                 // stored, so duplicate numbers keep the first date.
                 if (m_bDatyZakonczeniaDostawy && !m_bWersja107)
@@ -1142,7 +1144,7 @@ namespace Telvotia.Import
 
                 if (strNazwaKh.Length > 50)
                 {
-                    strNazwaKh = strNazwaKh.Substring(0, 50).Replace("\"", "\"\""); 
+                    strNazwaKh = strNazwaKh.Substring(0, 50); 
                 }
 
                 string strSymbolKh = ValueFromHashtable("Symbol kontrahenta", "STR", "");
@@ -1356,7 +1358,7 @@ namespace Telvotia.Import
 
                 string strDataOtrzym = ValueFromHashtable("Data otrzymania", "DT", "00000000");
 
-                string strCentrumRozliczeniowe = ValueFromHashtable("Centrum rozliczeniowe - karta", "STR", "PLN");
+                string strCentrumRozliczeniowe = ValueFromHashtable("Centrum rozliczeniowe", "STR", "PLN");
                 strWartosc = strWartosc.Replace("#CENTRUM_KART#", strCentrumRozliczeniowe);
 
                 string strWaluta = ValueFromHashtable("Waluta", "STR", "PLN");
@@ -1370,7 +1372,7 @@ namespace Telvotia.Import
                 string strKurs = ValueFromHashtable("Kurs waluty", "DEC", "1.0000", "0.0000");
                 // PLN always gets 1.0000. Another currency uses the rate from the file unless that
                 // rate is exactly 1.0000. In that case it uses the latest average rate dated
-                // strictly before the earlier of the issue and sale dates.
+                // strictly before the earlier of the issue and sale dates, or 1.0000 without one.
                 if (strWaluta == "PLN")
                 {
                     strWartosc = strWartosc.Replace("#KURS#", "1.0000");
@@ -1406,6 +1408,10 @@ namespace Telvotia.Import
                             decimal decKurs = (decimal)objKurs;
 
                             strWartosc = strWartosc.Replace("#KURS#", decKurs.ToString("0.0000").Replace(",", "."));
+                        }
+                        else
+                        {
+                            strWartosc = strWartosc.Replace("#KURS#", strKurs);
                         }
 
                     }
@@ -1672,7 +1678,7 @@ namespace Telvotia.Import
                             objVatSpr = Telvotia.DBUtils.Sql.GetValueFromQuery("SELECT vat_Id from sl_StawkaVat where vat_Stawka = " + decStawka.ToString().Replace(",", ".") + " order by vat_Id ", _sqlConn); 
                         }
 
-                        if (objVatSpr == null)
+                        if (objVatSpr == null && decStawka != 0)
                         {
                             decStawka = decStawka*100;
                             objVatSpr = Telvotia.DBUtils.Sql.GetValueFromQuery("SELECT vat_Id from sl_StawkaVat where vat_Stawka = " + decStawka.ToString().Replace(",", ".") + " order by vat_Id ", _sqlConn); 
@@ -1871,7 +1877,7 @@ namespace Telvotia.Import
                             objVatSpr = Telvotia.DBUtils.Sql.GetValueFromQuery("SELECT vat_Id from sl_StawkaVat where vat_Stawka = " + decStawka.ToString().Replace(",", ".") + " order by vat_Id ", _sqlConn);
                         }
 
-                        if (objVatSpr == null)
+                        if (objVatSpr == null && decStawka != 0)
                         {
                             decStawka = decStawka * 100;
                             objVatSpr = Telvotia.DBUtils.Sql.GetValueFromQuery("SELECT vat_Id from sl_StawkaVat where vat_Stawka = " + decStawka.ToString().Replace(",", ".") + " order by vat_Id ", _sqlConn);

@@ -97,7 +97,7 @@ namespace Telvotia.Import
         public override void  WczytajSchemat(int nId)
         {
             base.WczytajSchemat(nId);
-            object oValue = Sql.GetValueFromQuery("SELECT IsNull(tps_Pole,0) FROM quadanix_SchematyImportuObiektow_PoleSync WHERE tps_IdSchematuPS = " + nId.ToString(), _sqlConn);
+            object oValue = Sql.GetValueFromQuery("SELECT IsNull(tps_Pole,1) FROM quadanix_SchematyImportuObiektow_PoleSync WHERE tps_IdSchematuPS = " + nId.ToString(), _sqlConn);
             if(oValue != null && oValue != DBNull.Value)
             {
                 m_nRodzajSynchronizacji = (int)oValue;
@@ -816,13 +816,14 @@ namespace Telvotia.Import
                         }
                         InsERT.SuPozycja oPozycja = null;
                         // With no product id this point is reached only in one-off-service mode;
-                        // the service is named after the symbol column.
+                        // the service is named after the symbol column, else the barcode, as in
+                        // handling mode 2.
                         if (oIdTowaru != null)
                             oPozycja = (InsERT.SuPozycja)m_Dokument.Pozycje.Dodaj(oIdTowaru);
                         else
                         {
                             oPozycja = (InsERT.SuPozycja)m_Dokument.Pozycje.DodajUslugeJednorazowa();
-                            oPozycja.UslJednNazwa = m_Wartosci["tw_Symbol"].ToString();
+                            oPozycja.UslJednNazwa = (m_Wartosci["tw_Symbol"] ?? m_Wartosci["tw_EAN"] ?? "(brak danych dotyczących symbolu towaru)").ToString();
                         }
                         
 
@@ -1059,8 +1060,8 @@ namespace Telvotia.Import
             catch (Exception)
             {
                 // Fallback for text with a space and dashes, read as day-month-year before the
-                // space. The month is taken by the length of the day part, so it expects day and
-                // month of equal width. Failure is logged and returns false.
+                // space. The month is the text between the two dashes. Failure is logged and
+                // returns false.
                 if (strData.Length > 10 && strData.IndexOf(" ") > 0 && strData.IndexOf("-") > 0)
                 {
                     strData = strData.Substring(0, strData.IndexOf(" "));
@@ -1068,7 +1069,7 @@ namespace Telvotia.Import
                     String miesiac = "";
                     String rok = "";
                     dzien = strData.Substring(0, strData.IndexOf("-"));
-                    miesiac = strData.Substring(strData.IndexOf("-") + 1).Substring(0, strData.IndexOf("-") - 1);
+                    miesiac = strData.Substring(strData.IndexOf("-") + 1, strData.LastIndexOf("-") - strData.IndexOf("-") - 1);
                     rok = strData.Substring(strData.LastIndexOf("-") + 1);
 
                     System.Console.WriteLine(dzien + " - " + miesiac + " - " + rok);
@@ -1237,7 +1238,7 @@ namespace Telvotia.Import
             {
                 object obj = m_Wartosci["kh_Symbol"];
                 object objNIP = m_Wartosci["kh_NIP"];
-                if (m_Dokument.KontrahentId.ToString() == "" && (obj.ToString() != "" || objNIP.ToString() != ""))
+                if (m_Dokument.KontrahentId.ToString() == "" && (Convert.ToString(obj) != "" || Convert.ToString(objNIP) != ""))
                 {
                     //trzeba znaleźć kontrahenta i go podłączyć pod dokument
                     InsERT.Kontrahent oKontrahent = null;

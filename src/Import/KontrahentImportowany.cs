@@ -191,7 +191,7 @@ namespace Telvotia.Import
                 InsERT.Subiekt sfera = (InsERT.Subiekt)m_oSferaObject;
                 object oSymbol = this.m_Wartosci["kh_Symbol"];
                 object oNip = this.m_Wartosci["kh_NIP"];
-                object idKh = "";
+                object idKh = null;
                 switch (m_nRodzajSynchronizacji)
                 {
                     case 1  : //symbol
@@ -556,7 +556,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                             case "kh_Skype":
                                 try
                                 {
-                                    kontrahent.GaduGadu = this.m_Wartosci["kh_Skype"].ToString();
+                                    kontrahent.Skype = this.m_Wartosci["kh_Skype"].ToString();
                                 }
                                 catch (Exception ex)
                                 {
@@ -855,7 +855,8 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                     }
                                     else
                                     {
-                                        kontrahent.CrmAdresKorespondencyjny = false;
+                                        // Without a name the address stays on when its street is imported.
+                                        kontrahent.CrmAdresKorespondencyjny = Convert.ToString(this.m_Wartosci["Koresp_kh_Ulica"]).Length > 0;
                                     }
                                 }
                                 catch (Exception ex)
@@ -930,7 +931,8 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                     }
                                     else
                                     {
-                                        kontrahent.AdresDostawy = false;
+                                        // Without a name the address stays on when its street is imported.
+                                        kontrahent.AdresDostawy = Convert.ToString(this.m_Wartosci["Dost_kh_Ulica"]).Length > 0;
                                     }
                                 }
                                 catch (Exception ex)

@@ -200,10 +200,9 @@ namespace Telvotia.Import
 				object Symbol = m_Wartosci[("tw_Symbol")];
 				object TowarId = m_Wartosci[("tw_Id")];
 				object DostSymbol = m_Wartosci[("tw_DostSymbol")];
-				// Starts as a non-null empty string. It stays that way only if
-				// m_nRodzajSynchronizacji matches no case below. Each lookup replaces it with an
-				// id, or with null when nothing is found.
-				object TowarIdtmp = "";
+				// Starts as null, so a row without a value in the key column adds a new product.
+				// Each lookup replaces it with an id, or with null when nothing is found.
+				object TowarIdtmp = null;
 				int nSprzedazMobilna = -1;
 				string strUzupJM = "";
 				string obsglaIdentyfikator = "";
@@ -379,7 +378,7 @@ namespace Telvotia.Import
 				// example "23%" becomes 23, and "8,5" is sent to SQL as 8.5. When several rows
 				// match, the lowest vat_Id is used.
 				if (m_Wartosci.ContainsKey ("tw_VAT") || m_Wartosci.ContainsKey ("tw_VATZakupu")) {
-					if (!m_bPominPuste || m_Wartosci ["tw_VAT"].ToString () != "") {
+					if (!m_bPominPuste || (m_Wartosci ["tw_VAT"] ?? m_Wartosci ["tw_VATZakupu"]).ToString () != "") {
 						decimal cySt = 0;
 						object oVatSp = null;
 						if(m_Wartosci ["tw_VAT"] != null)
@@ -431,7 +430,9 @@ namespace Telvotia.Import
 									}
 									string strStan = m_Wartosci["tw_Stan"].ToString();
 									decimal cyST = 0;
-									decimal.TryParse(strStan, out cyST);
+									// A dot is read as the decimal comma; an unreadable cell leaves the stock as it is.
+									if (!decimal.TryParse(strStan.Replace(".", ","), out cyST))
+										break;
 									if (cyST > cyStanAktualny) {
 										m_cyIloscPrzych = cyST - cyStanAktualny;
 										m_cyIloscRozch = 0;

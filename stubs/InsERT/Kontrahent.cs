@@ -69,6 +69,7 @@ namespace InsERT
         public string WWW { get; set; }
         public string Email { get; set; }
         public string GaduGadu { get; set; }
+        public string Skype { get; set; }
         public string Powitanie { get; set; }
         public string AnalitykaOdbiorcy { get; set; }
         public string AnalitykaDostawcy { get; set; }
@@ -137,7 +138,7 @@ namespace InsERT
             Dictionary<string, object> k = new Dictionary<string, object>();
             k["kh_Symbol"] = Symbol; k["kh_Zablokowany"] = !Aktywny; k["kh_AdresDostawy"] = AdresDostawy; k["kh_Osoba"] = Osoba; k["kh_Typ"] = (int)Typ;
             k["kh_IdGrupa"] = GrupaId; k["kh_Uwagi"] = Uwagi; k["kh_WWW"] = WWW; k["kh_Email"] = Email;
-            k["kh_Regon"] = REGON; k["kh_GG"] = GaduGadu; k["kh_Powitanie"] = Powitanie;
+            k["kh_Regon"] = REGON; k["kh_GG"] = GaduGadu; k["kh_Skype"] = Skype; k["kh_Powitanie"] = Powitanie;
             k["kh_NrAnalitykaO"] = AnalitykaOdbiorcy; k["kh_NrAnalitykaD"] = AnalitykaDostawcy;
             k["kh_PodVATZarejestrowanyWUE"] = PodatnikVatUE; k["kh_CzynnyPodatnikVAT"] = CzynnyPodatnikVAT;
             k["kh_OdbiorcaDetaliczny"] = OdbiorcaDetaliczny; k["kh_KredytKupiecki"] = KredytKupiecki;
@@ -212,6 +213,7 @@ namespace InsERT
             WWW = (string)Zapis.Wartosc(r, "kh_WWW");
             REGON = (string)Zapis.Wartosc(r, "kh_Regon");
             GaduGadu = (string)Zapis.Wartosc(r, "kh_GG");
+            Skype = (string)Zapis.Wartosc(r, "kh_Skype");
             Powitanie = (string)Zapis.Wartosc(r, "kh_Powitanie");
             AnalitykaOdbiorcy = (string)Zapis.Wartosc(r, "kh_NrAnalitykaO");
             AnalitykaDostawcy = (string)Zapis.Wartosc(r, "kh_NrAnalitykaD");

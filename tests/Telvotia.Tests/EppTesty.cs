@@ -92,7 +92,7 @@ namespace Telvotia.Tests
                 dok.AddPozycje(new PozycjaDokumentuEpp { m_strSymbol = "T" + i, m_cyIlosc = 1, m_cyCenaNetto = 10m * i });
                 importer.AddDokument(dok);
                 importer.AddKontrahenta(dok.m_strSymbolKh, new EppKontrahent { m_strSymbol = "KH" + i, m_strNazwa = "", m_strNazwaPelna = "Klient " + i,
-                    m_strMiejscowosc = "Opole", m_strKod = "45-001", m_strNIP = "754-000-00-0" + i, m_strUlica = "Ozimska " + i });
+                    m_strMiejscowosc = "Opole", m_strKod = "45-001", m_strNIP = "754-000-00-0" + i, m_strUlica = "Ozimska \"" + i + "\"" });
             }
             importer.ZapiszPlik(Path.Combine(m_Sr.Katalog, "dokumenty.epp"));
 
@@ -105,7 +105,7 @@ namespace Telvotia.Tests
             Assert.Equal(2, linie.Count(l => l.StartsWith("1,1,\"T")));
             string[] kontrahenci = Sekcja(linie, "\"KONTRAHENCI\"");
             string strKh1 = kontrahenci.Single(k => k.StartsWith("0,\"KH1\","));
-            Assert.StartsWith("0,\"KH1\",\"Klient 1\",\"Klient 1\",\"Opole\",\"45-001\",\"Ozimska 1\",\"754-000-00-01\",", strKh1);
+            Assert.StartsWith("0,\"KH1\",\"Klient 1\",\"Klient 1\",\"Opole\",\"45-001\",\"Ozimska \"\"1\"\"\",\"754-000-00-01\",", strKh1);
             Assert.EndsWith(",\"Polska\",\"PL\",0", strKh1);
             Assert.Contains("\"GRUPYKONTRAHENTOW\"", linie);
             Assert.Contains("\"CECHYKONTRAHENTOW\"", linie);
@@ -150,6 +150,33 @@ namespace Telvotia.Tests
             Assert.Equal(2, kontrahenci.Length);
             Assert.Contains(kontrahenci, k => k.Contains("\"STALY\""));
             Assert.Contains(kontrahenci, k => k.Contains("\"Nysa\""));
+
+            // Autonumer z datami dostaw, waluta bez kursu, centrum rozliczeniowe, kontrahent z kilkuwierszową nazwą.
+            m_Sr.Schemat(m_Conn, 23, "Nr dokumentu", "Kontrahent (NIP,Nazwa,Adres,Kod,Miejscowość)", "Wartość netto", "Wartość VAT", "Wartość brutto",
+                "Data wystawienia", "Waluta", "Centrum rozliczeniowe", "vat_23");
+            DekretImportowany auto = new DekretImportowany();
+            auto.SetConnection(m_Conn);
+            auto.WczytajSchemat(23);
+            auto.m_strMagazyn = "MAG";
+            auto.m_strKategoria = "Sprzedaż";
+            auto.m_strTypDok = "FS";
+            auto.m_strRodzajKh = "Odbiorca";
+            auto.m_strTypTransakcjiVAT = "0";
+            auto.m_strPustySymbolStawkiVAT = "23";
+            auto.m_bAutoNumer = true;
+            auto.m_strMaskaAutonumeru = "A {NR}/{ROK}";
+            auto.m_bDatyZakonczeniaDostawy = true;
+            auto.m_dtDataZakonczeniaDostawy = new DateTime(2024, 5, 31);
+            auto.InitDokument(Path.Combine(m_Sr.Katalog, "auto.epp"));
+            Assert.Equal(1, auto.WstawWartosciWgSchematu("F/3/24;111-222-33-44\nFirma\nDruga linia\nUlica 1\n45-100 Opole;100,00;23,00;123,00;2024-05-10;EUR;KARTA1;100,00", 1));
+            auto.ZapiszDokument();
+            linie = Plik("auto.epp");
+            string strDok = linie.Single(l => l.StartsWith("\"FS\","));
+            Assert.Contains("\"A 1/2024\"", strDok);
+            Assert.Contains("\"Firma Druga linia\"", strDok);
+            Assert.Contains("\"KARTA1\"", strDok);
+            Assert.Contains(",1.0000,", strDok);
+            Assert.Contains("\"FS A 1/2024\",20240531000000", linie);
         }
     }
 }

@@ -89,6 +89,17 @@ namespace Telvotia.Tests
             import.m_nObslugaNieaktywnego = ObiektImportowany.NIEAKTYWNY_AKTYWUJ;
             Assert.Equal(1, import.WstawWartosciWgSchematu("IMP-BLK;Aktywny już;5;;;;", 8));
             Assert.Equal(false, Wartosc("SELECT tw_Zablokowany FROM tw__Towar WHERE tw_Symbol = 'IMP-BLK'"));
+
+            // Kojarzenie po kodzie kreskowym bez tej kolumny dodaje towar; sam VAT zakupu i stan z kropką.
+            TowarImportowany bezKodu = Importer<TowarImportowany>(32, "tw_Symbol", "tw_Nazwa", "tw_VATZakupu", "tw_Stan");
+            bezKodu.m_nRodzajSynchronizacji = 2;
+            bezKodu.m_bPominPuste = true;
+            Assert.Equal(1, bezKodu.WstawWartosciWgSchematu("IMP-EAN;Bez kodu;;12.5", 1));
+            Assert.Equal("Bez kodu", Wartosc("SELECT tw_Nazwa FROM tw__Towar WHERE tw_Symbol = 'IMP-EAN'"));
+            Assert.Equal(12.5m, bezKodu.m_cyIloscPrzych);
+            bezKodu.m_nRodzajSynchronizacji = 1;
+            Assert.Equal(1, bezKodu.WstawWartosciWgSchematu("IMP-OLD;;23;", 2));
+            Assert.Equal(1, Wartosc("SELECT tw_IdVatZak FROM tw__Towar WHERE tw_Symbol = 'IMP-OLD'"));
         }
 
         [Fact]
@@ -117,6 +128,15 @@ namespace Telvotia.Tests
             Assert.Equal("123456785", Wartosc("SELECT kh_Regon FROM kh__Kontrahent WHERE kh_Id = " + nId));
             Assert.Equal(2, Wartosc("SELECT kh_Typ FROM kh__Kontrahent WHERE kh_Id = " + nId));
             Assert.Equal(1, Wartosc("SELECT COUNT(*) FROM kh__Kontrahent WHERE kh_Symbol = 'KH-A'"));
+
+            // Kojarzenie po NIP-ie bez NIP-u dodaje kontrahenta; Skype na swoim polu; adres dostawy bez nazwy zostaje.
+            KontrahentImportowany poNip = Importer<KontrahentImportowany>(42, "kh_Symbol", "kh_Nazwa", "kh_NazwaPelna", "kh_Skype", "kh_GG", "Dost_kh_Ulica", "Dost_kh_Nazwa");
+            poNip.m_nRodzajSynchronizacji = 12;
+            Assert.Equal(1, poNip.WstawWartosciWgSchematu("KH-S;Skype;Skype;alfa.skype;123;Leśna 1;", 1));
+            Kontrahent nowy = (Kontrahent)m_Subiekt.KontrahenciManager.Wczytaj(Sql.IdKontrahentaFromSymbol("KH-S", m_Conn));
+            Assert.Equal("alfa.skype", nowy.Skype);
+            Assert.Equal("123", nowy.GaduGadu);
+            Assert.True(nowy.AdresDostawy);
         }
 
         private SuDokument Dokument()
@@ -131,6 +151,8 @@ namespace Telvotia.Tests
             towar.Symbol = "POZ-1";
             towar.SprzedazVatId = 1;
             towar.Zapisz();
+            // Rodzaj synchronizacji zapisany jako NULL to kojarzenie po symbolu.
+            Sql.ExecuteCommand("INSERT INTO quadanix_SchematyImportuObiektow_PoleSync (tps_IdSchematuPS, tps_Pole) VALUES (51, NULL)", m_Conn);
             DokumentImportowany import = Importer<DokumentImportowany>(51, "tw_Symbol", "Ilość", "Cena netto przed rabatem", "Symbol stawki VAT", "Rabat (%)", "Opis");
             import.m_Dokument = Dokument();
             Assert.Equal(1, import.WstawWartosciWgSchematu("POZ-1;2,5;10,00;8;10%;pierwsza", 1));
@@ -147,6 +169,13 @@ namespace Telvotia.Tests
             Assert.Equal(10m, pozycje[0].RabatProcent);
             Assert.Equal("pierwsza", pozycje[0].Opis);
             Assert.Equal("BRAK-2", pozycje[1].UslJednNazwa);
+            // Bez kolumny symbolu usługa jednorazowa bierze nazwę z kodu kreskowego.
+            DokumentImportowany poKodzie = Importer<DokumentImportowany>(53, "tw_EAN", "Ilość");
+            poKodzie.m_Dokument = Dokument();
+            poKodzie.m_nRodzajSynchronizacji = 2;
+            poKodzie.m_bDodawajJakoUslJedn = true;
+            Assert.Equal(1, poKodzie.WstawWartosciWgSchematu("5900000000001;1", 1));
+            Assert.Equal("5900000000001", poKodzie.m_Dokument.Pozycje.Cast<SuPozycja>().Single().UslJednNazwa);
             Assert.Equal("nie znaleziono towaru", import.m_Bledy.m_Lista.Single().m_strOpis);
             Assert.Equal("BRAK-1", import.m_Bledy.m_Lista.Single().m_strWartosci);
 
