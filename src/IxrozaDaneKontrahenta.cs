@@ -84,7 +84,12 @@ namespace Telvotia
 
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                // The caller gets the failure, not a partly filled contractor.
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy pobieraniu danych kontrahenta : " + nIdKontrahenta.ToString() + " " + ex.Message, "Errors.txt");
+                throw;
+            }
 
         }
     }

@@ -69,7 +69,7 @@ namespace Telvotia
             {
                 // Single quotes are doubled so the name stays one SQL string literal, and a null
                 // name is sent as an empty one.
-                object wartoscPola = Telvotia.DBUtils.Sql.GetValueFromQuery("select pwp_Pole from pw_Pole where pwp_Nazwa = '" + (strNazwaPola ?? "").Replace("'", "''") + "' ", conn);
+                object wartoscPola = Telvotia.DBUtils.Sql.GetValueFromQuery("select pwp_Pole from pw_Pole where pwp_TypObiektu = -14 and pwp_Nazwa = '" + (strNazwaPola ?? "").Replace("'", "''") + "' ", conn);
                 if (wartoscPola != null)
                 {
                     switch (wartoscPola.ToString())
@@ -510,6 +510,9 @@ left join (" + select + ") " + wiersz["pwp_Pole"].ToString() + " ON " + wiersz["
             }
             catch (Exception e)
             {
+                // The caller gets the failure, not a partly filled product.
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy pobieraniu danych towaru : " + nIdTowaru.ToString() + " " + e.Message, "Errors.txt");
+                throw;
             }
         }
 

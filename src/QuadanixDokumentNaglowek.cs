@@ -332,11 +332,11 @@ where dok_Id = " + nIdDokumentu.ToString(), conn);
                 if (Waluta != "PLN")
                 {
                     lastOp = "40";
-                    WartoscNetto = (decimal)dtNagl.Rows[0]["WartoscNettoPLN"] * WalutaKurs;
+                    WartoscNetto = (decimal)dtNagl.Rows[0]["WartoscNettoPLN"] / WalutaKurs;
                     lastOp = "41";
-                    WartoscBrutto = (decimal)dtNagl.Rows[0]["WartoscBruttoPLN"] * WalutaKurs;
+                    WartoscBrutto = (decimal)dtNagl.Rows[0]["WartoscBruttoPLN"] / WalutaKurs;
                     lastOp = "42";
-                    WartoscVAT = (decimal)dtNagl.Rows[0]["WartoscVATPLN"] * WalutaKurs;
+                    WartoscVAT = (decimal)dtNagl.Rows[0]["WartoscVATPLN"] / WalutaKurs;
                     lastOp = "43";
                 }
                 else
@@ -432,9 +432,10 @@ where dok_Id = " + nIdDokumentu.ToString(), conn);
             }
             catch (System.Exception ex)
             {
-                // Failure is only logged; the caller still receives the object.
+                // Failure is logged and passed on to the caller, not a partly filled header.
                 BriralorLog logger = BriralorLog.getInstance();
                 logger.SimpleWriteToLogAppend("Błąd przy pobieraniu nagłówka dokumentu : " + nIdDokumentu.ToString() + " " + ex.Message.ToString() + " ost op: " + lastOp,"Errors.txt");
+                throw;
             }
  
         }

@@ -418,6 +418,9 @@ namespace Telvotia
             }
             catch (Exception es)
             {
+                // The caller gets the failure, not a position with zero fields.
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy pobieraniu pozycji dokumentu : " + nIdPozycji.ToString() + " " + es.Message, "Errors.txt");
+                throw;
             }
         }
     }

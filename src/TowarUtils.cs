@@ -33,6 +33,33 @@ namespace Telvotia
             else
                 strZapytanie = strZapytanie + "tc_CenaBrutto" + nNrCeny.ToString() + " = " + cyNowaCena.ToString().Replace(",", ".") + " WHERE tc_IdTowar = " + nIdTowaru.ToString();
             Sql.ExecuteCommand(strZapytanie, sqlConn);
+
+            String strZapPodstawowe = "UPDATE tw_Cena SET ";
+            String strZapPozostale = "UPDATE tw_Cena SET ";
+
+            // If net was set, gross is derived from it: net + net * VAT / 100. Example: 100 at 23
+            // gives 123.00. If gross was set, net is derived from it: 100 * gross / (100 + VAT).
+            // Example: 123 at 23 gives 100.00.
+            if (bZmienionoNetto == true)
+            {
+                strZapPodstawowe = strZapPodstawowe + "tc_CenaBrutto" + nNrCeny.ToString() +
+                    " =  ROUND(tc_CenaNetto" + nNrCeny.ToString() + " +  " +
+                    "(SELECT (tc_CenaNetto" + nNrCeny.ToString() + "  *vat_Stawka)/100        " +
+                    "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
+                    "WHERE tw_Id = tc_IdTowar),2) ";
+
+            }
+            else
+            {
+                strZapPodstawowe = strZapPodstawowe + "tc_CenaNetto" + nNrCeny.ToString() + " =  " +
+                                  "Round(100* tc_CenaBrutto" + nNrCeny.ToString() + " /  (100 + (SELECT vat_Stawka       " +
+                                  "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
+                                  "WHERE tw_Id = tc_IdTowar)),2) \n";
+            }
+            strZapPodstawowe = strZapPodstawowe + " WHERE tc_IdTowar IN (" + nIdTowaru.ToString() + ") ";
+            // Must run before the statement below, because in the gross case that statement reads
+            // the net price computed here.
+            Sql.ExecuteCommand(strZapPodstawowe, sqlConn);
             // Level 0 is the base for every other level, so changing it means recalculating all
             // ten. The loop puts each column assignment in a single SET list. SQL Server evaluates
             // every right-hand side against the values the row held before the update.
@@ -65,37 +92,11 @@ namespace Telvotia
                 // assignment that closes the list.
                 strZapCenaNetto = strZapCenaNetto + " tc_Id = tc_Id WHERE tc_IdTowar = " + nIdTowaru.ToString();
                 strZapCene = strZapCene + "tc_Id = tc_Id  WHERE tc_IdTowar = " + nIdTowaru.ToString();
-                // Runs after the first UPDATE so that tc_CenaNetto0 already holds the new value
-                // when the other levels are measured against it.
+                // Runs after the level 0 net and gross prices are both written, so that
+                // tc_CenaNetto0 already holds the new value when the other levels are measured
+                // against it.
                 Sql.ExecuteCommand(strZapCene, sqlConn);
             }
-
-            String strZapPodstawowe = "UPDATE tw_Cena SET ";
-            String strZapPozostale = "UPDATE tw_Cena SET ";
-
-            // If net was set, gross is derived from it: net + net * VAT / 100. Example: 100 at 23
-            // gives 123.00. If gross was set, net is derived from it: 100 * gross / (100 + VAT).
-            // Example: 123 at 23 gives 100.00.
-            if (bZmienionoNetto == true)
-            {
-                strZapPodstawowe = strZapPodstawowe + "tc_CenaBrutto" + nNrCeny.ToString() +
-                    " =  ROUND(tc_CenaNetto" + nNrCeny.ToString() + " +  " +
-                    "(SELECT (tc_CenaNetto" + nNrCeny.ToString() + "  *vat_Stawka)/100        " +
-                    "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
-                    "WHERE tw_Id = tc_IdTowar),2) ";
-
-            }
-            else
-            {
-                strZapPodstawowe = strZapPodstawowe + "tc_CenaNetto" + nNrCeny.ToString() + " =  " +
-                                  "Round(100* tc_CenaBrutto" + nNrCeny.ToString() + " /  (100 + (SELECT vat_Stawka       " +
-                                  "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
-                                  "WHERE tw_Id = tc_IdTowar)),2) \n";
-            }
-            strZapPodstawowe = strZapPodstawowe + " WHERE tc_IdTowar IN (" + nIdTowaru.ToString() + ") ";
-            // Must run before the statement below, because in the gross case that statement reads
-            // the net price computed here.
-            Sql.ExecuteCommand(strZapPodstawowe, sqlConn);
             // For level 0 this compares the base with itself, so profit, margin and markup all
             // become 0.
             strZapPozostale = strZapPozostale + "tc_Zysk" + nNrCeny.ToString() + " " +
@@ -332,6 +333,28 @@ namespace Telvotia
             else
                 strZapytanie = strZapytanie + "tc_CenaBrutto" + nNrCeny.ToString() + " = " + cyNowaCena.ToString().Replace(",", ".") + " WHERE tc_IdTowar IN ( "+strListaIdow.ToString()+" ) ";
             Sql.ExecuteCommand(strZapytanie, sqlConn);
+
+            String strZapPodstawowe = "UPDATE tw_Cena SET ";
+            String strZapPozostale = "UPDATE tw_Cena SET ";
+
+            if (bZmienionoNetto == true)
+            {
+                strZapPodstawowe = strZapPodstawowe + "tc_CenaBrutto" + nNrCeny.ToString() +
+                    " =  ROUND(tc_CenaNetto" + nNrCeny.ToString() + " +  " +
+                    "(SELECT (tc_CenaNetto" + nNrCeny.ToString() + "  *vat_Stawka)/100        " +
+                    "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
+                    "WHERE tw_Id = tc_IdTowar),2) ";
+
+            }
+            else
+            {
+                strZapPodstawowe = strZapPodstawowe + "tc_CenaNetto" + nNrCeny.ToString() + " =  " +
+                                  "Round(100* tc_CenaBrutto" + nNrCeny.ToString() + " /  (100 + (SELECT vat_Stawka       " +
+                                  "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
+                                  "WHERE tw_Id = tc_IdTowar)),2) \n";
+            }
+            strZapPodstawowe = strZapPodstawowe + " WHERE tc_IdTowar IN (" + strListaIdow.ToString() + ") ";
+            Sql.ExecuteCommand(strZapPodstawowe, sqlConn);
             if (nNrCeny == 0)
             {
                 String strZapCenaNetto = "UPDATE tw_Cena SET ";
@@ -357,28 +380,6 @@ namespace Telvotia
                 // prices rather than the net prices being rebuilt.
                 Sql.ExecuteCommand(strZapCene, sqlConn);
             }
-
-            String strZapPodstawowe = "UPDATE tw_Cena SET ";
-            String strZapPozostale = "UPDATE tw_Cena SET ";
-
-            if (bZmienionoNetto == true)
-            {
-                strZapPodstawowe = strZapPodstawowe + "tc_CenaBrutto" + nNrCeny.ToString() +
-                    " =  ROUND(tc_CenaNetto" + nNrCeny.ToString() + " +  " +
-                    "(SELECT (tc_CenaNetto" + nNrCeny.ToString() + "  *vat_Stawka)/100        " +
-                    "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
-                    "WHERE tw_Id = tc_IdTowar),2) ";
-
-            }
-            else
-            {
-                strZapPodstawowe = strZapPodstawowe + "tc_CenaNetto" + nNrCeny.ToString() + " =  " +
-                                  "Round(100* tc_CenaBrutto" + nNrCeny.ToString() + " /  (100 + (SELECT vat_Stawka       " +
-                                  "FROM tw__towar JOIN sl_StawkaVat ON tw_IdVatSp = vat_Id  " +
-                                  "WHERE tw_Id = tc_IdTowar)),2) \n";
-            }
-            strZapPodstawowe = strZapPodstawowe + " WHERE tc_IdTowar IN (" + strListaIdow.ToString() + ") ";
-            Sql.ExecuteCommand(strZapPodstawowe, sqlConn);
             strZapPozostale = strZapPozostale + "tc_Zysk" + nNrCeny.ToString() + " " +
                             "\t\t= ROUND(tc_CenaNetto" + nNrCeny.ToString() + "-tc_CenaNetto0,2),  " +
                             "\ntc_Marza" + nNrCeny.ToString() + "" +

@@ -193,6 +193,7 @@ namespace Telvotia.DBUtils
                 objGT = oGT.Uruchom(0, 0);
                 SqlConnection objSql = new SqlConnection(strConn);
                 objSql.Open();       
+                objSql.Close();
                 return objGT;
             }
             catch (Exception ex)
@@ -922,10 +923,11 @@ namespace Telvotia.DBUtils
 
         public static DataTable DataTableFromQueryNoLock(string strSql,SqlConnection conn)
         {
+            SqlTransaction transaction = null;
             try
             {
                 
-                SqlTransaction transaction = conn.BeginTransaction(IsolationLevel.ReadUncommitted, "Zapytanie");
+                transaction = conn.BeginTransaction(IsolationLevel.ReadUncommitted, "Zapytanie");
                 SqlCommand cmd = new SqlCommand(strSql, conn, transaction);
                 SqlDataAdapter adap = new SqlDataAdapter(cmd);
                 adap.SelectCommand.CommandTimeout = 999999;
@@ -935,8 +937,12 @@ namespace Telvotia.DBUtils
                 transaction.Commit();
                 return tbl;
             }
-            catch (Exception) 
-            {                      
+            catch (Exception ex) 
+            {
+                // A failed query leaves the transaction open on the shared connection.
+                if (transaction != null)
+                    transaction.Rollback();
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strSql + " " + ex.Message, "Errors.txt", 0, true);
                 return null;
             }
 
@@ -1820,6 +1826,7 @@ namespace Telvotia.DBUtils
 					{  
 						if (dbSchema != null)
 							dbSchema.Dispose();
+						oleDbConn.Close();
 					}
                 }
                 return tbl;
@@ -1969,6 +1976,7 @@ namespace Telvotia.DBUtils
 					{  
 						if (dbSchema != null)
 							dbSchema.Dispose();
+						oleDbConn.Close();
 					}
                 }
 
@@ -2083,6 +2091,7 @@ namespace Telvotia.DBUtils
 					{  
 						if (dbSchema != null)
 							dbSchema.Dispose();
+						oleDbConn.Close();
 					}
                 }
                 return tbl;
@@ -2151,7 +2160,7 @@ namespace Telvotia.DBUtils
             try
             {
                 string strQuery = "select  top 1 mr_Data from dok_MagRuch where mr_TowId = " + nIdTowaru.ToString() +
-                    " and (mr_MagId in "+ strMagazyny + "  OR (-1 in " + strMagazyny + "  ) ) and mr_MagId is not null ";
+                    " and (mr_MagId in "+ strMagazyny + "  OR (-1 in " + strMagazyny + "  ) ) and mr_MagId is not null order by mr_Data ";
 
                 object obj= GetValueFromQuery(strQuery, conn);
                 
@@ -2697,9 +2706,9 @@ ORDER BY dok_DataWyst DESC, dok_Id DESC            ";
                     {
                         string strCol = "";
 
-                        strCol = strColTemp.Replace("#NAZWA#", dr.Cells[iCol].Value.ToString());
+                        strCol = strColTemp.Replace("#NAZWA#", Convert.ToString(dr.Cells[iCol].Value));
 
-                        if (dr.Cells[iCol].Value.GetType() == System.Type.GetType("System.Decimal"))
+                        if (dr.Cells[iCol].Value is decimal)
                         {
                             string strFormatowanie = grid.Columns[iCol].DefaultCellStyle.Format;
                             if (dr.Cells[iCol].Value != DBNull.Value)
@@ -2731,7 +2740,7 @@ ORDER BY dok_DataWyst DESC, dok_Id DESC            ";
                                 strCol = strCol.Replace("#ALIGN#", " align='right'");
                             } 
                         }
-                        else if (dr.Cells[iCol].Value.GetType() == System.Type.GetType("System.DateTime"))
+                        else if (dr.Cells[iCol].Value is DateTime)
                         {
                             if (dr.Cells[iCol].Value != DBNull.Value)
                             {
@@ -2740,7 +2749,7 @@ ORDER BY dok_DataWyst DESC, dok_Id DESC            ";
                                 strCol = strCol.Replace("#ALIGN#", " align='left'");
                             } 
                         }
-                        else if (dr.Cells[iCol].Value.GetType() == System.Type.GetType("System.Int32"))
+                        else if (dr.Cells[iCol].Value is int)
                         {
                             if (dr.Cells[iCol].Value != DBNull.Value)
                             {

@@ -57,6 +57,9 @@ namespace Telvotia.Tests
             Assert.True(Sql.JestWpisWBazie("rt_Id", "sl_Rabat", "1", m_Conn));
             Assert.False(Sql.JestWpisWBazie("rt_Id", "sl_Rabat", "2", m_Conn));
             Assert.Equal(1, Sql.DataTableFromQueryNoLock("SELECT * FROM sl_Rabat", m_Conn).Rows.Count);
+            // Nieudane zapytanie nie zostawia otwartej transakcji na połączeniu.
+            Assert.Null(Sql.DataTableFromQueryNoLock("SELECT brak FROM sl_Rabat", m_Conn));
+            Assert.Equal(1, Sql.TableFromQuery("SELECT * FROM sl_Rabat", m_Conn).Rows.Count);
 
             Assert.False(Sql.ExecuteCommand("INSERT INTO nie_ma (x) VALUES (1)", m_Conn));
             Assert.Null(Sql.TableFromQuery("SELECT * FROM nie_ma", m_Conn));
@@ -166,10 +169,15 @@ namespace Telvotia.Tests
             Assert.Equal(123m, Cena(616, "tc_CenaBrutto1"));
             Assert.Throws<FormatException>(() => TowarUtils.ZmienCeneZbiorczo("1,,2", 5m, 1, true, m_Conn));
             Towar(617, "C617");
-            Sql_("UPDATE tw_Cena SET tc_CenaNetto0 = 90 WHERE tc_IdTowar = 617");
+            Towar(618, "C618");
+            Sql_("UPDATE tw_Cena SET tc_CenaNetto0 = 90 WHERE tc_IdTowar IN (617, 618)");
             TowarUtils.ZmienCene(617, 135.30m, 0, false, m_Conn);
             Assert.Equal(110m, Cena(617, "tc_CenaNetto0"));
             Assert.Equal(135.30m, Cena(617, "tc_CenaBrutto0"));
+            // Zysk poziomu 1 liczony od nowej ceny netto poziomu 0, także zbiorczo.
+            Assert.Equal(507m, Cena(617, "tc_Zysk1"));
+            TowarUtils.ZmienCeneZbiorczo("618", 135.30m, 0, false, m_Conn);
+            Assert.Equal(508m, Cena(618, "tc_Zysk1"));
         }
 
         [Fact]
@@ -184,6 +192,11 @@ namespace Telvotia.Tests
             Assert.Equal(739.23m, tw.CenaB(1));
             Assert.Equal(23m, tw.VatSprzedazyStawka);
             Assert.Equal("szt.", tw.JM);
+            // Pole własne towaru o nazwie takiej jak pole kontrahenta; brak towaru to błąd, nie puste dane.
+            Sql_("INSERT INTO pw_Pole (pwp_Id, pwp_TypObiektu, pwp_Pole, pwp_Nazwa, pwp_Typ) VALUES (21, -12, 'pwd_Tekst02', 'Odcień', 1), (22, -14, 'pwd_Tekst03', 'Odcień', 1)");
+            Sql_("INSERT INTO pw_Dane (pwd_Id, pwd_TypObiektu, pwd_IdObiektu, pwd_Tekst02, pwd_Tekst03) VALUES (21, -14, 601, 'zły', 'beżowy')");
+            Assert.Equal("beżowy", new QuadanixDaneTowaru(601, m_Conn, true).WartoscPolaWlasnego("Odcień", m_Conn));
+            Assert.ThrowsAny<Exception>(() => new QuadanixDaneTowaru(699, m_Conn));
             Assert.Equal(601, Sql.IdTowaruFromSymbol("KLUCZ", m_Conn));
             Assert.Equal(602, Sql.IdTowaruFromSymbol("STARY", m_Conn));
             Assert.Null(Sql.IdAktywnegoTowaruFromSymbol("STARY", m_Conn));
@@ -228,6 +241,13 @@ namespace Telvotia.Tests
             Assert.Equal("Magazyn główny", dok.MagazynNazwa);
             Assert.False(dok.PodzielonaPlatnosc);
             Assert.Equal(2, dok.NrCeny);
+            // Dokument w euro po kursie 4: kwoty w walucie to kwoty w złotych podzielone przez kurs.
+            Sql_("INSERT INTO dok__Dokument (dok_Id, dok_Typ, dok_Podtyp, dok_MagId, dok_NrPelny, dok_PlatnikId, dok_OdbiorcaId, dok_DataWyst, dok_DataMag, dok_KatId, " +
+                "dok_Waluta, dok_WalutaKurs, dok_WartNetto, dok_WartVAT, dok_WartBrutto, dok_CenyPoziom, dok_MechanizmPodzielonejPlatnosci) VALUES " +
+                "(81, 2, 1, 1, 'FS 2/2024', 511, 511, '2024-03-05 00:00:00', '2024-03-04 00:00:00', 3, 'EUR', 4, 400, 92, 492, 2, 0)");
+            Assert.Equal(123m, new QuadanixDokumentNaglowek(81, m_Conn).WartoscBrutto);
+            Assert.ThrowsAny<Exception>(() => new QuadanixDokumentNaglowek(89, m_Conn));
+            Assert.ThrowsAny<Exception>(() => new QuadanixDokumentPozycja(899, m_Conn));
             QuadanixDokumentPozycja poz = new QuadanixDokumentPozycja(800, m_Conn);
             Assert.Equal("DOK1", poz.SymbolTowaru);
             Assert.Equal("Towar", poz.RodzajTowaru);
@@ -251,6 +271,9 @@ namespace Telvotia.Tests
             Assert.Equal(90m, Sql.WartoscTowaruNaDzienWMagazynie(631, "(1)", new DateTime(2024, 2, 20), m_Conn));
             Assert.Equal(new DateTime(2024, 1, 10), Sql.PierwszyPrzychodTowaruDoMagazynow(631, "(1)", m_Conn));
             Assert.Equal(new DateTime(2950, 1, 1), Sql.PierwszyPrzychodTowaruDoMagazynow(631, "(2)", m_Conn));
+            // Przychód wpisany później, ale z wcześniejszą datą, jest pierwszym.
+            Sql_("INSERT INTO dok_MagRuch (mr_Id, mr_SeriaId, mr_PozId, mr_DoId, mr_TowId, mr_MagId, mr_Data, mr_Ilosc) VALUES (4, 4, 904, NULL, 631, 1, '2023-12-01 00:00:00', 1)");
+            Assert.Equal(new DateTime(2023, 12, 1), Sql.PierwszyPrzychodTowaruDoMagazynow(631, "(1)", m_Conn));
         }
 
         [Fact]
@@ -359,6 +382,9 @@ namespace Telvotia.Tests
                 string strGrid = Sql.DataGridViewToHtmlEx(grid);
                 Assert.Contains("Młotek", strGrid);
                 Assert.Contains("Kwota", strGrid);
+                // Wiersz nowego rekordu ma puste komórki.
+                grid.AllowUserToAddRows = true;
+                Assert.Contains("Młotek", Sql.DataGridViewToHtmlEx(grid));
                 okno.Close();
             }
         }
