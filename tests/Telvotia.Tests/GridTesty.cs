@@ -156,6 +156,28 @@ namespace Telvotia.Tests
             m_Grid.m_bFilterOn = false;
             m_Grid.TriggerFilterPhrase();
             Assert.Equal(40, m_Grid.Rows.Count);
+
+            // Data w polskiej kulturze i operator "<>" oferowany dla dat.
+            BriralorGrid daty = new BriralorGrid { AllowUserToAddRows = false, m_strColId = "Id", m_bEnableFilter = true };
+            m_Okno.Controls.Add(daty);
+            DataTable dt = new DataTable();
+            dt.Columns.Add("Id", typeof(int));
+            dt.Columns.Add("Data", typeof(DateTime));
+            dt.Rows.Add(1, new DateTime(2024, 5, 10));
+            dt.Rows.Add(2, new DateTime(2024, 5, 11));
+            daty.DataSource = dt;
+            using (new Uzytkownik(f =>
+            {
+                FilterControlForm wiersz = ((AdvFilterForm)f).m_Wiersze[0];
+                wiersz.SetPole("Data");
+                wiersz.SetOperator(9);
+                wiersz.SetWartoscDt(new DateTime(2024, 5, 10));
+                ((AdvFilterForm)f).btnOK.PerformClick();
+                return true;
+            }))
+                daty.EdycjaDokumentuForm_KeyDown(daty, new KeyEventArgs(Keys.Control | Keys.F8));
+            Assert.Equal("[Data]<> #2024/05/10#", daty.m_strFilterPhrase);
+            Assert.Equal(2, (int)daty.Rows.Cast<DataGridViewRow>().Single().Cells["Id"].Value);
         }
 
         [Fact]

@@ -88,6 +88,8 @@ namespace Telvotia.Tests
             Assert.Equal("'20240401' AND '21991231'", daty.GetCurrentVal());
             daty.SetCurrentVal(new WyborDaty.DaneOkresu { m_nTyp = WyborDaty.NIEZABLOKOWANY });
             Assert.Equal("'20240401' AND '21991231'", daty.GetCurrentVal());
+            daty.SetCurrentVal(new WyborDaty.DaneOkresu { m_nTyp = WyborDaty.POWYZEJ_N_DNI, m_nWartoscN = 45 });
+            Assert.Equal(45, daty.m_nWartoscN);
 
             BriralorDateTimePicker data = Dodaj(new BriralorDateTimePicker());
             data.SetCurrentVal("20240229");
@@ -167,6 +169,7 @@ namespace Telvotia.Tests
 
             BriralorSignCombobox znak = Dodaj(new BriralorSignCombobox());
             znak.Fill();
+            Assert.Null(znak.GetCurrentVal2());
             znak.SelectedIndex = 1;
             Assert.NotNull(znak.GetCurrentVal());
         }
@@ -230,7 +233,6 @@ namespace Telvotia.Tests
             TowarLBMultibox towary = Dodaj(new TowarLBMultibox());
             towary.Initialize("Towary", "Towary");
             towary.SetConnection(m_Conn);
-            towary.DataChanged += delegate { };
             Assert.Equal("(-1)", towary.GetCurrentVal());
             using (new Uzytkownik(f =>
             {
@@ -332,6 +334,14 @@ namespace Telvotia.Tests
             Klawisz(wynikiSql, Keys.Return);
             Assert.Equal("Magazyn drugi", dowolny.GetCurrentVal());
             Assert.Equal(2, dowolny.m_nIdObiektu);
+            Assert.False(wynikiSql.Visible);
+            // Wybór myszą też zgłasza zmianę.
+            int nZmiany = 0;
+            dowolny.DataChanged += delegate { nZmiany++; };
+            Klawisz(pole, Keys.I, "OnKeyUp");
+            Klawisz(pole, Keys.Down, "OnKeyUp");
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wynikiSql.Controls.OfType<DataGridView>().Single(), new object[] { new DataGridViewCellEventArgs(1, 0) });
+            Assert.Equal(1, nZmiany);
         }
 
         [Fact]
