@@ -99,7 +99,7 @@ namespace Telvotia.Controls
             {
                 object item = Items[i];
                 ControlItem controlItem = (ControlItem)item;
-                if (controlItem.Value.ToString() == val.ToString())
+                if (controlItem.Value.ToString() == Convert.ToString(val))
                 {
                     localized = true;
                     this.SelectedIndex = i;

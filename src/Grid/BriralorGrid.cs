@@ -2140,13 +2140,13 @@ namespace Telvotia.Grid
                             {
                                 if (w.Cells[nColDisplayIndex].ValueType == typeof(string))
                                 {
-                                    if (w.Cells[nColDisplayIndex].Value.ToString().IndexOf("\n") >= 0)
-                                        f.Append(w.Cells[nColDisplayIndex].Value.ToString().Replace("\r\n", " "));
+                                    if (Convert.ToString(w.Cells[nColDisplayIndex].Value).IndexOf("\n") >= 0)
+                                        f.Append(Convert.ToString(w.Cells[nColDisplayIndex].Value).Replace("\r\n", " "));
                                     else
-                                        f.Append(w.Cells[nColDisplayIndex].Value.ToString().Replace("\r\n", " "));
+                                        f.Append(Convert.ToString(w.Cells[nColDisplayIndex].Value).Replace("\r\n", " "));
                                 }
                                 else
-                                    f.Append(w.Cells[nColDisplayIndex].Value.ToString());
+                                    f.Append(Convert.ToString(w.Cells[nColDisplayIndex].Value));
                                 bTabIndex = false;
 
                             }
@@ -2154,13 +2154,13 @@ namespace Telvotia.Grid
                             {
                                 if (w.Cells[nColDisplayIndex].ValueType == typeof(string))
                                 {
-                                    if (w.Cells[nColDisplayIndex].Value.ToString().IndexOf("\n") >= 0)
-                                        f.Append("\t" + w.Cells[nColDisplayIndex].Value.ToString().Replace("\r\n", " "));
+                                    if (Convert.ToString(w.Cells[nColDisplayIndex].Value).IndexOf("\n") >= 0)
+                                        f.Append("\t" + Convert.ToString(w.Cells[nColDisplayIndex].Value).Replace("\r\n", " "));
                                     else
-                                        f.Append("\t" + w.Cells[nColDisplayIndex].Value.ToString().Replace("\r\n", " "));
+                                        f.Append("\t" + Convert.ToString(w.Cells[nColDisplayIndex].Value).Replace("\r\n", " "));
                                 }
                                 else
-                                    f.Append("\t" + w.Cells[nColDisplayIndex].Value.ToString());
+                                    f.Append("\t" + Convert.ToString(w.Cells[nColDisplayIndex].Value));
                             }
                         }
                     }
@@ -2289,7 +2289,7 @@ namespace Telvotia.Grid
                             }
                             else if (w.Cells[nColDisplayIndex].ValueType == typeof(System.Drawing.Image))
                             {
-                                f.Append("\t");
+                                f.Append(";");
                             }
                             else
                             {

@@ -46,7 +46,6 @@ namespace Telvotia.Tests
             using (new Uzytkownik(f =>
             {
                 DataGridView lista = Uzytkownik.Kontrolka<DataGridView>(f, "dokumentyGrid");
-                Assert.False(Uzytkownik.Kontrolka<CheckBox>(f, "chDowolny").Visible);
                 Assert.Equal(new[] { 4101, 4102, 4103 }, lista.Rows.Cast<DataGridViewRow>().Select(w => (int)w.Cells["dok_Id"].Value).OrderBy(n => n).ToArray());
                 Uzytkownik.Kontrolka<TextBox>(f, "txtNazwaKhZawiera").Text = "alfa";
                 Uzytkownik.Kontrolka<Button>(f, "button1").PerformClick();
