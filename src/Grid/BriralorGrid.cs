@@ -459,10 +459,11 @@ namespace Telvotia.Grid
         private String WstawWartosc(SqlCommand cmd, String strQuery, String strKlucz, Object oWartosc)
         {
             String strNazwa = "@p" + cmd.Parameters.Count.ToString();
-            cmd.Parameters.AddWithValue(strNazwa, oWartosc.ToString());
+            String strWartosc = oWartosc.ToString();
+            cmd.Parameters.AddWithValue(strNazwa, strWartosc);
             for (int nPos = strQuery.IndexOf(strKlucz); nPos >= 0; nPos = strQuery.IndexOf(strKlucz, nPos))
             {
-                String strWstaw = strQuery.Substring(0, nPos).Split('\'').Length % 2 == 0 ? "' + " + strNazwa + " + '" : oWartosc.ToString();
+                String strWstaw = strQuery.Substring(0, nPos).Split('\'').Length % 2 == 0 ? "' + " + strNazwa + " + '" : strWartosc;
                 strQuery = strQuery.Remove(nPos, strKlucz.Length).Insert(nPos, strWstaw);
                 nPos += strWstaw.Length;
             }
