@@ -19,6 +19,7 @@ namespace InsERT
             Pozycje = new SuPozycje(this);
             DataWystawienia = DateTime.Today;
             MagazynNadawczyId = 1;
+            KontrahentId = DBNull.Value;
         }
 
         public SuPozycje Pozycje { get; private set; }

@@ -169,13 +169,16 @@ namespace Telvotia.Tests
             Assert.Equal(10m, pozycje[0].RabatProcent);
             Assert.Equal("pierwsza", pozycje[0].Opis);
             Assert.Equal("BRAK-2", pozycje[1].UslJednNazwa);
-            // Bez kolumny symbolu usługa jednorazowa bierze nazwę z kodu kreskowego.
-            DokumentImportowany poKodzie = Importer<DokumentImportowany>(53, "tw_EAN", "Ilość");
+            // Bez kolumny symbolu usługa jednorazowa bierze nazwę z kodu kreskowego; sam NIP kontrahenta nie gubi dat.
+            DokumentImportowany poKodzie = Importer<DokumentImportowany>(53, "tw_EAN", "Ilość", "kh_NIP", "DataWyst");
             poKodzie.m_Dokument = Dokument();
             poKodzie.m_nRodzajSynchronizacji = 2;
             poKodzie.m_bDodawajJakoUslJedn = true;
-            Assert.Equal(1, poKodzie.WstawWartosciWgSchematu("5900000000001;1", 1));
+            string strSyncPo = "";
+            poKodzie.SynchronizacjaZKontrahentami(ref strSyncPo);
+            Assert.Equal(1, poKodzie.WstawWartosciWgSchematu("5900000000001;1;111-222-33-44;2024-05-06", 1));
             Assert.Equal("5900000000001", poKodzie.m_Dokument.Pozycje.Cast<SuPozycja>().Single().UslJednNazwa);
+            Assert.Equal(new DateTime(2024, 5, 6), poKodzie.m_Dokument.DataWystawienia);
             Assert.Equal("nie znaleziono towaru", import.m_Bledy.m_Lista.Single().m_strOpis);
             Assert.Equal("BRAK-1", import.m_Bledy.m_Lista.Single().m_strWartosci);
 
