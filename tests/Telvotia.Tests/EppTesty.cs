@@ -153,7 +153,7 @@ namespace Telvotia.Tests
 
             // Autonumer z datami dostaw, waluta bez kursu, centrum rozliczeniowe, kontrahent z kilkuwierszową nazwą.
             m_Sr.Schemat(m_Conn, 23, "Nr dokumentu", "Kontrahent (NIP,Nazwa,Adres,Kod,Miejscowość)", "Wartość netto", "Wartość VAT", "Wartość brutto",
-                "Data wystawienia", "Waluta", "Centrum rozliczeniowe", "vat_23");
+                "Data wystawienia", "Waluta", "Centrum rozliczeniowe", "StawkaVAT", "NettoW1Stawce");
             DekretImportowany auto = new DekretImportowany();
             auto.SetConnection(m_Conn);
             auto.WczytajSchemat(23);
@@ -168,10 +168,13 @@ namespace Telvotia.Tests
             auto.m_bDatyZakonczeniaDostawy = true;
             auto.m_dtDataZakonczeniaDostawy = new DateTime(2024, 5, 31);
             auto.InitDokument(Path.Combine(m_Sr.Katalog, "auto.epp"));
-            Assert.Equal(1, auto.WstawWartosciWgSchematu("F/3/24;111-222-33-44\nFirma\nDruga linia\nUlica 1\n45-100 Opole;100,00;23,00;123,00;2024-05-10;EUR;KARTA1;100,00", 1));
+            Assert.Equal(1, auto.WstawWartosciWgSchematu("F/3/24;111-222-33-44\nFirma\nDruga linia\nUlica 1\n45-100 Opole;100,00;23,00;123,00;2024-05-10;EUR;KARTA1;23;100,00", 1));
+            // Nieczytelna stawka VAT nie jest księgowana jako 0%.
+            auto.WstawWartosciWgSchematu("F/4/24;111-222-33-44\nFirma\nUlica 1\n45-100 Opole;50,00;0,00;50,00;2024-05-10;PLN;;xyz;50,00", 2);
             auto.ZapiszDokument();
             linie = Plik("auto.epp");
-            string strDok = linie.Single(l => l.StartsWith("\"FS\","));
+            Assert.DoesNotContain(linie, l => l.StartsWith("\"zw\","));
+            string strDok = linie.First(l => l.StartsWith("\"FS\","));
             Assert.Contains("\"A 1/2024\"", strDok);
             Assert.Contains("\"Firma Druga linia\"", strDok);
             Assert.Contains("\"KARTA1\"", strDok);
