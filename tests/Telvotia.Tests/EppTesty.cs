@@ -113,6 +113,21 @@ namespace Telvotia.Tests
             Assert.Equal(1, linie.Count(l => l == "\"CECHYTOWAROW\""));
         }
 
+        // Zapis dekretów sprzedaży do magazynu MAG według schematu kolumn nSchemat
+        private DekretImportowany Dekret(int nSchemat)
+        {
+            DekretImportowany dekret = new DekretImportowany();
+            dekret.SetConnection(m_Conn);
+            dekret.WczytajSchemat(nSchemat);
+            dekret.m_strMagazyn = "MAG";
+            dekret.m_strKategoria = "Sprzedaż";
+            dekret.m_strTypDok = "FS";
+            dekret.m_strRodzajKh = "Odbiorca";
+            dekret.m_strTypTransakcjiVAT = "0";
+            dekret.m_strPustySymbolStawkiVAT = "23";
+            return dekret;
+        }
+
         [Fact]
         public void DekretacjaWierszyDoPliku()
         {
@@ -120,15 +135,7 @@ namespace Telvotia.Tests
             new SqlCommand("INSERT INTO adr__Ewid (adr_Id, adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NIP) VALUES (5210, 521, 1, 'Stały', '899-000-11-22')", m_Conn).ExecuteNonQuery();
             m_Sr.Schemat(m_Conn, 22, "Nr dokumentu", "NIP kontrahenta", "Nazwa kontrahenta - pełna", "Adres kontrahenta", "Kod pocztowy kontrahenta",
                 "Miasto kontrahenta", "Wartość netto", "Wartość VAT", "Wartość brutto", "Data wystawienia", "Data sprzedaży", "vat_23");
-            DekretImportowany dekret = new DekretImportowany();
-            dekret.SetConnection(m_Conn);
-            dekret.WczytajSchemat(22);
-            dekret.m_strMagazyn = "MAG";
-            dekret.m_strKategoria = "Sprzedaż";
-            dekret.m_strTypDok = "FS";
-            dekret.m_strRodzajKh = "Odbiorca";
-            dekret.m_strTypTransakcjiVAT = "0";
-            dekret.m_strPustySymbolStawkiVAT = "23";
+            DekretImportowany dekret = Dekret(22);
             dekret.m_bZapisujKontrahentow = true;
             dekret.InitDokument(Path.Combine(m_Sr.Katalog, "dekret.epp"));
             Assert.Equal(1, dekret.WstawWartosciWgSchematu("F/1/24;PL 899-000-11-22;Stały klient;Polna 1;45-100;Opole;100,00;23,00;123,00;2024-05-10;2024-05-09;100,00", 1));
@@ -154,15 +161,7 @@ namespace Telvotia.Tests
             // Autonumer z datami dostaw, waluta bez kursu, centrum rozliczeniowe, kontrahent z kilkuwierszową nazwą.
             m_Sr.Schemat(m_Conn, 23, "Nr dokumentu", "Kontrahent (NIP,Nazwa,Adres,Kod,Miejscowość)", "Wartość netto", "Wartość VAT", "Wartość brutto",
                 "Data wystawienia", "Waluta", "Centrum rozliczeniowe", "StawkaVAT", "NettoW1Stawce");
-            DekretImportowany auto = new DekretImportowany();
-            auto.SetConnection(m_Conn);
-            auto.WczytajSchemat(23);
-            auto.m_strMagazyn = "MAG";
-            auto.m_strKategoria = "Sprzedaż";
-            auto.m_strTypDok = "FS";
-            auto.m_strRodzajKh = "Odbiorca";
-            auto.m_strTypTransakcjiVAT = "0";
-            auto.m_strPustySymbolStawkiVAT = "23";
+            DekretImportowany auto = Dekret(23);
             auto.m_bAutoNumer = true;
             auto.m_strMaskaAutonumeru = "A {NR}/{ROK}";
             auto.m_bDatyZakonczeniaDostawy = true;
