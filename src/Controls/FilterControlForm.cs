@@ -21,8 +21,7 @@ namespace Telvotia.Controls
         public string[] m_ListaOperatorowString;
         public string[] m_ListaOperatorowDecimal;
         /// <summary>
-        /// These codes are the values stored in cbOperator. The literals 4, 6, 5, 8, 7 and 9 in
-        /// FillOperatorCombo equal FILTR_ROWNY through FILTR_ROZNY.
+        /// These codes are the values stored in cbOperator.
         /// </summary>
         const int FILTR_WARTOSC = 1;
         const int FILTR_ZACZYNASIE = 2;
@@ -72,19 +71,19 @@ namespace Telvotia.Controls
 
                 if ((t == Type.GetType("System.Int32")) || (t == Type.GetType("System.Decimal")) || (t == Type.GetType("System.DateTime")))
                 {
-                    cbOperator.AddItem("=", 4);
-                    cbOperator.AddItem(">", 6);
-                    cbOperator.AddItem("<", 5);
-                    cbOperator.AddItem(">=", 8);
-                    cbOperator.AddItem("<=", 7);
-                    cbOperator.AddItem("<>", 9);
+                    cbOperator.AddItem("=", FILTR_ROWNY);
+                    cbOperator.AddItem(">", FILTR_WIEKSZY);
+                    cbOperator.AddItem("<", FILTR_MNIEJSZY);
+                    cbOperator.AddItem(">=", FILTR_WIEKSZY_ROWNY);
+                    cbOperator.AddItem("<=", FILTR_MNIEJSZY_ROWNY);
+                    cbOperator.AddItem("<>", FILTR_ROZNY);
                 }
 
                 if (t == Type.GetType("System.String"))
                 {
-                    cbOperator.AddItem("ma wartość", 1);
-                    cbOperator.AddItem("zaczyna się od", 2);
-                    cbOperator.AddItem("zawiera", 3);
+                    cbOperator.AddItem("ma wartość", FILTR_WARTOSC);
+                    cbOperator.AddItem("zaczyna się od", FILTR_ZACZYNASIE);
+                    cbOperator.AddItem("zawiera", FILTR_ZAWIERA);
                     cbOperator.AddItem("różny od", FILTR_ROZNY_OD);
                     cbOperator.AddItem("nie zawiera", FILTR_NIE_ZAWIERA);
                 }
@@ -205,12 +204,11 @@ namespace Telvotia.Controls
                     }
                 }
 
-                // cbRodzaj value 0 gives " AND " and any other value gives " OR ". These match
-                // OPERATOR_AND and OPERATOR_OR, so phrases from several rows can be appended one
-                // after another.
+                // OPERATOR_AND in cbRodzaj gives " AND " and any other value gives " OR ", so
+                // phrases from several rows can be appended one after another.
                 if (m_bWolnoUsunac == true)
                 {
-                    if ((int)this.cbRodzaj.GetCurrentVal() == 0)
+                    if ((int)this.cbRodzaj.GetCurrentVal() == OPERATOR_AND)
                     {
                         m_strFilterPhrase = " AND " + m_strFilterPhrase;
                     }
@@ -239,8 +237,8 @@ namespace Telvotia.Controls
             for(int i=0;i<m_ListaPol.Length;i++)
                 cbPole.AddItem(m_ListaPol[i],m_ListaPol[i]);
 
-            cbRodzaj.AddItem(" i ", 0);
-            cbRodzaj.AddItem("lub", 1);
+            cbRodzaj.AddItem(" i ", OPERATOR_AND);
+            cbRodzaj.AddItem("lub", OPERATOR_OR);
             cbRodzaj.SelectedIndex = 0;
             if (m_bWolnoUsunac == false)
             {
