@@ -186,10 +186,8 @@ namespace Telvotia.Grid
                     {
                         if(this.m_bKoloryOn)
                         {
-                            DataGridViewCellStyle kom = e.CellStyle;
-                            kom.ForeColor = filtr.m_KolorTekstu;
-                            kom.BackColor = filtr.m_KolorTla;
-                            e.CellStyle = kom;
+                            e.CellStyle.ForeColor = filtr.m_KolorTekstu;
+                            e.CellStyle.BackColor = filtr.m_KolorTla;
                         }
                     }
                 }
@@ -422,8 +420,8 @@ namespace Telvotia.Grid
             {
                 foreach(Object key in _briralorControls.Keys)
                 {
-                    BriralorControl kom = (BriralorControl) _briralorControls[key];
-                    strQuery = strQuery.Replace(key.ToString(),kom.GetCurrentVal().ToString());
+                    BriralorControl kontrolka = (BriralorControl) _briralorControls[key];
+                    strQuery = strQuery.Replace(key.ToString(),kontrolka.GetCurrentVal().ToString());
                 }
                 return strQuery;
             } catch(Exception s)
@@ -442,8 +440,8 @@ namespace Telvotia.Grid
                 {
                     if(key.ToString().IndexOf("##") != 0)
                     {
-                        BriralorControl kom = (BriralorControl)_briralorControls[key];
-                        strQuery = strQuery.Replace(key.ToString(), kom.GetCurrentVal().ToString());
+                        BriralorControl kontrolka = (BriralorControl)_briralorControls[key];
+                        strQuery = strQuery.Replace(key.ToString(), kontrolka.GetCurrentVal().ToString());
                     }
                 }
                 return strQuery;
@@ -486,8 +484,8 @@ namespace Telvotia.Grid
                     strParam = key.ToString();
                     try
                     {
-                        BriralorControl kom = (BriralorControl)_briralorControls[key];
-                        strQuery = WstawWartosc(cmd, strQuery, key.ToString(), kom.GetCurrentVal());
+                        BriralorControl kontrolka = (BriralorControl)_briralorControls[key];
+                        strQuery = WstawWartosc(cmd, strQuery, key.ToString(), kontrolka.GetCurrentVal());
                     }
                     catch (Exception f)
                     {
@@ -537,8 +535,8 @@ namespace Telvotia.Grid
                 SqlCommand cmd = new SqlCommand("", sqlConn);
                 foreach (Object key in _briralorControls.Keys)
                 {
-                    BriralorControl kom = (BriralorControl)_briralorControls[key];
-                    strQuery = WstawWartosc(cmd, strQuery, key.ToString(), kom.GetCurrentVal());
+                    BriralorControl kontrolka = (BriralorControl)_briralorControls[key];
+                    strQuery = WstawWartosc(cmd, strQuery, key.ToString(), kontrolka.GetCurrentVal());
                 }
 
                 DataTable tabela = new DataTable();
@@ -1670,7 +1668,7 @@ namespace Telvotia.Grid
                 {
                     for (int i = 0; i < columnOrder.Count; i++)
                     {
-                        object kom = (object)columnOrder[i];
+                        object kom = columnOrder[i];
 
                         if (kom != null)
                         {
@@ -2758,13 +2756,13 @@ namespace Telvotia.Grid
             DateTime dtData
             )
         {
-            GridFilter kom = new GridFilter();
-            kom.m_nWarunek = nWarunekFiltr;
-            kom.m_strFilteredField = strPoleFiltra;
-            kom.m_strFilterValue = strWartoscFiltra;
-            kom.m_dtValue = dtData;
-            kom.m_nFilterOperator = nOperatorFiltra;
-            this.m_Filters.Add(kom);
+            GridFilter filtr = new GridFilter();
+            filtr.m_nWarunek = nWarunekFiltr;
+            filtr.m_strFilteredField = strPoleFiltra;
+            filtr.m_strFilterValue = strWartoscFiltra;
+            filtr.m_dtValue = dtData;
+            filtr.m_nFilterOperator = nOperatorFiltra;
+            this.m_Filters.Add(filtr);
         }
 
         public void AddToWarunkoweKolory(
@@ -2775,19 +2773,19 @@ namespace Telvotia.Grid
             Color kolorTekstu,
             Color kolorTla,
             String strWartoscFiltra2,
-            DateTime dt2
+            DateTime dtData2
         )
         {
-            KoloryWarunkowe kom = new KoloryWarunkowe();
-            kom.m_strFilteredField = strPoleFiltra;
-            kom.m_strFilterValue = strWartoscFiltra;
-            kom.m_strFilterValue2 = strWartoscFiltra2;
-            kom.m_dtValue2 = dt2;
-            kom.m_dtValue = dtData;
-            kom.m_nFilterOperator = nOperatorFiltra;
-            kom.m_KolorTekstu = kolorTekstu;
-            kom.m_KolorTla = kolorTla;
-            this.m_KoloryWarunkowe.Add(kom);
+            KoloryWarunkowe kolor = new KoloryWarunkowe();
+            kolor.m_strFilteredField = strPoleFiltra;
+            kolor.m_strFilterValue = strWartoscFiltra;
+            kolor.m_strFilterValue2 = strWartoscFiltra2;
+            kolor.m_dtValue2 = dtData2;
+            kolor.m_dtValue = dtData;
+            kolor.m_nFilterOperator = nOperatorFiltra;
+            kolor.m_KolorTekstu = kolorTekstu;
+            kolor.m_KolorTla = kolorTla;
+            this.m_KoloryWarunkowe.Add(kolor);
         }
 
         public void RemoveFilter()
@@ -2805,19 +2803,19 @@ namespace Telvotia.Grid
             try
             {
                 DataTable tab = (DataTable)this.DataSource;
-                foreach (DataColumn kom in tab.Columns)
+                foreach (DataColumn kolumna in tab.Columns)
                 {
-                    if (kom.DataType.ToString() == "System.Decimal")
+                    if (kolumna.DataType.ToString() == "System.Decimal")
                     {
-                        this.SetCurrencyColumnEx(kom.ColumnName, nIloscMiejscPoPrzecinku);
+                        this.SetCurrencyColumnEx(kolumna.ColumnName, nIloscMiejscPoPrzecinku);
                     }
-                    if (kom.DataType.ToString() == "System.Float")
+                    if (kolumna.DataType.ToString() == "System.Float")
                     {
-                        this.SetCurrencyColumnEx(kom.ColumnName, nIloscMiejscPoPrzecinku);
+                        this.SetCurrencyColumnEx(kolumna.ColumnName, nIloscMiejscPoPrzecinku);
                     }
-                    if (kom.DataType.ToString() == "System.Double")
+                    if (kolumna.DataType.ToString() == "System.Double")
                     {
-                        this.SetCurrencyColumnEx(kom.ColumnName, nIloscMiejscPoPrzecinku);
+                        this.SetCurrencyColumnEx(kolumna.ColumnName, nIloscMiejscPoPrzecinku);
                     }
                 }
 
@@ -2831,11 +2829,11 @@ namespace Telvotia.Grid
             try
             {
                 DataTable tab = (DataTable)this.DataSource;
-                foreach (DataColumn kom in tab.Columns)
+                foreach (DataColumn kolumna in tab.Columns)
                 {
-                    if (kom.DataType.ToString() == "System.Decimal")
+                    if (kolumna.DataType.ToString() == "System.Decimal")
                     {
-                        this.SetCurrencyColumn(kom.ColumnName);
+                        this.SetCurrencyColumn(kolumna.ColumnName);
                     }
                 }
 
