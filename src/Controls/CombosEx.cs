@@ -749,7 +749,7 @@ convert(int,ROW_NUMBER() Over (Order by Nr)) As Lp,A.* from (
 
     #region PoleTowaruDowolneTwComboBox
     /// <summary>
-    /// słownik pól towaru - pola stadrotde i pola rozszerzone związane z towarami
+    /// słownik pól towaru - pola standardowe i pola rozszerzone związane z towarami
     /// </summary>
     public class PoleTowaruDowolneTwComboBox : BriralorDBComboBox
     {
@@ -775,8 +775,8 @@ convert(int,ROW_NUMBER() Over (Order by Nr)) As Lp,A.* from (
 
             // Extended fields are those pw_Pole rows with pwp_TypObiektu = -14. They follow the
             // standard fields, so standard fields always come first in the list.
-            var tabela1 = Telvotia.DBUtils.Sql.TableFromQuery("select * from pw_Pole where pwp_TypObiektu = -14 ", this._sqlConnection);
-            foreach (System.Data.DataRow row in tabela1.Rows)
+            var polaRozszerzone = Telvotia.DBUtils.Sql.TableFromQuery("select * from pw_Pole where pwp_TypObiektu = -14 ", this._sqlConnection);
+            foreach (System.Data.DataRow row in polaRozszerzone.Rows)
             {
                 // Extended fields use pwp_Pole as the value, so values mix "tw_PoleN" strings and
                 // whatever pwp_Pole holds.
@@ -813,8 +813,8 @@ convert(int,ROW_NUMBER() Over (Order by Nr)) As Lp,A.* from (
                 }
             }
 
-            var tabela1 = Telvotia.DBUtils.Sql.TableFromQuery("select * from pw_Pole where pwp_TypObiektu = -14 ", this._sqlConnection);
-            foreach (System.Data.DataRow row in tabela1.Rows)
+            var polaRozszerzone = Telvotia.DBUtils.Sql.TableFromQuery("select * from pw_Pole where pwp_TypObiektu = -14 ", this._sqlConnection);
+            foreach (System.Data.DataRow row in polaRozszerzone.Rows)
             {
                 // Direct unboxing to int requires pwp_Typ to be a non-null int column. A DBNull or
                 // a different numeric type throws InvalidCastException, which nothing in this
@@ -924,8 +924,8 @@ convert(int,ROW_NUMBER() Over (Order by Nr)) As Lp,A.* from (
 
             // Extended contractor fields are the pw_Pole rows with pwp_TypObiektu = -12. They are
             // appended after the standard kh_Pole entries.
-            var tabela1 = Telvotia.DBUtils.Sql.TableFromQuery("select * from pw_Pole where pwp_TypObiektu = -12 ", this._sqlConnection);
-            foreach (System.Data.DataRow row in tabela1.Rows)
+            var polaRozszerzone = Telvotia.DBUtils.Sql.TableFromQuery("select * from pw_Pole where pwp_TypObiektu = -12 ", this._sqlConnection);
+            foreach (System.Data.DataRow row in polaRozszerzone.Rows)
             {
                 AddItem(row["pwp_Nazwa"].ToString(), row["pwp_Pole"].ToString());
             }
