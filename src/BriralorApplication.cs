@@ -480,8 +480,7 @@ namespace Telvotia
                 key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
 
             key = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
-            String strSerwer = (String)key.GetValue("Serwer", "");
-            return strSerwer;
+            return (String)key.GetValue("Serwer", "");
         }
 
 
@@ -612,14 +611,14 @@ namespace Telvotia
             RegistryKey key = Registry.LocalMachine.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
             // The key is opened writable first and created only if missing. LocalMachine write
             // access needs sufficient rights, and a failure throws to the caller.
-            RegistryKey key2 = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
+            RegistryKey kluczProgramu = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
 
-            if (key2 == null)
+            if (kluczProgramu == null)
             {
-                key2 = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
+                kluczProgramu = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
             }
 
-            key2.SetValue(strKeyName, nValue);
+            kluczProgramu.SetValue(strKeyName, nValue);
         }
 
         public void CreateSettingsDB(SqlConnection conn)
@@ -742,14 +741,14 @@ namespace Telvotia
         {
             // zapis ewentualny
             RegistryKey key = Registry.LocalMachine.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            RegistryKey key2 = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
+            RegistryKey kluczProgramu = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
 
-            if (key2 == null)
+            if (kluczProgramu == null)
             {
-                key2 = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
+                kluczProgramu = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
             }
 
-            key2.SetValue(strKeyName, strValue);
+            kluczProgramu.SetValue(strKeyName, strValue);
         }
 
         public void WriteIntToRegistry(String strKeyName, int nValue)
@@ -760,12 +759,12 @@ namespace Telvotia
             else
                 key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
 
-            RegistryKey key2 = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
-            if (key2 == null)
+            RegistryKey kluczProgramu = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
+            if (kluczProgramu == null)
             {
-                key2 = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
+                kluczProgramu = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
             }
-            key2.SetValue(strKeyName, nValue);
+            kluczProgramu.SetValue(strKeyName, nValue);
         }
 
         public void WriteStringToRegistry(String strKeyName, String strValue)
@@ -781,12 +780,12 @@ namespace Telvotia
                 key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
             }
 
-            RegistryKey key2 = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
-            if (key2 == null)
+            RegistryKey kluczProgramu = key.OpenSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName(), true);
+            if (kluczProgramu == null)
             {
-                key2 = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
+                kluczProgramu = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
             }
-            key2.SetValue(strKeyName, strValue);
+            kluczProgramu.SetValue(strKeyName, strValue);
         }
 
         //****************************************************
@@ -805,8 +804,7 @@ namespace Telvotia
                 key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
             }
             key = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
-            String strBaza = (String)key.GetValue("Baza", "");
-            return strBaza;
+            return (String)key.GetValue("Baza", "");
         }
         public Int32 getAutentykacja()
         {
@@ -820,8 +818,7 @@ namespace Telvotia
                 key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
             }
             key = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
-            Int32 nAutent = (int)key.GetValue("Autentykacja", 0);
-            return nAutent;
+            return (int)key.GetValue("Autentykacja", 0);
         }
 
         public String getUzytkownik()
@@ -836,8 +833,7 @@ namespace Telvotia
                 key = Registry.CurrentUser.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
             }
             key = key.CreateSubKey(@"Telvotia\" + BriralorApplication.getInstance().GetName());
-            String strUz = (String)key.GetValue("Uzytkownik", "");
-            return strUz;
+            return (String)key.GetValue("Uzytkownik", "");
         }
 
         public String getHaslo()

@@ -142,8 +142,8 @@ namespace Telvotia
         }
 
         // Plik startowy XML programu: elementy Serwer, Baza, Autentykacja (1 - Windows),
-        // Uzytkownik (str5) i Haslo (str6)
-        public static void ExtractFromXMLStartowy(string strXML, ref string strSerwer, ref string strBaza, ref int nAutentykacja, ref string str5, ref string str6)
+        // Uzytkownik i Haslo
+        public static void ExtractFromXMLStartowy(string strXML, ref string strSerwer, ref string strBaza, ref int nAutentykacja, ref string strUzytkownik, ref string strHaslo)
         {
             XmlDocument doc = new XmlDocument();
             doc.Load(strXML);
@@ -151,8 +151,8 @@ namespace Telvotia
             if (root["Serwer"] != null) strSerwer = root["Serwer"].InnerText.Trim();
             if (root["Baza"] != null) strBaza = root["Baza"].InnerText.Trim();
             if (root["Autentykacja"] != null) nAutentykacja = int.Parse(root["Autentykacja"].InnerText.Trim());
-            if (root["Uzytkownik"] != null) str5 = root["Uzytkownik"].InnerText.Trim();
-            if (root["Haslo"] != null) str6 = root["Haslo"].InnerText.Trim();
+            if (root["Uzytkownik"] != null) strUzytkownik = root["Uzytkownik"].InnerText.Trim();
+            if (root["Haslo"] != null) strHaslo = root["Haslo"].InnerText.Trim();
         }
 
         // nTyp: 1 - xls (Jet), 2 - xlsx, 3 - xlsm, 4 - xlsb (ACE); bWierszStartowy - pierwszy wiersz to nagłówki
