@@ -63,8 +63,7 @@ namespace Telvotia
                 string strTekst = m_strTekst == null ? null : m_strTekst.Replace("'", "''");
                 string strSql = m_Parent.m_strSql.Replace("#WARUNEK#", strTekst);
                 strSql = strSql.Replace("#TOP#", " TOP " + m_nLiczbaPozycji.ToString());
-                DataTable dt = Sql.TableFromQuery(strSql, _sqlConnn);
-                return dt;
+                return Sql.TableFromQuery(strSql, _sqlConnn);
             }
             catch (Exception)
             { return null; }

@@ -327,9 +327,9 @@ namespace Telvotia.Forms
                 }
             }
 
-            foreach (object val2 in _briralorGrids.Keys)
+            foreach (object val in _briralorGrids.Keys)
             {
-                BriralorGrid grid = (BriralorGrid)_briralorGrids[val2];
+                BriralorGrid grid = (BriralorGrid)_briralorGrids[val];
 
                 grid.SaveColumnSettings();
                 grid.SaveColumnsWidth();

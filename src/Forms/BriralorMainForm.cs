@@ -369,28 +369,28 @@ namespace Telvotia.Forms
                         strOperator = lSubiekt.OperatorNazwa;
                         break;
                     case InsERT.ProduktEnum.gtaProduktRewizor:
-                        InsERT.Rewizor lSubiekt2;
-                        lSubiekt2 = (InsERT.Rewizor)m_oSferaObject;
+                        InsERT.Rewizor oRewizor;
+                        oRewizor = (InsERT.Rewizor)m_oSferaObject;
 
-                        strSerwer = ((InsERT._Baza)lSubiekt2.Baza).Serwer;
-                        strBaza = ((InsERT._Baza)lSubiekt2.Baza).Nazwa;
-                        strOperator = lSubiekt2.OperatorNazwa;
+                        strSerwer = ((InsERT._Baza)oRewizor.Baza).Serwer;
+                        strBaza = ((InsERT._Baza)oRewizor.Baza).Nazwa;
+                        strOperator = oRewizor.OperatorNazwa;
                         break;
                     case InsERT.ProduktEnum.gtaProduktGratyfikant:
-                        InsERT.Gratyfikant lSubiekt3;
-                        lSubiekt3 = (InsERT.Gratyfikant)m_oSferaObject;
+                        InsERT.Gratyfikant oGratyfikant;
+                        oGratyfikant = (InsERT.Gratyfikant)m_oSferaObject;
 
-                        strSerwer = ((InsERT._Baza)lSubiekt3.Baza).Serwer;
-                        strBaza = ((InsERT._Baza)lSubiekt3.Baza).Nazwa;
-                        strOperator = lSubiekt3.OperatorNazwa;
+                        strSerwer = ((InsERT._Baza)oGratyfikant.Baza).Serwer;
+                        strBaza = ((InsERT._Baza)oGratyfikant.Baza).Nazwa;
+                        strOperator = oGratyfikant.OperatorNazwa;
                         break;
                     case InsERT.ProduktEnum.gtaProduktGestor:
-                        InsERT.Gestor lSubiekt4;
-                        lSubiekt4 = (InsERT.Gestor)m_oSferaObject;
+                        InsERT.Gestor oGestor;
+                        oGestor = (InsERT.Gestor)m_oSferaObject;
 
-                        strSerwer = ((InsERT._Baza)lSubiekt4.Baza).Serwer;
-                        strBaza = ((InsERT._Baza)lSubiekt4.Baza).Nazwa;
-                        strOperator = lSubiekt4.OperatorNazwa;
+                        strSerwer = ((InsERT._Baza)oGestor.Baza).Serwer;
+                        strBaza = ((InsERT._Baza)oGestor.Baza).Nazwa;
+                        strOperator = oGestor.OperatorNazwa;
                         break;
                 }
 
