@@ -1385,16 +1385,16 @@ namespace Telvotia.Import
                     }
                     else
                     {
-                        DateTime dtDataTem = DateTime.Today;
+                        DateTime dtDataWyst = DateTime.Today;
                         DateTime dtDataSpr = DateTime.Today;
 
-                        string strDataTemStr = ValueFromHashtable("Data wystawienia", "DT", "00000000");
+                        string strDataWystStr = ValueFromHashtable("Data wystawienia", "DT", "00000000");
                         string strDataSprStr = ValueFromHashtable("Data sprzedaży", "DT", "00000000");
 
-                        dtDataTem = Utlis.DateTimeFromSQLString(strDataTemStr);
+                        dtDataWyst = Utlis.DateTimeFromSQLString(strDataWystStr);
                         dtDataSpr = Utlis.DateTimeFromSQLString(strDataSprStr);
 
-                        DateTime dtData = dtDataTem;
+                        DateTime dtData = dtDataWyst;
 
                         if (dtDataSpr < dtData)
                         {

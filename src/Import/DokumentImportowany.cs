@@ -796,7 +796,7 @@ namespace Telvotia.Import
                                     // skips the row with code 4.
                                     if (m_bWstawIleSieDa)
                                     {
-                                        m_Bledy.AddError("Pozycja towaru na dok.", strPolaKojarzenia, strWartosci, " ilość potrzebna: " + nIlosc + " ilość dostępna: " + (String)nIlDostepna.ToString());
+                                        m_Bledy.AddError("Pozycja towaru na dok.", strPolaKojarzenia, strWartosci, " ilość potrzebna: " + nIlosc + " ilość dostępna: " + nIlDostepna.ToString());
                                         nIlosc = (Decimal)nIlDostepna;
                                         if (nIlosc <= 0)
                                         {
@@ -805,9 +805,9 @@ namespace Telvotia.Import
                                     }
                                     else
                                     {
-                                        m_Bledy.AddError("Pozycja towaru na dok.", strPolaKojarzenia, strWartosci, " ilość potrzebna: " + nIlosc + " ilość dostępna: " + (String)nIlDostepna.ToString());
+                                        m_Bledy.AddError("Pozycja towaru na dok.", strPolaKojarzenia, strWartosci, " ilość potrzebna: " + nIlosc + " ilość dostępna: " + nIlDostepna.ToString());
                                         Object objTowarSym = Sql.GetValueFromQuery("SELECT tw_Symbol from tw__Towar where tw_Id = " + oIdTowaru.ToString(), _sqlConn);
-                                        BriralorLog.getInstance().SimpleWriteToLogAppend("Nie dodano towaru: " + objTowarSym + " , za mała ilość , dostępne: " + (String)nIlDostepna.ToString() + " potrzebne: " + nIlosc.ToString(), "BledyGenerowaniaDokumentu.txt", 0, true);
+                                        BriralorLog.getInstance().SimpleWriteToLogAppend("Nie dodano towaru: " + objTowarSym + " , za mała ilość , dostępne: " + nIlDostepna.ToString() + " potrzebne: " + nIlosc.ToString(), "BledyGenerowaniaDokumentu.txt", 0, true);
                                         m_strDodatkowyKomunikat = "\r\nPodczas importu wystąpiły problemy. Szczegóły w pliku BledyGenerowaniaDokumentu.txt";
                                         return 4;
                                     }

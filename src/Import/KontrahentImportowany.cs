@@ -1224,8 +1224,8 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                     System.Data.DataTable dtPolaSelect = Sql.TableFromQuery(komendaSql, this._sqlConn);
                                     string columnNameKey = dtPolaSelect.Columns[0].ColumnName;
                                     string columnNameValue = dtPolaSelect.Columns[1].ColumnName;
-                                    string komenda3Sql = "SELECT " + columnNameKey + " FROM (" + komendaSql + ") A WHERE A." + columnNameValue + "='" + this.m_Wartosci[key].ToString().Replace("'", "''") + "' ";
-                                    object iid = Sql.GetValueFromQuery(komenda3Sql, this._sqlConn);
+                                    string komendaWartoscIdSql = "SELECT " + columnNameKey + " FROM (" + komendaSql + ") A WHERE A." + columnNameValue + "='" + this.m_Wartosci[key].ToString().Replace("'", "''") + "' ";
+                                    object iid = Sql.GetValueFromQuery(komendaWartoscIdSql, this._sqlConn);
                                     if (iid != null)
                                         kontrahent.set_PoleWlasne(value, iid);
                                     break;

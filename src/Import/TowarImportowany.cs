@@ -366,9 +366,9 @@ namespace Telvotia.Import
 					// When m_bPominPuste is set, an empty cell leaves the current value untouched.
 					// The same test guards every column below.
 					if (!m_bPominPuste || m_Wartosci["tc_CenaNetto0"].ToString () != "") {
-						var strcenaKatrot = m_Wartosci["tc_CenaNetto0"].ToString ();
+						var strCenaKartot = m_Wartosci["tc_CenaNetto0"].ToString ();
 						decimal cenakart = 0;
-						if (decimal.TryParse (strcenaKatrot, out cenakart)) {
+						if (decimal.TryParse (strCenaKartot, out cenakart)) {
 							towar.CenaKartotekowa = cenakart;
 						}
 					}
@@ -968,7 +968,7 @@ namespace Telvotia.Import
 									for (int q = 1; q <= kodyTowaru.Liczba; q += 1)
 									{
 										TwKodKreskowy kodKreskowyTowaru = ((TwKodKreskowy)(kodyTowaru.get_Element(q)));
-										if (((object)kodKreskowyTowaru.Kod).ToString() == sKod)
+										if (kodKreskowyTowaru.Kod.ToString() == sKod)
 											bCzyDodac = false;
 									}
 									if (bCzyDodac == false)
@@ -1041,14 +1041,14 @@ namespace Telvotia.Import
 										    // the field unchanged.
 										    string strSql = "SELECT pwp_Select from pw_Pole where pwp_TypObiektu = -14 and pwp_Nazwa = '" + strNazwaPolaWlasnego.Replace("'", "''") + "' ";
 										    strSql = Sql.GetValueFromQuery(strSql, _sqlConn).ToString();
-										    DataTable tblProducenci = Sql.TableFromQuery(strSql,_sqlConn);
-										    string strPoleK = tblProducenci.Columns[0].ColumnName;
-										    string strPoleV = tblProducenci.Columns[1].ColumnName;
+										    DataTable tblPolaSelect = Sql.TableFromQuery(strSql,_sqlConn);
+										    string strPoleK = tblPolaSelect.Columns[0].ColumnName;
+										    string strPoleV = tblPolaSelect.Columns[1].ColumnName;
 										    string strSqlWartoscId = "SELECT "+strPoleK+" FROM ("+strSql+") A WHERE A."+strPoleV+"='"+m_Wartosci[strKey].ToString().Replace("'", "''")+"' ";
-										    object oTypPola = Sql.GetValueFromQuery(strSqlWartoscId, _sqlConn);
-										    if (oTypPola != null)
+										    object oIdWartosci = Sql.GetValueFromQuery(strSqlWartoscId, _sqlConn);
+										    if (oIdWartosci != null)
 										    {
-											    towar.set_PoleWlasne(strNazwaPolaWlasnego, oTypPola);
+											    towar.set_PoleWlasne(strNazwaPolaWlasnego, oIdWartosci);
 										    }
 									    } catch (Exception) {}
 									    break;
