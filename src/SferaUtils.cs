@@ -23,8 +23,7 @@ namespace Telvotia
                 gt.Produkt = InsERT.ProduktEnum.gtaProduktSubiekt;
                 gt.Konfiguracja = xmlPath;
                 gt.Wczytaj(xmlPath);
-                InsERT.Subiekt subiekt = (InsERT.Subiekt)gt.Uruchom(0x0, 0x0);
-                return subiekt;
+                return (InsERT.Subiekt)gt.Uruchom(0, 0);
             }
             catch (Exception es)
             {
@@ -291,13 +290,13 @@ namespace Telvotia
         public static bool KopiujPozycjeDokumentuPoSymbolu(InsERT.SuDokument dokSrc, InsERT.SuDokument dokDst, System.Data.SqlClient.SqlConnection connDst)
         {
             InsERT.SuPozycje pozycje = null;
-            string temp = "";
+            string strSymbolTowaru = "";
             string last_op = "";
             try
             {
                 foreach (InsERT.SuPozycja pozSrc in dokSrc.Pozycje)
                 {
-                    temp = pozSrc.TowarSymbol.ToString();
+                    strSymbolTowaru = pozSrc.TowarSymbol.ToString();
 
                     try
                     {
@@ -339,7 +338,7 @@ namespace Telvotia
                     }
                     catch (Exception es)
                     {
-                        BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + temp + " ost op" + last_op, "Errors.txt", 0, true);
+                        BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + strSymbolTowaru + " ost op" + last_op, "Errors.txt", 0, true);
                         return false;
                     }
                 }
@@ -347,7 +346,7 @@ namespace Telvotia
             }
             catch (Exception es)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + temp + " ost op" + last_op, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + strSymbolTowaru + " ost op" + last_op, "Errors.txt", 0, true);
                 return false;
             }
             finally

@@ -235,8 +235,7 @@ namespace Telvotia.DBUtils
                 cmd.CommandText = "spSub_CenyPoziom_" + nNrCeny.ToString();
                 cmd.ExecuteNonQuery();
 
-                decimal dRes = (decimal)prmRes.Value;
-                return dRes;
+                return (decimal)prmRes.Value;
                 
             }
             catch (Exception)
@@ -1081,9 +1080,9 @@ namespace Telvotia.DBUtils
                 GT oGTR = new GTClass();
                 oGTR.Konfiguracja = strXML;
 
-                string strTemp = "";
-                string strTemp2 = "";
-                Utlis.ExtractFromXMLStartowy(strXML, ref strSerwer, ref strBaza, ref nAut,ref strTemp,ref strTemp2);
+                string strUzytkownikBazy = "";
+                string strHasloBazy = "";
+                Utlis.ExtractFromXMLStartowy(strXML, ref strSerwer, ref strBaza, ref nAut,ref strUzytkownikBazy,ref strHasloBazy);
 
                 bool bAut = false;
                 if (nAut == 1)
@@ -1160,10 +1159,10 @@ namespace Telvotia.DBUtils
                 }
 
                 oGTR.Konfiguracja = strXML;
-                int nAiut = 0;
-                string strTemp = "";
-                string strTemp2 = "";
-                Utlis.ExtractFromXMLStartowy(strXML, ref strSerwer, ref strBaza, ref nAiut,ref strTemp,ref strTemp2);
+                int nAut = 0;
+                string strUzytkownikBazy = "";
+                string strHasloBazy = "";
+                Utlis.ExtractFromXMLStartowy(strXML, ref strSerwer, ref strBaza, ref nAut,ref strUzytkownikBazy,ref strHasloBazy);
                 oGT = oGTR.Uruchom(2, 0);
 
                 SqlConnection conn = null;
@@ -1484,7 +1483,6 @@ namespace Telvotia.DBUtils
         
 				foreach (ADODB.Field oField in rs.Fields)
 				{
-					Type type1=oField.GetType();
 					DataColumn column=new DataColumn("column");
 					switch(oField.Type)
 					{
@@ -1552,7 +1550,6 @@ namespace Telvotia.DBUtils
         
 				foreach (ADODB.Field oField in rs.Fields)
 				{
-					Type type1=oField.GetType();
 					DataColumn column=new DataColumn("column");
 					switch(oField.Type)
 					{
@@ -2237,7 +2234,7 @@ and tw_Id = " + nIdTowaru.ToString() + @"group by t.tw_id";
             try
             {
                 int nId = GetIdentyfikator("bib_Dokument",conn);
-                int nId2 = GetIdentyfikator("bib_ZawartoscPliku",conn);
+                int nIdZawartosci = GetIdentyfikator("bib_ZawartoscPliku",conn);
 
                 string strSql = "insert into bib_Dokument VALUES (#ID_WPISU#,#TYP_OBIEKTU#,#ID_OBIEKTU#,'#NAZWA_PLIKU#','','#ROZSZERZENIE#',1,0,GetDate(),#ID_UZYTKA#,GETDATE(),#ID_UZYTKA#,#ROZMIAR#,0,NULL)";
                 
@@ -2263,7 +2260,7 @@ and tw_Id = " + nIdTowaru.ToString() + @"group by t.tw_id";
 
                 ExecuteCommand(strSql, conn);// dodanie wpisu w bib_Dokument
 
-                Telvotia.DBUtils.Sql.DodajPlikDoBazyEx(strNazwaPliku, nId, "bip_IdDokumentu", "bip_Zawartosc", "bib_ZawartoscPliku", conn, nId2, "bip_Id");// dodanie do bib_ZawartoscPliku
+                Telvotia.DBUtils.Sql.DodajPlikDoBazyEx(strNazwaPliku, nId, "bip_IdDokumentu", "bip_Zawartosc", "bib_ZawartoscPliku", conn, nIdZawartosci, "bip_Id");// dodanie do bib_ZawartoscPliku
             }
             catch (Exception ex)
             {
