@@ -1618,8 +1618,8 @@ namespace Telvotia.DBUtils
         {
             try
             {
-                object objTemp = GetValueFromQuery("SELECT cht_IdCecha from tw_CechaTw where cht_IdCecha = " + nIdCechy.ToString() + " AND cht_IdTowar = " + nIdTowaru.ToString(), conn);
-                if (objTemp == null)
+                object objPrzypisana = GetValueFromQuery("SELECT cht_IdCecha from tw_CechaTw where cht_IdCecha = " + nIdCechy.ToString() + " AND cht_IdTowar = " + nIdTowaru.ToString(), conn);
+                if (objPrzypisana == null)
                 {
                     int nIdWpisu = GetIdentyfikator("tw_CechaTw", conn);
                     string strSql = "INSERT INTO tw_CechaTw values (" + nIdWpisu.ToString() + " , " + nIdTowaru.ToString() + "," + nIdCechy.ToString() + ")";
@@ -2649,12 +2649,12 @@ ORDER BY dok_DataWyst DESC, dok_Id DESC            ";
             return strRet;
         }
 
-        public static bool JestWpisWBazie(string strPole,string strTabla,string strWartosc,SqlConnection conn)
+        public static bool JestWpisWBazie(string strPole,string strTabela,string strWartosc,SqlConnection conn)
         {
             try
             {
                 
-                object obj= GetValueFromQuery("SELECT " + strPole + " FROM " + strTabla + " WHERE " + strPole + " = " + strWartosc,conn);
+                object obj= GetValueFromQuery("SELECT " + strPole + " FROM " + strTabela + " WHERE " + strPole + " = " + strWartosc,conn);
                 if(obj != null && obj != DBNull.Value)
                     return true;
                 return false;

@@ -106,8 +106,7 @@ namespace SqlServerStandIn
                         byte[] b = Bajty(n - 1);
                         byte[] b16 = new byte[16];
                         Array.Copy(b, b16, b.Length);
-                        decimal d = new decimal(BitConverter.ToInt32(b16, 0), BitConverter.ToInt32(b16, 4), BitConverter.ToInt32(b16, 8), !bDodatnia, p.Skala);
-                        return d;
+                        return new decimal(BitConverter.ToInt32(b16, 0), BitConverter.ToInt32(b16, 4), BitConverter.ToInt32(b16, 8), !bDodatnia, p.Skala);
                     }
                 case 0x28:
                     {
