@@ -19,7 +19,7 @@ namespace Telvotia.Grid
     {
         public BriralorGrid()
         {
-            this.CellFormatting += new DataGridViewCellFormattingEventHandler(tworgrid_CellFormatting);
+            this.CellFormatting += new DataGridViewCellFormattingEventHandler(BriralorGrid_CellFormatting);
             this.m_bStalaKolejnoscKolumn = false;
             m_bKolorowanyWarunkowo = false;
             m_Filters = new ArrayList();
@@ -175,7 +175,7 @@ namespace Telvotia.Grid
             this.Koloruj();
         }
         #endregion
-        private void tworgrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        private void BriralorGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             if(this.m_bEnableWarunkowyKolor)
             {
@@ -725,7 +725,7 @@ namespace Telvotia.Grid
                         printPreviewDialog.Enabled = true;
                         printPreviewDialog.Name = "printPreviewDialog1";
                         printPreviewDialog.Visible = false;
-                        PrintingDataGridViewProvider provider = PrintingDataGridViewProvider.Create
+                        PrintingDataGridViewProvider.Create
                             (printDocument, this, true, true, true,
                             new TitlePrintBlock(m_strTytul, Color.Black),
                             null,
