@@ -1424,14 +1424,14 @@ namespace Telvotia.Import
                         {
                             strNazwaPelna = strNazwaPelna.Substring(0, 255);
                         }
-                        ((InsERT.Kontrahent)(oKontrahent)).NazwaPelna = strNazwaPelna;
+                        oKontrahent.NazwaPelna = strNazwaPelna;
                         if (((String)oKontrahent.Nazwa).Length == 0)
                         {
                             if (strNazwaPelna.Length > 50)
                             {
                                 strNazwaPelna = strNazwaPelna.Substring(0, 50);
                             }
-                            ((InsERT.Kontrahent)(oKontrahent)).Nazwa = strNazwaPelna;
+                            oKontrahent.Nazwa = strNazwaPelna;
                         }
                         if (((String)oKontrahent.Symbol).Length == 0)
                         {
@@ -1439,7 +1439,7 @@ namespace Telvotia.Import
                             {
                                 strNazwaPelna = strNazwaPelna.Substring(0, 20);
                             }
-                            ((InsERT.Kontrahent)(oKontrahent)).Symbol = strNazwaPelna;
+                            oKontrahent.Symbol = strNazwaPelna;
                         }
                     }
                     
