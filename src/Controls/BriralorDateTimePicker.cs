@@ -55,7 +55,7 @@ namespace Telvotia.Controls
                 // catch.
                 BriralorLog.getInstance()
                 .SimpleWriteToLogAppend(
-                    "Error in SetCurrentVal for DateTimePicker "+value.ToString() + w.Message, "Errors.txt",0,true);
+                    "Error in SetCurrentVal for DateTimePicker "+value.ToString() + w.Message, "Errors.txt",BriralorLog.LOG_ERROR,true);
 
             }
             

@@ -101,7 +101,7 @@ namespace Telvotia.Controls
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd w FillCombobox " + e.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd w FillCombobox " + e.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Telvotia.Controls
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd w FillCombobox " + e.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd w FillCombobox " + e.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
     }

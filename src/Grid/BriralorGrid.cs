@@ -523,7 +523,7 @@ namespace Telvotia.Grid
             catch (Exception r)
             {
                 Console.WriteLine(strParam);
-                BriralorLog.getInstance().SimpleWriteToLogAppend(r.Message + " BŁĄD przy odświeżaniu grida: \n" + strQuery, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend(r.Message + " BŁĄD przy odświeżaniu grida: \n" + strQuery, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
 
@@ -566,7 +566,7 @@ namespace Telvotia.Grid
             }
             catch (Exception r)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend(r.Message.ToString() + " BŁĄD przy odświeżaniu grida: " + strQuery, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend(r.Message.ToString() + " BŁĄD przy odświeżaniu grida: " + strQuery, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
         #endregion
@@ -1291,7 +1291,7 @@ namespace Telvotia.Grid
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + strColumName + ":" + e.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + strColumName + ":" + e.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
 
@@ -1304,7 +1304,7 @@ namespace Telvotia.Grid
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + nIndex.ToString() + ":" + e.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + nIndex.ToString() + ":" + e.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
         
@@ -1317,7 +1317,7 @@ namespace Telvotia.Grid
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + strColumName + ":" + e.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + strColumName + ":" + e.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
 
@@ -1365,7 +1365,7 @@ namespace Telvotia.Grid
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + strColumName + ":" + e.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd ustawiania kolumny " + strColumName + ":" + e.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
 
@@ -2651,7 +2651,7 @@ namespace Telvotia.Grid
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy sumowaniu kolumny: " + strColName + " warunek: " + strWarunekColName +" = " + strWarunekValue + " " + e.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy sumowaniu kolumny: " + strColName + " warunek: " + strWarunekColName +" = " + strWarunekValue + " " + e.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return 0;
             }
         }
@@ -2674,7 +2674,7 @@ namespace Telvotia.Grid
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy sumowaniu kolumny: " + strColName + " warunek: " + strWarunekColName + " = " + strWarunekValue + " " + e.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy sumowaniu kolumny: " + strColName + " warunek: " + strWarunekColName + " = " + strWarunekValue + " " + e.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return 0;
             }
         }
