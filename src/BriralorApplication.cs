@@ -220,7 +220,7 @@ namespace Telvotia
             }
             catch (System.Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("TableFromQueryWait, błąd " + ex.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("TableFromQueryWait, błąd " + ex.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
         
@@ -258,7 +258,7 @@ namespace Telvotia
             }
             catch (System.Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("TableFromQueryWait, błąd " + ex.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("TableFromQueryWait, błąd " + ex.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -413,7 +413,7 @@ namespace Telvotia
             catch (System.Exception ex)
             {
                 BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy łączeniu się ze Sferą: " + ex.ToString(),
-                "BladPolaczenia.txt", 0, true);
+                "BladPolaczenia.txt", BriralorLog.LOG_ERROR, true);
                 objGT = null;
             }
 

@@ -239,7 +239,7 @@ namespace Telvotia.Forms
             {
                 _bDataInitialized = true;
                 BriralorLog.getInstance().SimpleWriteToLogAppend("błąd ładowania danych do grida " + ex.Message,
-                    "Errors.txt", 0);
+                    "Errors.txt", BriralorLog.LOG_ERROR);
             }
         }
 
@@ -285,7 +285,7 @@ namespace Telvotia.Forms
             catch (Exception e)
             {
                 BriralorLog.getInstance().SimpleWriteToLogAppend("błąd ładowania danych do kontrolek " + e.Message + " " + strWybrany,
-                    "Erorrs.txt", 0);
+                    "Erorrs.txt", BriralorLog.LOG_ERROR);
             }
 
         }
@@ -353,7 +353,7 @@ namespace Telvotia.Forms
             catch (Exception er)
             {
                 BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy zamykaniu okna dialogowego" + er.Message,
-                    "Errors.txt", 0);
+                    "Errors.txt", BriralorLog.LOG_ERROR);
             }
         }
         protected virtual void ProcessKeyDown(System.Windows.Forms.KeyEventArgs e)
