@@ -144,7 +144,7 @@ namespace Telvotia.EppImport
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend( "[WstawWartosc] błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend( "[WstawWartosc] błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
         }
@@ -585,7 +585,7 @@ namespace Telvotia.EppImport
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend( "[Zapisz] - wystąpił błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend( "[Zapisz] - wystąpił błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                 nWynik = 0;
             }
 

@@ -709,14 +709,14 @@ namespace Telvotia.Import
                             InsERT.Towar oTowar = (InsERT.Towar)oSferaObject.TowaryManager.Wczytaj(oIdTowaru);
                             if (m_nObslugaNieaktywnego == 2)
                             {
-                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + "  towar aktywowany: " + oTowar.Symbol.ToString(), "TowaryAktywowane.txt", 0, true);
+                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + "  towar aktywowany: " + oTowar.Symbol.ToString(), "TowaryAktywowane.txt", BriralorLog.LOG_ERROR, true);
                                 oTowar.Aktywny = true;
                                 oTowar.Zapisz();
                                 oTowar.Zamknij();
                             }
                             else
                             {
-                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty towar : " + oTowar.Symbol.ToString() + " nieaktywny", "BledyImportu.txt", 0, true);
+                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty towar : " + oTowar.Symbol.ToString() + " nieaktywny", "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 oTowar.Zamknij();
                                 return 4;
                             }
@@ -807,7 +807,7 @@ namespace Telvotia.Import
                                     {
                                         m_Bledy.AddError("Pozycja towaru na dok.", strPolaKojarzenia, strWartosci, " ilość potrzebna: " + nIlosc + " ilość dostępna: " + nIlDostepna.ToString());
                                         Object objTowarSym = Sql.GetValueFromQuery("SELECT tw_Symbol from tw__Towar where tw_Id = " + oIdTowaru.ToString(), _sqlConn);
-                                        BriralorLog.getInstance().SimpleWriteToLogAppend("Nie dodano towaru: " + objTowarSym + " , za mała ilość , dostępne: " + nIlDostepna.ToString() + " potrzebne: " + nIlosc.ToString(), "BledyGenerowaniaDokumentu.txt", 0, true);
+                                        BriralorLog.getInstance().SimpleWriteToLogAppend("Nie dodano towaru: " + objTowarSym + " , za mała ilość , dostępne: " + nIlDostepna.ToString() + " potrzebne: " + nIlosc.ToString(), "BledyGenerowaniaDokumentu.txt", BriralorLog.LOG_ERROR, true);
                                         m_strDodatkowyKomunikat = "\r\nPodczas importu wystąpiły problemy. Szczegóły w pliku BledyGenerowaniaDokumentu.txt";
                                         return 4;
                                     }
@@ -923,7 +923,7 @@ namespace Telvotia.Import
                                         }
                                         catch (Exception e)
                                         {
-                                            BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy dysponowaniu towaru: " + e.Message.ToString(), "Errors.txt", 0, true);
+                                            BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy dysponowaniu towaru: " + e.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                                         }
                                     }
                                 }
@@ -998,7 +998,7 @@ namespace Telvotia.Import
                             {
                                 strNazwaTow += " " + objEAN.ToString();
                             }
-                            BriralorLog.getInstance().SimpleWriteToLogAppend("[Wstaw pozycję] - wystąpił błąd: nie znaleziono towaru o podanym symbolu (kodzie EAN) " + strNazwaTow, "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend("[Wstaw pozycję] - wystąpił błąd: nie znaleziono towaru o podanym symbolu (kodzie EAN) " + strNazwaTow, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                             return 2;
                         }
                     }
@@ -1015,7 +1015,7 @@ namespace Telvotia.Import
                             {
                                 strNazwaTow += " " + objEAN.ToString();
                             }
-                            BriralorLog.getInstance().SimpleWriteToLogAppend("[Wstaw pozycję] - wystąpił błąd: nie znaleziono towaru o podanym symbolu (kodzie EAN) " + strNazwaTow, "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend("[Wstaw pozycję] - wystąpił błąd: nie znaleziono towaru o podanym symbolu (kodzie EAN) " + strNazwaTow, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                             return 3;
                         }
                     }
@@ -1025,7 +1025,7 @@ namespace Telvotia.Import
             catch (Exception e)
             {
                 // Any exception not handled above ends the row with code 2 and a log entry.
-                BriralorLog.getInstance().SimpleWriteToLogAppend("[Wstaw pozycję] - wystąpił błąd: " + e.Message.ToString(), "BledyImportu.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("[Wstaw pozycję] - wystąpił błąd: " + e.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                 return 2;
             }
         }
@@ -1080,13 +1080,13 @@ namespace Telvotia.Import
                     }
                     catch (Exception)
                     {
-                        BriralorLog.getInstance().SimpleWriteToLogAppend("BŁĄD PRZY POBIERANIU DATY: " + strData, "BledyImportu.txt", 0, true);
+                        BriralorLog.getInstance().SimpleWriteToLogAppend("BŁĄD PRZY POBIERANIU DATY: " + strData, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         return false;
                     }
                 }
                 else
                 {
-                    BriralorLog.getInstance().SimpleWriteToLogAppend("BŁĄD PRZY POBIERANIU DATY: " + strData, "BledyImportu.txt", 0, true);
+                    BriralorLog.getInstance().SimpleWriteToLogAppend("BŁĄD PRZY POBIERANIU DATY: " + strData, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                     return false;
                 }
             }

@@ -139,7 +139,7 @@ namespace Telvotia.Import
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy dodawaniu telefonu " + strNrTel + " dla kontrahenta: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy dodawaniu telefonu " + strNrTel + " dla kontrahenta: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
             }
         }
         private void PrzypiszCeche(InsERT.Kontrahent kh,string strCecha)
@@ -173,7 +173,7 @@ namespace Telvotia.Import
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy przypisywaniu cechy " + strCecha + " dla kontrahenta: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy przypisywaniu cechy " + strCecha + " dla kontrahenta: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
             }
         }
         public override void WczytajSchemat(int nId)
@@ -210,7 +210,7 @@ namespace Telvotia.Import
                         break;
                 }
                 if(oNip == null && oSymbol == null)
-                    BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać kontrahenta bez nipu i symbolu", "BledyImportu.txt", 0, true);
+                    BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać kontrahenta bez nipu i symbolu", "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                 if (idKh != null && idKh != DBNull.Value)
                 {
                     if (this.m_nTrybAktualizacji == 3 || this.m_nTrybAktualizacji == 2)
@@ -220,13 +220,13 @@ namespace Telvotia.Import
                         {
                             if (this.m_nObslugaNieaktywnego == 2)
                             {
-                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + "  kontrahent aktywowany: " + kontrahent.Symbol + " nieaktywny", "KontrahenciAktywowani.txt", 0, true);
+                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + "  kontrahent aktywowany: " + kontrahent.Symbol + " nieaktywny", "KontrahenciAktywowani.txt", BriralorLog.LOG_ERROR, true);
                                 kontrahent.Aktywny = true;
                             }
 
                             else
                             {
-                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty kontrahent: " + kontrahent.Symbol + " nieaktywny", "BledyImportu.txt", 0, true);
+                                BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty kontrahent: " + kontrahent.Symbol + " nieaktywny", "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 kontrahent.Zamknij();
                                 return 4;
                             }
@@ -234,7 +234,7 @@ namespace Telvotia.Import
                     }
                     else
                     {
-                        BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty", "BledyImportu.txt", 0, true);
+                        BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty", "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         return 4;
                     }
                 }
@@ -246,7 +246,7 @@ namespace Telvotia.Import
                     }
                     else
                     {
-                        BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty", "BledyImportu.txt", 0, true);
+                        BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza.ToString() + " pominięty", "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         return 4;
                     }
                 }
@@ -270,7 +270,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu formy płatności dla kontrahenta: " + this.m_Wartosci["kh_FormaPlatnosci"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu formy płatności dla kontrahenta: " + this.m_Wartosci["kh_FormaPlatnosci"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_FormaPlatnosci":
@@ -286,7 +286,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu formy płatności dla kontrahenta: " + this.m_Wartosci["kh_FormaPlatnosci"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu formy płatności dla kontrahenta: " + this.m_Wartosci["kh_FormaPlatnosci"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_KredytKupiecki_Procent":
@@ -302,7 +302,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu procentu kredyty kupiecki dla kontrahenta, " + this.m_Wartosci["kh_KredytKupiecki_Procent"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu procentu kredyty kupiecki dla kontrahenta, " + this.m_Wartosci["kh_KredytKupiecki_Procent"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_PodVATZarejestrowanyWUE":
@@ -313,7 +313,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_OdbiorcaDetaliczny: " + this.m_Wartosci["kh_PodVATZarejestrowanyWUE"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_OdbiorcaDetaliczny: " + this.m_Wartosci["kh_PodVATZarejestrowanyWUE"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_CzynnyPodatnikVAT":
@@ -324,7 +324,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_OdbiorcaDetaliczny: " + this.m_Wartosci["kh_CzynnyPodatnikVAT"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_OdbiorcaDetaliczny: " + this.m_Wartosci["kh_CzynnyPodatnikVAT"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_OdbiorcaDetaliczny":
@@ -335,7 +335,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_OdbiorcaDetaliczny: " + this.m_Wartosci["kh_OdbiorcaDetaliczny"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_OdbiorcaDetaliczny: " + this.m_Wartosci["kh_OdbiorcaDetaliczny"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_CentrumObslugiRat":
@@ -346,7 +346,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_CentrumObslugiRat: " + this.m_Wartosci["kh_CentrumObslugiRat"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu kh_CentrumObslugiRat: " + this.m_Wartosci["kh_CentrumObslugiRat"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_CentrumAutoryzacjiKartPlatn":
@@ -357,7 +357,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu CentrumAutoryzacjiKartPlatn: " + this.m_Wartosci["kh_CentrumAutoryzacjiKartPlatn"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu CentrumAutoryzacjiKartPlatn: " + this.m_Wartosci["kh_CentrumAutoryzacjiKartPlatn"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_KredytKupiecki":
@@ -368,7 +368,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu zezwolenia na kredyt kupiecki dla kontrahenta: " + this.m_Wartosci["kh_KredytKupiecki"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu zezwolenia na kredyt kupiecki dla kontrahenta: " + this.m_Wartosci["kh_KredytKupiecki"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Telefony":
@@ -415,7 +415,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu analityki odbiorcy kontrahenta: " + this.m_Wartosci["kh_AnalitykaO"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu analityki odbiorcy kontrahenta: " + this.m_Wartosci["kh_AnalitykaO"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_AnalitykaD":
@@ -425,7 +425,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu analityki dostawcy kontrahenta: " + this.m_Wartosci["kh_AnalitykaD"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu analityki dostawcy kontrahenta: " + this.m_Wartosci["kh_AnalitykaD"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Nazwa":
@@ -440,7 +440,7 @@ namespace Telvotia.Import
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy kontrahenta: " + this.m_Wartosci["kh_Nazwa"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy kontrahenta: " + this.m_Wartosci["kh_Nazwa"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Rabat":
@@ -540,7 +540,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu regionu kontrahenta: " + this.m_Wartosci["kh_Region"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu regionu kontrahenta: " + this.m_Wartosci["kh_Region"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_GG":
@@ -550,7 +550,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr GaduGadu: " + this.m_Wartosci["kh_GG"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr GaduGadu: " + this.m_Wartosci["kh_GG"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Skype":
@@ -560,7 +560,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr Skype: " + this.m_Wartosci["kh_Skype"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr Skype: " + this.m_Wartosci["kh_Skype"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Regon":
@@ -570,7 +570,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu regonu kontrahenta: " + this.m_Wartosci["kh_Regon"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu regonu kontrahenta: " + this.m_Wartosci["kh_Regon"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Symbol":
@@ -580,7 +580,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu symbolu kontrahenta: " + this.m_Wartosci["kh_Symbol"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu symbolu kontrahenta: " + this.m_Wartosci["kh_Symbol"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Typ":
@@ -604,7 +604,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu typu kontrahenta: " + this.m_Wartosci["kh_Typ"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu typu kontrahenta: " + this.m_Wartosci["kh_Typ"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Komunikat":
@@ -618,7 +618,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu komunikatu kontrahenta: " + this.m_Wartosci["kh_Komunikat"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu komunikatu kontrahenta: " + this.m_Wartosci["kh_Komunikat"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_KomunikatDataOd":
@@ -634,7 +634,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu daty wyświetlania komunikatu: " + this.m_Wartosci["kh_KomunikatDataOd"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy ustawianiu daty wyświetlania komunikatu: " + this.m_Wartosci["kh_KomunikatDataOd"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Rodzaj":
@@ -648,7 +648,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu rodzaju kontrahenta: " + this.m_Wartosci["kh_Rodzaj"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu rodzaju kontrahenta: " + this.m_Wartosci["kh_Rodzaj"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_NazwaPelna":
@@ -679,7 +679,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy pełnej kontrahenta: " + this.m_Wartosci["kh_NazwaPelna"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy pełnej kontrahenta: " + this.m_Wartosci["kh_NazwaPelna"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Ulica":
@@ -689,7 +689,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu ulicy kontrahenta: " + this.m_Wartosci["kh_Ulica"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu ulicy kontrahenta: " + this.m_Wartosci["kh_Ulica"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_NrDomu":
@@ -699,7 +699,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu kontrahenta: " + this.m_Wartosci["kh_NrDomu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu kontrahenta: " + this.m_Wartosci["kh_NrDomu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_NrLokalu":
@@ -709,7 +709,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu kontrahenta: " + this.m_Wartosci["kh_NrLokalu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu kontrahenta: " + this.m_Wartosci["kh_NrLokalu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_KodPocztowy":
@@ -719,7 +719,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu kodu pocztowego kontrahenta: " + this.m_Wartosci["kh_KodPocztowy"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu kodu pocztowego kontrahenta: " + this.m_Wartosci["kh_KodPocztowy"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Panstwo":
@@ -733,7 +733,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu państwa kontrahenta: " + this.m_Wartosci["kh_Panstwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu państwa kontrahenta: " + this.m_Wartosci["kh_Panstwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Koresp_kh_Panstwo":
@@ -747,7 +747,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu państwa adresu koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_Panstwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu państwa adresu koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_Panstwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Dost_kh_Panstwo":
@@ -761,7 +761,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu państwa adresu dost. kontrahenta: " + this.m_Wartosci["Dost_kh_Panstwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu państwa adresu dost. kontrahenta: " + this.m_Wartosci["Dost_kh_Panstwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
 							case "kh_Wojewodztwo":
@@ -775,7 +775,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu województwa kontrahenta: " + this.m_Wartosci["kh_Wojewodztwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu województwa kontrahenta: " + this.m_Wartosci["kh_Wojewodztwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
 							case "Koresp_kh_Wojewodztwo":
@@ -789,7 +789,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu koresp. województwa kontrahenta: " + this.m_Wartosci["Koresp_kh_Wojewodztwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu koresp. województwa kontrahenta: " + this.m_Wartosci["Koresp_kh_Wojewodztwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
 							case "Dost_kh_Wojewodztwo":
@@ -803,7 +803,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu adr. dost. województwa kontrahenta: " + this.m_Wartosci["Dost_kh_Wojewodztwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu adr. dost. województwa kontrahenta: " + this.m_Wartosci["Dost_kh_Wojewodztwo"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Miejscowosc":
@@ -813,7 +813,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu miejscowości kontrahenta: " + this.m_Wartosci["kh_Miejscowosc"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu miejscowości kontrahenta: " + this.m_Wartosci["kh_Miejscowosc"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_NIP":
@@ -823,7 +823,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu NIPu kontrahenta: " + this.m_Wartosci["kh_NIP"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu NIPu kontrahenta: " + this.m_Wartosci["kh_NIP"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_StronaWWW":
@@ -833,7 +833,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu strony WWW kontrahenta: " + this.m_Wartosci["kh_StronaWWW"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu strony WWW kontrahenta: " + this.m_Wartosci["kh_StronaWWW"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Email":
@@ -843,7 +843,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu adresu Email kontrahenta: " + this.m_Wartosci["kh_Email"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu adresu Email kontrahenta: " + this.m_Wartosci["kh_Email"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Koresp_kh_Nazwa":
@@ -861,7 +861,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy kontrahenta do korespondencji: " + this.m_Wartosci["Koresp_kh_Nazwa"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy kontrahenta do korespondencji: " + this.m_Wartosci["Koresp_kh_Nazwa"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Koresp_kh_Ulica":
@@ -879,7 +879,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu ulicy koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_Ulica"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu ulicy koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_Ulica"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Koresp_kh_NrDomu":
@@ -889,7 +889,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_NrDomu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_NrDomu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Koresp_kh_NrLokalu":
@@ -899,7 +899,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr lokalu koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_NrLokalu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr lokalu koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_NrLokalu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Koresp_kh_KodPocztowy":
@@ -909,7 +909,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu kodu pocztowego koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_KodPocztowy"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu kodu pocztowego koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_KodPocztowy"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Koresp_kh_Miejscowosc":
@@ -919,7 +919,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu miejscowości koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_Miejscowosc"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu miejscowości koresp. kontrahenta: " + this.m_Wartosci["Koresp_kh_Miejscowosc"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Dost_kh_Nazwa":
@@ -937,7 +937,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy dostawy kontrahenta: " + this.m_Wartosci["Dost_kh_Nazwa"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy dostawy kontrahenta: " + this.m_Wartosci["Dost_kh_Nazwa"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Pole1":
@@ -975,7 +975,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu ulicy dost. kontrahenta: " + this.m_Wartosci["Dost_kh_Ulica"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu ulicy dost. kontrahenta: " + this.m_Wartosci["Dost_kh_Ulica"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Dost_kh_NrDomu":
@@ -985,7 +985,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu dost. kontrahenta: " + this.m_Wartosci["Dost_kh_NrDomu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr domu dost. kontrahenta: " + this.m_Wartosci["Dost_kh_NrDomu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Dost_kh_NrLokalu":
@@ -995,7 +995,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr lokalu dost. kontrahenta: " + this.m_Wartosci["Dost_kh_NrLokalu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nr lokalu dost. kontrahenta: " + this.m_Wartosci["Dost_kh_NrLokalu"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Dost_kh_KodPocztowy":
@@ -1005,7 +1005,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu kodu pocztowego dost. kontrahenta: " + this.m_Wartosci["Dost_kh_KodPocztowy"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu kodu pocztowego dost. kontrahenta: " + this.m_Wartosci["Dost_kh_KodPocztowy"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Dost_kh_Miejscowosc":
@@ -1015,7 +1015,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu miejscowości dost. kontrahenta: " + this.m_Wartosci["Dost_kh_Miejscowosc"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu miejscowości dost. kontrahenta: " + this.m_Wartosci["Dost_kh_Miejscowosc"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_MaxWartKred":
@@ -1030,7 +1030,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.wartości kredytu" + this.m_Wartosci["kh_MaxWartKred"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.wartości kredytu" + this.m_Wartosci["kh_MaxWartKred"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_MaxWartDokKred":
@@ -1045,7 +1045,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.wartości dokumentu na kredyt" + this.m_Wartosci["kh_MaxWartDokKred"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.wartości dokumentu na kredyt" + this.m_Wartosci["kh_MaxWartDokKred"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_MaxDokKred":
@@ -1060,7 +1060,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.liczby dok kredytowanych " + this.m_Wartosci["kh_MaxDokKred"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.liczby dok kredytowanych " + this.m_Wartosci["kh_MaxDokKred"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_MaxDniSp":
@@ -1075,7 +1075,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.liczby dni spóźn. " + this.m_Wartosci["kh_MaxDniSp"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu maks.liczby dni spóźn. " + this.m_Wartosci["kh_MaxDniSp"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Telefon":
@@ -1089,7 +1089,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu telefonu kontrahenta: " + this.m_Wartosci[key].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu telefonu kontrahenta: " + this.m_Wartosci[key].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "Faks":
@@ -1115,7 +1115,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu telefonu kontrahenta: " + this.m_Wartosci[key].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu telefonu kontrahenta: " + this.m_Wartosci[key].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_RachBank":
@@ -1161,7 +1161,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu rachunku bankowego kontrahenta: " + this.m_Wartosci[key].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu rachunku bankowego kontrahenta: " + this.m_Wartosci[key].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                             case "kh_Grupa":
@@ -1184,7 +1184,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                                 }
                                 catch (Exception ex)
                                 {
-                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu uwag kontrahenta: " + this.m_Wartosci["kh_Uwagi"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu uwag kontrahenta: " + this.m_Wartosci["kh_Uwagi"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                                 }
                                 break;
                         }
@@ -1235,7 +1235,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                     }
                     catch (Exception ex)
                     {
-                        BriralorLog.getInstance().SimpleWriteToLogAppend(ex.ToString() + " błąd przy wprowadzaniu: " + key.ToString() + " : " + this.m_Wartosci[key].ToString(), "BledyImportu.txt", 0, true);
+                        BriralorLog.getInstance().SimpleWriteToLogAppend(ex.ToString() + " błąd przy wprowadzaniu: " + key.ToString() + " : " + this.m_Wartosci[key].ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                     }
                 }
                 try
@@ -1254,7 +1254,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                         }
                         catch (Exception)
                         {
-                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy pełnej kontrahenta: " + nazwaPelna, "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy pełnej kontrahenta: " + nazwaPelna, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         }
                     }
                     if (kontrahent.Nazwa.ToString() == "")
@@ -1284,7 +1284,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                         }
                         catch (Exception)
                         {
-                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy kontrahenta: " + nazwa, "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy kontrahenta: " + nazwa, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         }
                     }
                     if (kontrahent.Nazwa.ToString().Length == 0 && kontrahent.NazwaPelna.ToString().Length > 0)
@@ -1310,7 +1310,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                         }
                         catch (Exception ex)
                         {
-                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu PESELU kontrahenta: " + this.m_Wartosci["kh_Pesel"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu PESELU kontrahenta: " + this.m_Wartosci["kh_Pesel"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         }
                     }
                     if (this.m_Wartosci.ContainsKey("kh_Imie") && this.m_Wartosci["kh_Imie"].ToString().Length > 0)
@@ -1322,7 +1322,7 @@ select 1 As Nr,twp_NazwaCeny1 As Cena FROM  tw_Parametr WHERE twp_NazwaCeny1 <> 
                         }
                         catch (Exception ex)
                         {
-                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu imienia kontrahenta: " + this.m_Wartosci["kh_Imie"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu imienia kontrahenta: " + this.m_Wartosci["kh_Imie"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         }
                     }
                     if (this.m_Wartosci.ContainsKey("Telefon"))
@@ -1349,7 +1349,7 @@ where tel_Podstawowy = 1 and tel_Rodzaj = 1 and adr_TypAdresu = 1 and  adr_IdObi
                         }
                         catch (Exception ex)
                         {
-                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwiska kontrahenta: " + this.m_Wartosci["kh_Nazwisko"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwiska kontrahenta: " + this.m_Wartosci["kh_Nazwisko"].ToString() + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         }
 
                         /*spolszczenie nazwy dla osoby fizycznej*/
@@ -1378,7 +1378,7 @@ where kh_Id = " + id + " and adrh_Nazwa = ''";
                 }
                 catch (Exception ex)
                 {
-                    BriralorLog.getInstance().SimpleWriteToLogAppend(@"[Zapisz] - nie można zapisać kontrahenta: " + kontrahent.Nazwa + " " + kontrahent.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                    BriralorLog.getInstance().SimpleWriteToLogAppend(@"[Zapisz] - nie można zapisać kontrahenta: " + kontrahent.Nazwa + " " + kontrahent.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                     if (this.m_nObslugaBledu == 2)
                     {
                         kontrahent.Wyswietl(false);
@@ -1387,7 +1387,7 @@ where kh_Id = " + id + " and adrh_Nazwa = ''";
                     }
                     else if (this.m_nObslugaBledu == 1)
                     {
-                        BriralorLog.getInstance().SimpleWriteToLogAppend(@"[Zapisz] - nie można zapisać kontrahenta: " + kontrahent.Nazwa + " " + kontrahent.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                        BriralorLog.getInstance().SimpleWriteToLogAppend(@"[Zapisz] - nie można zapisać kontrahenta: " + kontrahent.Nazwa + " " + kontrahent.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                         kontrahent.Zamknij();
                         return 3;
                     }
@@ -1395,7 +1395,7 @@ where kh_Id = " + id + " and adrh_Nazwa = ''";
                     {
                         if (this.m_nObslugaBledu == 3)
                         {
-                            BriralorLog.getInstance().SimpleWriteToLogAppend(@"[Zapisz] - nie można zapisać kontrahenta: " + kontrahent.Nazwa + " " + kontrahent.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                            BriralorLog.getInstance().SimpleWriteToLogAppend(@"[Zapisz] - nie można zapisać kontrahenta: " + kontrahent.Nazwa + " " + kontrahent.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                             kontrahent.Zamknij();
                         }
                         return 2;
@@ -1404,7 +1404,7 @@ where kh_Id = " + id + " and adrh_Nazwa = ''";
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Wystąpił nieoczekiwany wyjątek: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Wystąpił nieoczekiwany wyjątek: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
                 return 2;
             }
 

@@ -366,7 +366,7 @@ namespace Telvotia.Import
             }
             catch (Exception e)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("[WstawWartosc] błąd: " + e.Message.ToString(),"BledyImportu.txt",0,true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("[WstawWartosc] błąd: " + e.Message.ToString(),"BledyImportu.txt",BriralorLog.LOG_ERROR,true);
                 return false;
             }
         }

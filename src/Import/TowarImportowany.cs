@@ -248,7 +248,7 @@ namespace Telvotia.Import
 				}
 				if ((Symbol == null && EAN == null) && TowarIdtmp == null)
 				{
-					BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru bez symbolu/kodu kreskowego", "BledyImportu.txt", 0, true);
+					BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru bez symbolu/kodu kreskowego", "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 				}
 				bool bDodawanyTowar = false;
 				// Mode 2 or 3 allows updating an existing product. Any other mode skips rows whose
@@ -265,13 +265,13 @@ namespace Telvotia.Import
 						{
 							if (m_nObslugaNieaktywnego == 2)
 							{
-								BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + "  towar aktywowany: " + towar.Symbol, "TowaryAktywowane.txt", 0, true);
+								BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + "  towar aktywowany: " + towar.Symbol, "TowaryAktywowane.txt", BriralorLog.LOG_ERROR, true);
 								towar.Aktywny = true;
 								towar.Zapisz();
 							}
 							else
 							{
-								BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + " pominięty towar: " + towar.Symbol + " nieaktywny", "BledyImportu.txt", 0, true);
+								BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + " pominięty towar: " + towar.Symbol + " nieaktywny", "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 								towar.Zamknij();
 								return 4;
 							}
@@ -279,7 +279,7 @@ namespace Telvotia.Import
 					}
 					else
 					{
-						BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + " pominięty, towar : " + obsglaIdentyfikator, "BledyImportu.txt", 0, true);
+						BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + " pominięty, towar : " + obsglaIdentyfikator, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 						return 4;
 					}
 				}
@@ -322,7 +322,7 @@ namespace Telvotia.Import
 					}
 					else
 					{
-						BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + " pominięty, towar : " + obsglaIdentyfikator, "BledyImportu.txt", 0, true);
+						BriralorLog.getInstance().SimpleWriteToLogAppend("Wiersz nr:" + nNrWiersza + " pominięty, towar : " + obsglaIdentyfikator, "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 						return 4;
 					}
 				}
@@ -447,7 +447,7 @@ namespace Telvotia.Import
 										towar.Charakterystyka= m_Wartosci["tw_Charakterystyka"].ToString();
 									} catch (Exception)
 									{
-										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu charaktertstyki towaru: " + m_Wartosci["tw_Charakterystyka"], "BledyImportu.txt", 0, true);
+										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu charaktertstyki towaru: " + m_Wartosci["tw_Charakterystyka"], "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 									}
 									break;
 								case "Aktywny":
@@ -479,7 +479,7 @@ namespace Telvotia.Import
 										}
 									} catch (Exception)
 									{
-										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy towaru: " + m_Wartosci["tw_Nazwa"], "BledyImportu.txt", 0, true);
+										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu nazwy towaru: " + m_Wartosci["tw_Nazwa"], "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 									}
 									break;
 								case "tw_Symbol":
@@ -495,7 +495,7 @@ namespace Telvotia.Import
 										}
 									} catch (Exception)
 									{
-										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu symbolu towaru: " + m_Wartosci["tw_Symbol"], "BledyImportu.txt", 0, true);
+										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu symbolu towaru: " + m_Wartosci["tw_Symbol"], "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 									}
 									break;
 								case "tw_Opis":
@@ -510,7 +510,7 @@ namespace Telvotia.Import
 										}
 									} catch (Exception)
 									{
-										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu opisu towaru: " + m_Wartosci["tw_Opis"], "BledyImportu.txt", 0, true);
+										BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy wprowadzaniu opisu towaru: " + m_Wartosci["tw_Opis"], "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 									}
 									break;
 								case "twp_Nazwa1":
@@ -1056,7 +1056,7 @@ namespace Telvotia.Import
 							}
 						}
 					} catch (Exception ep) {
-						BriralorLog.getInstance().SimpleWriteToLogAppend(ep.ToString()+" błąd przy wprowadzaniu: " + strKey.ToString () + " : " + m_Wartosci[strKey].ToString() + " " + ep.Message.ToString(), "BledyImportu.txt", 0, true);
+						BriralorLog.getInstance().SimpleWriteToLogAppend(ep.ToString()+" błąd przy wprowadzaniu: " + strKey.ToString () + " : " + m_Wartosci[strKey].ToString() + " " + ep.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 					}
 				}
 				// In display mode Wyswietl is used instead of Zapisz. The id is read afterwards,
@@ -1114,7 +1114,7 @@ namespace Telvotia.Import
 				}
 				catch (Exception ex)
 				{
-					BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru: " + towar.Nazwa + " " + towar.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+					BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru: " + towar.Nazwa + " " + towar.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 					// m_nObslugaBledu 2 shows the product so it can be edited and returns 1. Mode
 					// 1 returns 3. Any other mode returns 2.
 					if (m_nObslugaBledu == 2)
@@ -1125,13 +1125,13 @@ namespace Telvotia.Import
 					}
 					if (m_nObslugaBledu == 1)
 					{
-						BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru: " + towar.Nazwa + " " + towar.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+						BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru: " + towar.Nazwa + " " + towar.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 						towar.Zamknij();
 						return 3;
 					}
 					if (m_nObslugaBledu == 3)
 					{
-						BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru: " + towar.Nazwa + " " + towar.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+						BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - nie można zapisać towaru: " + towar.Nazwa + " " + towar.Symbol + " błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 						towar.Zamknij();
 					}
 					return 2;
@@ -1141,7 +1141,7 @@ namespace Telvotia.Import
 			{
 				// Errors raised before saving, including when no product object was obtained, end
 				// here and return 2.
-				BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - wystąpił błąd: " + ex.Message.ToString(), "BledyImportu.txt", 0, true);
+				BriralorLog.getInstance().SimpleWriteToLogAppend("[Zapisz] - wystąpił błąd: " + ex.Message.ToString(), "BledyImportu.txt", BriralorLog.LOG_ERROR, true);
 			}
 			return 2;
 		}
