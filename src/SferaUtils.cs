@@ -27,7 +27,7 @@ namespace Telvotia
             }
             catch (Exception es)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd uruchomienia Subiekta " + es.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd uruchomienia Subiekta " + es.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -92,7 +92,7 @@ namespace Telvotia
             }
             catch (Exception es)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
             finally
@@ -168,7 +168,7 @@ namespace Telvotia
             }
             catch (Exception es)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
             finally
@@ -223,7 +223,7 @@ namespace Telvotia
             }
             catch (Exception es)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
             finally
@@ -274,7 +274,7 @@ namespace Telvotia
             }
             catch (Exception es)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
             finally
@@ -338,7 +338,7 @@ namespace Telvotia
                     }
                     catch (Exception es)
                     {
-                        BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + strSymbolTowaru + " ost op" + last_op, "Errors.txt", 0, true);
+                        BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + strSymbolTowaru + " ost op" + last_op, "Errors.txt", BriralorLog.LOG_ERROR, true);
                         return false;
                     }
                 }
@@ -346,7 +346,7 @@ namespace Telvotia
             }
             catch (Exception es)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + strSymbolTowaru + " ost op" + last_op, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy kopiowaniu zawartości dokumentu " + es.Message + " symbol tw: " + strSymbolTowaru + " ost op" + last_op, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
             finally

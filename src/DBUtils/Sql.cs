@@ -38,7 +38,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobrania identyfikatora użytkownika " + strOperator + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobrania identyfikatora użytkownika " + strOperator + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return -1;
             }
         }
@@ -60,7 +60,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobrania identyfikatora użytkownika " + strIdentyfikator + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobrania identyfikatora użytkownika " + strIdentyfikator + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return -1;
             }
         }
@@ -198,7 +198,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobierania obiektu Sfery " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobierania obiektu Sfery " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -281,7 +281,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobrania identyfikatora do tabeli " + strTabela + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd pobrania identyfikatora do tabeli " + strTabela + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return -1;
             }
         }
@@ -314,7 +314,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("błąd pobrania identyfikatora do tabeli " + strTabela + " " + ex.Message, strLogFile, 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("błąd pobrania identyfikatora do tabeli " + strTabela + " " + ex.Message, strLogFile, BriralorLog.LOG_ERROR, true);
                 return -1;
             }
         }
@@ -497,7 +497,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy tworzeniu połączenia do bazy " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy tworzeniu połączenia do bazy " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -565,7 +565,7 @@ namespace Telvotia.DBUtils
              }
              catch (Exception ex)
              {
-                 BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy tworzeniu połączenia (PrepareConnectionWTle) : " + ex.Message, "Errors.txt", 0, true);
+                 BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy tworzeniu połączenia (PrepareConnectionWTle) : " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                  return null;
              }
          }
@@ -635,7 +635,7 @@ namespace Telvotia.DBUtils
              }
              catch (Exception ex)
              {
-                 BriralorLog.getInstance().SimpleWriteToLogAppend("Net 4.5.1 błąd przy tworzeniu połączenia (PrepareConnection): " + ex.Message + " ost.op: " + nOstOpNr.ToString(), "Errors.txt", 0, true);
+                 BriralorLog.getInstance().SimpleWriteToLogAppend("Net 4.5.1 błąd przy tworzeniu połączenia (PrepareConnection): " + ex.Message + " ost.op: " + nOstOpNr.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                  return null;
              }
          }
@@ -677,7 +677,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd połączenia  " + ex.Message + strError , "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd połączenia  " + ex.Message + strError , "Errors.txt", BriralorLog.LOG_ERROR, true);
                 cnn = null;
                 return null;
             }
@@ -720,7 +720,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("błąd połączenia  " + ex.Message + strError, strLogPath, 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("błąd połączenia  " + ex.Message + strError, strLogPath, BriralorLog.LOG_ERROR, true);
                 cnn = null;
                 return null;
             }
@@ -739,7 +739,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("get value from query , brak rekordów " + strSql + " " + ex.Message, "Log.txt", 2, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("get value from query , brak rekordów " + strSql + " " + ex.Message, "Log.txt", BriralorLog.LOG_INFO, true);
 
                 Console.WriteLine("GetValueFromQuery: " + ex.Message.ToString());
                 return null;
@@ -759,7 +759,7 @@ namespace Telvotia.DBUtils
             {
                 if (nNrProby > 1)
                 {
-                    BriralorLog.getInstance().SimpleWriteToLogAppend("get value from query , brak rekordów " + strSql + " " + ex.Message, "Log.txt", 2, true);
+                    BriralorLog.getInstance().SimpleWriteToLogAppend("get value from query , brak rekordów " + strSql + " " + ex.Message, "Log.txt", BriralorLog.LOG_INFO, true);
                     Console.WriteLine("GetValueFromQuery: " + ex.Message.ToString());
                     return null;
                 }
@@ -785,7 +785,7 @@ namespace Telvotia.DBUtils
             catch (Exception ex)
             {
                 nLiczbaRek = 0;
-                BriralorLog.getInstance().SimpleWriteToLogAppend("get value from query , brak rekordów " + strSql + " " + ex.Message, "Log.txt", 2, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("get value from query , brak rekordów " + strSql + " " + ex.Message, "Log.txt", BriralorLog.LOG_INFO, true);
 
                 Console.WriteLine("GetValueFromQuery: " + ex.Message.ToString());
                 return null;
@@ -803,7 +803,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("get value from query , brak rekordów " + strSql + " " + ex.Message, strLog, 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("get value from query , brak rekordów " + strSql + " " + ex.Message, strLog, BriralorLog.LOG_ERROR, true);
                 Console.WriteLine("GetValueFromQuery: " + ex.Message.ToString());
                 return null;
             }
@@ -821,7 +821,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Warnings.txt", 1, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Warnings.txt", BriralorLog.LOG_WARNING, true);
                 return false;
             }
         }
@@ -839,7 +839,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 if (conn.State == ConnectionState.Closed)
                     conn.Open();
                 return false;
@@ -859,7 +859,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
         }
@@ -876,7 +876,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
             }
         }
@@ -892,7 +892,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd wykonywania komendy Sql " + sqlCommand + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return 0;
             }
         }
@@ -911,7 +911,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd sprawdzania  " + strName + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd sprawdzania  " + strName + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return false;
 
             }
@@ -941,7 +941,7 @@ namespace Telvotia.DBUtils
                 // A failed query leaves the transaction open on the shared connection.
                 if (transaction != null)
                     transaction.Rollback();
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strSql + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strSql + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
 
@@ -962,7 +962,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strQuery + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strQuery + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -980,7 +980,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strQuery + " " + ex.Message, "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strQuery + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -998,13 +998,13 @@ namespace Telvotia.DBUtils
             {
                 if (nNrProby > 1)
                 {
-                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strQuery + " " + ex.Message, "Errors.txt", 0, true);
+                    BriralorLog.getInstance().SimpleWriteToLogAppend("błąd SQL  " + strQuery + " " + ex.Message, "Errors.txt", BriralorLog.LOG_ERROR, true);
                     return null;
                 }
                 else
                 {
                     sqlCon = BriralorApplication.getInstance().get_SqlConnection();
-                    BriralorLog.getInstance().SimpleWriteToLogAppend("Odnawianie połączenia z SQL serwerem", "LogSzczegolowy.txt", 2, true);
+                    BriralorLog.getInstance().SimpleWriteToLogAppend("Odnawianie połączenia z SQL serwerem", "LogSzczegolowy.txt", BriralorLog.LOG_INFO, true);
                     return TableFromQueryGetBack(strQuery, sqlCon, 2);
                 }
                 
@@ -1017,7 +1017,7 @@ namespace Telvotia.DBUtils
             {
                 DataTable tbl = new DataTable();
                 SqlDataAdapter adap = new SqlDataAdapter(strQuery, sqlCon);
-                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath(strQuery, strLog, 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath(strQuery, strLog, BriralorLog.LOG_ERROR, true);
                 adap.Fill(tbl);
 
                 return tbl;
@@ -1025,7 +1025,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("błąd SQL  " + strQuery + " " + ex.Message, strLog, 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppendFullPath("błąd SQL  " + strQuery + " " + ex.Message, strLog, BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -1138,7 +1138,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd w UruchomGTZXML2015: " + ex.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd w UruchomGTZXML2015: " + ex.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                 return null;
             }
         }
@@ -1533,7 +1533,7 @@ namespace Telvotia.DBUtils
 			}
 			catch (Exception ex)
 			{
-				BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy konwersji ADODBRS do DAtaTable: " + ex.ToString(), "Errors.txt", 0, true);
+				BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy konwersji ADODBRS do DAtaTable: " + ex.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
 			}
 
 			return tbl;
@@ -1608,7 +1608,7 @@ namespace Telvotia.DBUtils
 			}
 			catch (Exception ex)
 			{
-				BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy konwersji ADODBRS do DataTable: " + ex.ToString(), "Errors.txt", 0, true);
+				BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd przy konwersji ADODBRS do DataTable: " + ex.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
 			}
         
 			return tbl;
@@ -1831,7 +1831,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Otwieranie pliku: " + strFileName + " błąd: " + ex.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Otwieranie pliku: " + strFileName + " błąd: " + ex.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                 if (bThrow)
                 {
                     throw ex;
@@ -1981,7 +1981,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Otwieranie pliku: " + strFileName + " błąd: " + ex.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Otwieranie pliku: " + strFileName + " błąd: " + ex.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                 if (bThrow)
                 {
                     throw ex;
@@ -2095,7 +2095,7 @@ namespace Telvotia.DBUtils
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Otwieranie pliku: " + strFileName + " błąd: " + ex.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Otwieranie pliku: " + strFileName + " błąd: " + ex.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
                 if (bThrow)
                 {
                     throw ex;
@@ -2112,7 +2112,7 @@ namespace Telvotia.DBUtils
             {
                 if (nIdDokumentu < 0)
                 {
-                    BriralorLog.getInstance().SimpleWriteToLogAppend("Id dokumentu = 0 ->Return", "UstawianieFlagSQL.txt", 2, true);
+                    BriralorLog.getInstance().SimpleWriteToLogAppend("Id dokumentu = 0 ->Return", "UstawianieFlagSQL.txt", BriralorLog.LOG_INFO, true);
                     return;
                 }
                 string strSql = "select flw_IdFlagi from fl_Wartosc where flw_IdGrupyFlag = " + nTypFlagi.ToString() + " AND flw_IdObiektu = " + nIdDokumentu.ToString();
@@ -2141,14 +2141,14 @@ namespace Telvotia.DBUtils
                 
                 strSql = strSql.Replace("#ID_UZYTKOWNIKA#", nIdUzytkownika.ToString());
 
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Uruchamianie SQL" + strSql, "UstawianieFlagSQL.txt", 2, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Uruchamianie SQL" + strSql, "UstawianieFlagSQL.txt", BriralorLog.LOG_INFO, true);
 
                 ExecuteCommand(strSql, conn);
 
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd w UstawFlageNaDokumencie " + ex.Message.ToString(), "Errors.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("Błąd w UstawFlageNaDokumencie " + ex.Message.ToString(), "Errors.txt", BriralorLog.LOG_ERROR, true);
             }
         }
 
@@ -2264,7 +2264,7 @@ and tw_Id = " + nIdTowaru.ToString() + @"group by t.tw_id";
             }
             catch (Exception ex)
             {
-                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy zapisie do biblioteki dok:" + ex.Message.ToString(), "C:\\B2BLog\\PobieraniePotwierdzeniaRozrachunku.txt", 0, true);
+                BriralorLog.getInstance().SimpleWriteToLogAppend("błąd przy zapisie do biblioteki dok:" + ex.Message.ToString(), "C:\\B2BLog\\PobieraniePotwierdzeniaRozrachunku.txt", BriralorLog.LOG_ERROR, true);
             }
         }
 
