@@ -95,7 +95,7 @@ where
                     strQuery = strQuery.Replace("#TYP_DOK#", "-1");
                 }
 
-                if (m_nTypDok == 16 || m_nTypDok == (int)TypDokumentu.dokZamZak)
+                if (m_nTypDok == Stale.TYP_ZK || m_nTypDok == (int)TypDokumentu.dokZamZak)
                 {
                     strQuery += " AND ((#STATUS_REALIZACJI# = -1 OR (dok_StatusEx & #STATUS_REALIZACJI# > 0 OR (#STATUS_REALIZACJI# = dok_StatusEx AND 0 = #STATUS_REALIZACJI# AND dok_Status in (6,7) ) )) \n"
                         + "AND NOT (#STATUS_REALIZACJI# = 5 and (dok_Status = 8 and dok_StatusEx %2 = 0) ) OR (#STATUS_REALIZACJI# = 5 and (dok_Status <> 8 or dok_StatusEx = 3)  ))";
@@ -269,7 +269,7 @@ where
                 briralorLabel6.Visible = true;
                 cbTypDokumentu.Visible = true;
             }
-            if (m_nTypDok != 16 && m_nTypDok != (int)TypDokumentu.dokZamZak)
+            if (m_nTypDok != Stale.TYP_ZK && m_nTypDok != (int)TypDokumentu.dokZamZak)
             {
                 cbStatus.Visible = false;
                 briralorLabel5.Visible = false;
@@ -476,7 +476,7 @@ where
                 cbStatus.SetCurrentVal(0);
             }
 
-            if (m_nTypDok != 16 && m_nTypDok != (int)TypDokumentu.dokZamZak)
+            if (m_nTypDok != Stale.TYP_ZK && m_nTypDok != (int)TypDokumentu.dokZamZak)
             {
                 cbStatus.Visible = false;
                 briralorLabel5.Visible = false;
