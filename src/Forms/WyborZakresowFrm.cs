@@ -18,9 +18,9 @@ namespace Telvotia.Forms
         private void WyborZakresowFrm_Load(object sender, EventArgs e)
         {
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres1 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            // A range with nothing stored starts as type 1 with count 1, and both of its dates are
-            // today.
-            Zakres1.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres1Typ", 1);
+            // A range with nothing stored starts as BIEZACY_DZIEN with count 1, and both of its
+            // dates are today.
+            Zakres1.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres1Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             // Dates are stored as eight-digit yyyyMMdd strings. This default, the format in Save
             // and the parsing in Utlis.DateTimeFromSQLString must keep the same format, or saved
             // dates no longer read back. DateTime.Today is taken at load time, so the default
@@ -30,55 +30,55 @@ namespace Telvotia.Forms
             Zakres1.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres1WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres2 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres2.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres2Typ", 1);
+            Zakres2.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres2Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres2.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres2DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres2.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres2DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres2.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres2WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres3 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres3.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres3Typ", 1);
+            Zakres3.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres3Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres3.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres3DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres3.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres3DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres3.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres3WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres4 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres4.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres4Typ", 1);
+            Zakres4.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres4Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres4.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres4DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres4.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres4DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres4.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres4WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres5 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres5.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres5Typ", 1);
+            Zakres5.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres5Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres5.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres5DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres5.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres5DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres5.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres5WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres6 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres6.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres6Typ", 1);
+            Zakres6.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres6Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres6.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres6DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres6.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres6DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres6.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres6WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres7 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres7.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres7Typ", 1);
+            Zakres7.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres7Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres7.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres7DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres7.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres7DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres7.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres7WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres8 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres8.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres8Typ", 1);
+            Zakres8.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres8Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres8.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres8DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres8.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres8DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres8.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres8WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres9 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres9.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres9Typ", 1);
+            Zakres9.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres9Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres9.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres9DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres9.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres9DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres9.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres9WartoscN", 1);
 
             Telvotia.Controls.WyborDaty.DaneOkresu Zakres10 = new Telvotia.Controls.WyborDaty.DaneOkresu();
-            Zakres10.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres10Typ", 1);
+            Zakres10.m_nTyp = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres10Typ", Telvotia.Controls.WyborDaty.BIEZACY_DZIEN);
             Zakres10.m_dtDataOd = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres10DataOd", DateTime.Today.ToString("yyyyMMdd")));
             Zakres10.m_dtDataDo = Utlis.DateTimeFromSQLString(BriralorApplication.getInstance().ReadStringFromRegistry("Zakres10DataDo", DateTime.Today.ToString("yyyyMMdd")));
             Zakres10.m_nWartoscN = BriralorApplication.getInstance().ReadIntFromRegistry("Zakres10WartoscN", 1);
